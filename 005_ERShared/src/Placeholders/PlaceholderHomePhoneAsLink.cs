@@ -1,0 +1,53 @@
+using System;
+using System.Runtime.Serialization;
+using System.ComponentModel;
+using EVVEREL.Common;
+
+namespace ER.Shared.Placeholders
+{
+    /// <summary>
+    /// Home phone number written as a link, allowed in every mail format.
+    /// </summary>
+    [Serializable()]
+    [DataContract(Namespace = "http://www.calnelia.com")]
+    public class PlaceholderHomePhoneAsLink : PlaceholderBaseLink
+    {
+        public override string DisplayName
+        {
+            get
+            {
+                return "Home phone as link";
+            }
+        }
+
+        public override bool ExistInFormat(EnumMailFormat format)
+        {
+            return true;
+        }
+
+
+        [Browsable(false)]
+        public override bool IsComplex
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Keeps ID and the formatting, and clones the regex settings.
+        /// </summary>
+        public override IPlaceholderDesc Clone()
+        {
+            return new PlaceholderHomePhoneAsLink() { ID = ID, Formatting = Formatting, FormattingRegex = FormattingRegex?.Clone() };
+        }
+
+        [DataMember]
+        public override EnumTextualPlaceholderFormatting Formatting
+        {
+            get;
+            set;
+        }
+    }
+}

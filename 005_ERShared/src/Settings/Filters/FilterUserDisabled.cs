@@ -1,0 +1,19 @@
+using System.Runtime.Serialization;
+
+namespace ER.Shared.Settings.Filters
+{
+    /// <summary>
+    /// Holds no data beyond PersonType. The class itself is the condition.
+    /// </summary>
+    [DataContract(Namespace = "http://www.calnelia.com")]
+    public class FilterUserDisabled : FilterUser
+    {
+        public FilterUserDisabled()
+        {
+        }
+
+        public FilterUserDisabled(EnumPersonType personType) : base(personType)
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+using C2Common.AD;
+
+namespace ER.Shared.Settings.Filters
+{
+    /// <summary>
+    /// The distinguished name of the group is kept by the base class, together with the person
+    /// type.
+    /// </summary>
+    [DataContract(Namespace = "http://www.calnelia.com")]
+    public class FilterUserIsMemberOfGroup : FilterUserDistinguishedNameBased
+    {
+
+        public FilterUserIsMemberOfGroup()
+        {
+        }
+
+        public FilterUserIsMemberOfGroup(CDistinguishedName dn, EnumPersonType personType) : base(dn, personType)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace ExchangeRulesLib
+{
+    [Serializable()]
+    public enum ContentFilterSearchType
+    {
+        searchInSubject,
+        searchInBody,
+        searchInSubjectAndBody
+    }
+
+    public enum EnumSettingsFolderLocation
+    {
+        locationDefault,
+        locationRemoteAccess,
+        locationExport,
+        locationImport
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+
+namespace ER.Shared.Settings.Conditions.UserFilters
+{
+    /// <summary>
+    /// Matches external users. It takes no parameters, so it is not editable and only one instance
+    /// is allowed.
+    /// </summary>
+    [Serializable]
+    public class CUserFilterExternalUser : IUserFilter, Common.IDirtyIndicatorHost
+    {
+        public CDescription Description
+        {
+            get
+            {
+                return new CDescription
+                {
+                    new CDescriptionPartText("External users")
+                };
+            }
+        }
+
+        public string DisplayName
+        {
+            get { return "External users"; }
+        }
+
+        public string CondtionString()
+        {
+            return "External users";
+        }
+
+        public IUserFilter Clone()
+        {
+            return new CUserFilterExternalUser();
+        }
+
+        public bool OnlyOneInstanceAllowed
+        {
+            get { return true; }
+        }
+
+        public bool Editable
+        {
+            get { return false; }
+        }
+
+        public Common.CDirtyIndicator DirtyIndicator {
+            get { return m_dirtyIndicator; }
+            set { m_dirtyIndicator = value; }
+        }
+
+        /// <summary>
+        /// Null after deserialization until a collection assigns one; this class never sets it
+        /// dirty.
+        /// </summary>
+        [NonSerialized]
+        private Common.CDirtyIndicator m_dirtyIndicator = new Common.CDirtyIndicator();
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+
+namespace ER.Shared.Settings.Conditions.UserFilters
+{
+    /// <summary>
+    /// Matches addresses with no AD entry. It takes no parameters, so it is not editable and only
+    /// one instance is allowed.
+    /// </summary>
+    [Serializable]
+    public class CUserFilterNotExistingInAD : IUserFilter, Common.IDirtyIndicatorHost
+    {
+        public CDescription Description
+        {
+            get
+            {
+                return new CDescription {
+                    new CDescriptionPartText("Unknown address")
+                };
+            }
+        }
+
+        public string DisplayName 
+        {
+            get { return "Unknown address"; }
+        }
+
+        public string CondtionString()
+        {
+            return "Unknown address";
+        }
+
+        public IUserFilter Clone()
+        {
+            return new CUserFilterNotExistingInAD();
+        }
+
+        public bool OnlyOneInstanceAllowed
+        {
+            get { return true; }
+        }
+
+        public bool Editable
+        {
+            get { return false; }
+        }
+
+        public Common.CDirtyIndicator DirtyIndicator {
+            get { return m_dirtyIndicator; }
+            set { m_dirtyIndicator = value; }
+        }
+
+        /// <summary>
+        /// Null after deserialization until a collection assigns one; this class never sets it
+        /// dirty.
+        /// </summary>
+        [NonSerialized]
+        private Common.CDirtyIndicator m_dirtyIndicator = new Common.CDirtyIndicator();
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Xml;
+using System.ComponentModel;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderMessageAttachmentsFilenames : IPlaceholderDesc
+	{
+		public enum EnumMode
+		{
+			[Description("Only name")]
+			OnlyName,
+			[Description("Only path")]
+			OnlyPath,
+			[Description("Name and path")]
+			NameAndPath
+		}
+
+		public CPlaceholderMessageAttachmentsFilenames()
+		{
+			Mode = EnumMode.NameAndPath;
+		}
+
+		public EnumMode Mode
+		{
+			get;
+			set;
+		}
+
+		public string DisplayName
+		{
+			get { return "Attachment filenames"; }
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			return new CPlaceholderMessageAttachmentsFilenames();
+		}
+		
+		public EnumTextualPlaceholderFormatting Formatting
+		{
+			get;
+			set;
+		}
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatTextual: return true;
+				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				default: return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Xml;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderMessageAttachmentsFilenamesAsLinks : IPlaceholderDesc
+	{
+		public string DisplayName
+		{
+			get { return "Attachment filenames as links"; }
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			return new CPlaceholderMessageAttachmentsFilenamesAsLinks();
+		}
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatTextual: return true;
+				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				default: return false;
+			}
+		}
+
+		public EnumTextualPlaceholderFormatting Formatting
+		{
+			get;
+			set;
+		}
+	}
+}

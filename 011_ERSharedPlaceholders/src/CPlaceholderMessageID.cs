@@ -1,0 +1,43 @@
+using System;
+using System.Xml;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderMessageID : IPlaceholderDesc
+	{
+		public CPlaceholderMessageID()
+		{
+			//- nothing here
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			CPlaceholderMessageID placeholder= new CPlaceholderMessageID();
+			return placeholder;
+		}
+
+		public string DisplayName
+		{
+			get { return "Message ID"; }
+		}
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatTextual: return true;
+				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				default: return false;
+			}
+		}
+
+		public EnumTextualPlaceholderFormatting Formatting
+		{
+			get;
+			set;
+		}
+	}
+}

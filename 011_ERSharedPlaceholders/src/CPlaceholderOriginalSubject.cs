@@ -1,0 +1,44 @@
+using System;
+using System.Xml;
+using System.ComponentModel;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderOriginalSubject : IPlaceholderDesc
+	{
+		public CPlaceholderOriginalSubject() : base()
+		{
+			//- Nothing here
+		}
+
+		public string DisplayName
+		{
+			get { return "Original Subject"; }
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			return new CPlaceholderOriginalSubject();
+		}
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatTextual: return true;
+				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				default: return false;
+			}
+		}
+
+		[Browsable(false)]
+		public EnumTextualPlaceholderFormatting Formatting
+		{
+			get;
+			set;
+		}
+	}
+}

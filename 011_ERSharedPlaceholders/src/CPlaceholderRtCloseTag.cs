@@ -1,0 +1,30 @@
+using System;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderRtCloseTag : IPlaceholderDesc
+	{
+		public string DisplayName
+		{
+			get { return "/RT"; }
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			return new CPlaceholderRtCloseTag();
+		}
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatTextual: return true;
+				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				default: return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderSenderPhoto : IPlaceholderDesc
+	{
+		public string DisplayName
+		{
+			get{ return "Photo"; }
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			return new CPlaceholderSenderPhoto();
+		}
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatHTML: return true;
+				default: return false;
+			}
+		}
+	}
+}

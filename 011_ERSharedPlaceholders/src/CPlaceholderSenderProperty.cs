@@ -1,0 +1,47 @@
+using System;
+using System.Xml;
+using ER.Shared.Common;
+
+namespace ER.Shared.Placeholders
+{
+	[Serializable]
+	public class CPlaceholderSenderProperty : IPlaceholderDesc
+	{
+		private string		m_strDisplayName;
+
+		public CPlaceholderSenderProperty(string strDisplayName)
+		{
+			m_strDisplayName = strDisplayName;
+		}
+
+		public IPlaceholderDesc Clone()
+		{
+			CPlaceholderSenderProperty property = new CPlaceholderSenderProperty(m_strDisplayName);
+			property.Formatting = this.Formatting;
+			return property;
+		}
+
+		public string DisplayName
+		{
+			get { return m_strDisplayName; }
+		}
+
+		public EnumTextualPlaceholderFormatting Formatting
+		{
+			get;
+			set;
+		}
+
+
+		public bool ExistInFormat(EnumMailFormat format)
+		{
+			switch (format)
+			{
+				case EnumMailFormat.eMailFormatTextual: return true;
+				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				default: return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,66 @@
+using System;
+using System.ServiceModel;
+using C2Common.LogFile;
+using ER.Configuration;
+using ER.Engine.Common;
+using SettingsConverter.Loader.Properties;
+
+namespace SettingsConverter.Loader
+{
+	public class CCallerSettingsStorageNoAuth : CEngineCallerT<ISettingsStorage>
+	{
+		private const string EndpointSubPathNoAuth = "ER.Engine/SettingsStorage/NoAuth";
+
+		/// <summary>
+		/// Works like the sent-items caller, but it skips empty server entries and builds the
+		/// service address from each server's base address.
+		/// </summary>
+		public CCallerSettingsStorageNoAuth()
+		{
+			if (CNetworkConfigLoader.Load().StandAloneMode)
+			{
+				Create(Settings.Default.AddressSettingsStorage);
+				return;
+			}
+			FaultException ex = null;
+			string version = VersionChecker.GetVersion();
+			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, (IC2LogFile)null);
+			foreach (string text in cEnginesTopology.EnumServers((string)null))
+			{
+				if (string.IsNullOrEmpty(text))
+				{
+					continue;
+				}
+				try
+				{
+					string url = new Uri(new Uri(text), "ER.Engine/SettingsStorage/NoAuth").ToString();
+					Create(url);
+					string strData = Service.Echo(version);
+					if (version != strData)
+					{
+						throw new Exception(Resources.IDS_CHECK_STEP_ERROR_WRONG_RESPONSE);
+					}
+					return;
+				}
+				catch (FaultException ex2)
+				{
+					ex = ex2;
+					continue;
+				}
+				catch (Exception)
+				{
+					continue;
+				}
+				finally
+				{
+					Reset();
+				}
+			}
+			if (ex != null)
+			{
+				throw ex;
+			}
+			throw new Exception(Resources.IDS_CHECK_STEP_ERROR_NO_SETTINGS_STORAGE_FOUND);
+		}
+	}
+}
