@@ -1,7 +1,7 @@
-using SELRANO.Shared.ExchangeServerProvider.Interfaces;
+using ER.Shared.ExchangeServerProvider.Interfaces;
 using Microsoft.Exchange.Data.Transport;
 
-namespace SELRANO.Shared.TypeLib
+namespace ER.Shared.TypeLib
 {
   /// <summary>
   /// A null context is accepted. Complete and Resume then do nothing, so callers need not check

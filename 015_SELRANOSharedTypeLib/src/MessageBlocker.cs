@@ -1,8 +1,8 @@
-using SELRANO.Shared.ExchangeServerProvider.Interfaces;
+using ER.Shared.ExchangeServerProvider.Interfaces;
 using Microsoft.Exchange.Data.Transport;
 using Microsoft.Exchange.Data.Transport.Routing;
 
-namespace SELRANO.Shared.TypeLib
+namespace ER.Shared.TypeLib
 {
   public class MessageBlocker : IMessageBlocker
   {
