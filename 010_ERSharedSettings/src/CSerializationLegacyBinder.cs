@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System;
-using CalneLia.Exchange.Rules.Modules.Rules.Settings;
 
 namespace ER.Shared.Settings
 {

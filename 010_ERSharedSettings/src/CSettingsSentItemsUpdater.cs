@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using CalneLia.Exchange.Rules.Modules.Rules.Settings;
 
 namespace ER.Shared.Settings
 {

@@ -567,8 +567,8 @@ namespace ER.Shared.Settings
                 newRule = (CRuleDesc)formatter.Deserialize(stream);
             }
 
-            // Own dirty indicator
-            newRule.m_dirtyIndicator = new CDirtyIndicator();
+            // Own dirty indicator, handed on to the copied conditions, actions and schedule
+            newRule.DirtyIndicator = new CDirtyIndicator();
             newRule.ID = Guid.NewGuid().ToString(); // each rule must have a unique ID
             // New actions will be assigned with the new rule ID - so each action will also get a new ID
             foreach (IRuleActionDesc action in newRule.Actions)

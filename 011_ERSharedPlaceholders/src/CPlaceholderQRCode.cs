@@ -63,7 +63,7 @@ namespace ER.Shared.Placeholders
 		{
 			switch (format)
 			{
-				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.HTML: return true;
 				default: return false;
 			}
 		}

@@ -62,8 +62,8 @@ namespace ER.Shared.Placeholders
 		{
 			switch (format)
 			{
-				case EnumMailFormat.eMailFormatHTML: return true;
-				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				case EnumMailFormat.HTML: return true;
+				case EnumMailFormat.RTF: return true;
 				default: return false;
 			}
 		}

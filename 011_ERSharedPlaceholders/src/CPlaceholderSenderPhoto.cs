@@ -20,7 +20,7 @@ namespace ER.Shared.Placeholders
 		{
 			switch (format)
 			{
-				case EnumMailFormat.eMailFormatHTML: return true;
+				case EnumMailFormat.HTML: return true;
 				default: return false;
 			}
 		}

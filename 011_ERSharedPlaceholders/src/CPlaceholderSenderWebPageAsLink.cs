@@ -21,9 +21,9 @@ namespace ER.Shared.Placeholders
 		{
 			switch (format)
 			{
-				case EnumMailFormat.eMailFormatTextual: return true;
-				case EnumMailFormat.eMailFormatHTML: return true;
-				case EnumMailFormat.eMailFormatTXControlRuntime: return true;
+				case EnumMailFormat.PlainText: return true;
+				case EnumMailFormat.HTML: return true;
+				case EnumMailFormat.RTF: return true;
 				default: return false;
 			}
 		}

@@ -37,8 +37,8 @@ namespace ER.Shared.Placeholders
             switch (format)
             {
                 case Common.EnumMailFormat.PlainText:
-                case Common.EnumMailFormat.Html:
-                case Common.EnumMailFormat.RichText:
+                case Common.EnumMailFormat.HTML:
+                case Common.EnumMailFormat.RTF:
                     return true;
 
                 default:

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 using System.ComponentModel;
-using EVVEREL.Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.Placeholders
 {

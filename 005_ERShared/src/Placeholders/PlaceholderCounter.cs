@@ -24,18 +24,18 @@ namespace ER.Shared.Placeholders
         /// <summary>
         /// Keeps ID and reset mode, so the clone has the same tag and reset behaviour.
         /// </summary>
-        public override EVVEREL.Common.IPlaceholderDesc Clone()
+        public override ER.Shared.Common.IPlaceholderDesc Clone()
         {
             return new PlaceholderCounter() { ResetMode = this.ResetMode, ID = ID };
         }
 
-        public override bool ExistInFormat(EVVEREL.Common.EnumMailFormat format)
+        public override bool ExistInFormat(ER.Shared.Common.EnumMailFormat format)
         {
             switch (format)
             {
-                case EVVEREL.Common.EnumMailFormat.HTML:
-                case EVVEREL.Common.EnumMailFormat.PlainText:
-                case EVVEREL.Common.EnumMailFormat.RTF:
+                case ER.Shared.Common.EnumMailFormat.HTML:
+                case ER.Shared.Common.EnumMailFormat.PlainText:
+                case ER.Shared.Common.EnumMailFormat.RTF:
                     return true;
                 default:
                     return false;

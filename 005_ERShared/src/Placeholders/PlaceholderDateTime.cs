@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.ComponentModel;
-using EVVEREL.Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.Placeholders
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using EVVEREL.Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.Placeholders
 {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using EVVEREL.Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.Placeholders
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using EVVEREL.Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.Placeholders
 {

@@ -1,4 +1,4 @@
-using EVVEREL.Common;
+using ER.Shared.Common;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;

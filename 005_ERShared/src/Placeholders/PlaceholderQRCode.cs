@@ -1,6 +1,5 @@
 #region Using directives
 
-using ER.Shared.Placeholders.Common;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using ER.Shared.Common;

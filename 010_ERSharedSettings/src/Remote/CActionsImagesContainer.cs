@@ -77,7 +77,7 @@ namespace ER.Shared.Settings.Remote
 		{
 			foreach (CRuleDesc ruleDesc in rulesContainer)
 			{
-				CRuleActionDescContainer actions = ruleDesc.Actions;
+				CRuleActionsContainer actions = ruleDesc.Actions;
 
 				IRuleActionDesc action = actions.Find(strActionID);
 				if (action != null)

@@ -16,5 +16,6 @@ namespace ER.Shared.Settings.Scheduler
         Weekly = 2,
         Monthly = 3,
         Yearly = 4,
+        None = 5
     };
 }

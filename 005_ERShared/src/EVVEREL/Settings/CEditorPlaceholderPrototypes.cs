@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EVVEREL.Common;
+using ER.Shared.Common;
 using ER.Shared.Placeholders;
 using ER.Shared.Settings;
 

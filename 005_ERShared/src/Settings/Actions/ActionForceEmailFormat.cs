@@ -19,7 +19,7 @@ namespace ER.Shared.Settings.Actions
         /// <summary>
         /// A new action targets HTML by default.
         /// </summary>
-        private ER.Shared.Common.EnumMailFormat m_targetFormat = ER.Shared.Common.EnumMailFormat.Html;
+        private ER.Shared.Common.EnumMailFormat m_targetFormat = ER.Shared.Common.EnumMailFormat.HTML;
 
         [DataMember]
         public ER.Shared.Common.EnumMailFormat TargetFormat
@@ -89,7 +89,7 @@ namespace ER.Shared.Settings.Actions
                         break;
                     }
 
-                    case EnumMailFormat.Html:
+                    case EnumMailFormat.HTML:
                     {
                         description.Add(new CDescriptionPartText("Convert Plain text e-mails to "));
                         description.Add(new CDescriptionPartLink("HTML", this));

@@ -4,9 +4,8 @@ using System.Runtime.Serialization;
 using ER.Shared.Settings.Filters;
 using ER.Shared.Placeholders;
 using System.ComponentModel;
-using EVVEREL.Common;
+using ER.Shared.Common;
 using ER.Shared.Settings.Disclaimers;
-using ER.Shared.Settings.MailAccounts;
 
 namespace EVVEREL.PlaceholdersConditional
 {

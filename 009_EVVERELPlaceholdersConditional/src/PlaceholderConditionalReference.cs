@@ -38,12 +38,12 @@ namespace EVVEREL.PlaceholdersConditional
         /// <summary>
         /// ID is not copied, so the clone's tag has no number suffix even when the source had one.
         /// </summary>
-        public override EVVEREL.Common.IPlaceholderDesc Clone()
+        public override ER.Shared.Common.IPlaceholderDesc Clone()
         {
             return new PlaceholderConditionalReference(PlaceholderId);
         }
 
-        public override bool ExistInFormat(EVVEREL.Common.EnumMailFormat format)
+        public override bool ExistInFormat(ER.Shared.Common.EnumMailFormat format)
         {
             return true;
         }

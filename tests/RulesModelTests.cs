@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using C2Common.Multimethods;
+using ER.Shared.Common;
+using ER.Shared.Settings;
+using ER.Shared.Settings.Actions;
+using ER.Shared.Settings.Conditions;
+using ER.Shared.Settings.Conditions.UserFilters;
+using Xunit;
+
+namespace Backend.Tests
+{
+    // J11: editing the rules model (part 010).
+    public class RulesModelTests
+    {
+        private static CRuleDesc NewRule(string strName, string strAddress)
+        {
+            CRuleDesc rule = new CRuleDesc(strName, true);
+            CRuleConditionSenderIs senderIs = new CRuleConditionSenderIs();
+            senderIs.Filters.Add(new CUserFilterSmtpAddress(strAddress, true));
+            rule.Conditions.Add(senderIs);
+            rule.Actions.Add(new CRuleActionInsertDisclaimer());
+            return rule;
+        }
+
+        [Fact]
+        public void RulesAreEditedFoundClonedAndDescribed()
+        {
+            CRuleDescContainer rules = new CRuleDescContainer(new CDirtyIndicator(false));
+            CRuleDesc first = NewRule("First", "*@example.com");
+            CRuleDesc second = NewRule("Second", "boss@example.com");
+            rules.Add(first);
+            rules.Add(second);
+            Assert.True(rules.DirtyIndicator.IsDirty);
+
+            rules.Swap(0, 1);
+            rules.Rename(first, "Renamed");
+            Assert.Equal(new[] { "Second", "Renamed" }, rules.Select(r => r.Name));
+            Assert.Same(first, rules.Find(first.ID));
+
+            CRuleDesc copy = (CRuleDesc)first.Clone();
+            Assert.NotEqual(first.ID, copy.ID);
+            Assert.NotEqual(first.Actions.First().ID, copy.Actions.First().ID);
+
+            rules.Remove(second);
+            Assert.Single(rules);
+
+            Assert.Equal("Sender is  Email address:  *@example.com ", first.Conditions.First().Description.ToString());
+        }
+
+        [Fact]
+        public void HarvesterCopiesTemplateImagesBesideTheSettings()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string images = Path.Combine(root, "rule", "Images");
+            Directory.CreateDirectory(images);
+            File.WriteAllBytes(Path.Combine(root, "logo.png"), new byte[] { 1, 2, 3 });
+            File.WriteAllText(Path.Combine(images, "stale.png"), "old");
+
+            CDisclaimerTemplateDescHtml template = new CDisclaimerTemplateDescHtml();
+            template.DirtyIndicator = new CDirtyIndicator();
+            template.TemplateFilePath = Path.Combine(root, "template.html");
+            template.TemplateText = "<p><img src=\"logo.png\"></p>";
+
+            CDisclaimerTemplateHtmlImagesHarvester harvester = new CDisclaimerTemplateHtmlImagesHarvester(images);
+            harvester.AddTemplate(template);
+            harvester.Proceed();
+
+            Assert.Equal("<p><img src=\"Images\\logo.png\"></p>", template.TemplateText);
+            Assert.Equal(new[] { "logo.png" }, Directory.GetFiles(images).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void ChangeDeepInsideARuleMarksTheContainerDirty()
+        {
+            CRuleDescContainer rules = new CRuleDescContainer();
+            CRuleDesc rule = NewRule("Rule", "a@example.com");
+            rules.Add(rule);
+            rules.DirtyIndicator.IsDirty = false;
+
+            CUserFilterSmtpAddress filter = (CUserFilterSmtpAddress)((CRuleConditionSenderIs)rule.Conditions.First()).Filters[0];
+            filter.UseMainAddressOnly = false;
+
+            Assert.True(rules.DirtyIndicator.IsDirty);
+        }
+
+        [Fact]
+        public void CloneTracksItsOwnChanges()
+        {
+            CRuleDesc rule = NewRule("Rule", "a@example.com");
+            CRuleDesc copy = (CRuleDesc)rule.Clone();
+            rule.DirtyIndicator.IsDirty = false;
+
+            ((CRuleConditionSenderIs)copy.Conditions.First()).Filters.Add(new CUserFilterExternalUser());
+
+            Assert.True(copy.DirtyIndicator.IsDirty);
+            Assert.False(rule.DirtyIndicator.IsDirty);
+        }
+
+        [Theory]
+        [InlineData("*@example.com", "John.Doe@EXAMPLE.com", true)]
+        [InlineData("j?hn@example.com", "john@example.com", true)]
+        [InlineData("*@example.com", "john@example.org", false)]
+        [InlineData("john@example.com", "xjohn@example.com", false)]
+        public void AddressPatternsMatchAnyAddress(string strPattern, string strAddress, bool bExpected)
+        {
+            CAddressVector patterns = new CAddressVector(new[] { "nobody@nowhere.test", strPattern });
+            Assert.Equal(bExpected, patterns.MatchAddress(new CStringVector(new[] { "other@other.test", strAddress })));
+        }
+
+        [Fact]
+        public void MultimethodsDispatchOnTheExactRuntimeType()
+        {
+            string called = null;
+            CMethodsContainer<IUserFilter> methods = new CMethodsContainer<IUserFilter>();
+            methods.Add(new CMethodPtr<CUserFilterSmtpAddress, IUserFilter>(f => called = "smtp"));
+            methods.Add(new CMethodPtr<CUserFilterExternalUser, IUserFilter>(f => called = "external"));
+
+            Assert.True(methods.Invoke(new CUserFilterExternalUser()));
+            Assert.Equal("external", called);
+            Assert.False(methods.Invoke(new CUserFilterSmtpAddressRecipients()));
+            Assert.Equal("external", called);
+        }
+    }
+}
