@@ -1,10 +1,8 @@
 using C2Common;
 using ER.Shared.RulesProcessor.Trace;
 using ER.Shared.Settings.Actions;
-using Common = ER.Shared.RulesProcessor.Utils.Common;
+using Common = ER.Shared.Common;
 using ER.Shared.Common;
-using ER.Shared.Common.Header;
-using ER.Shared.Common.TextReplacement;
 
 
 namespace ER.Shared.RulesProcessor

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using ER.Shared.RulesProcessor.Parser;
 
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor
 {
@@ -111,7 +111,7 @@ namespace ER.Shared.RulesProcessor
         #region Private attributes
         private string m_strSubject = "";
         private string m_strBody = "";
-        private EnumMailFormat m_format = EnumMailFormat.Html;
+        private EnumMailFormat m_format = EnumMailFormat.HTML;
         private CContentImagesContainer m_contentImages;
 
         private CStringVector m_attachments;

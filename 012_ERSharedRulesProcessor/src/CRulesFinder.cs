@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using C2Common;
-using Common;
+using ER.Shared.Common;
 using ER.Shared.RulesProcessor.Preprocessor;
 using ER.Shared.RulesProcessor.Trace;
 using ER.Shared.Settings;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor
 {

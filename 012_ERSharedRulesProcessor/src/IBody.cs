@@ -1,6 +1,6 @@
 using System.IO;
 using System.Text;
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using ER.Shared.RulesProcessor.Trace;
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor
 {

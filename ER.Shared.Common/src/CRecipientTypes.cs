@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ER.Shared.AD;
 
 namespace ER.Shared.Common
 {
@@ -15,8 +16,24 @@ namespace ER.Shared.Common
     {
     }
 
+    /// <summary>
+    /// A sender or recipient of a message.
+    /// </summary>
     public interface IEmailPerson
     {
+        UserAddress Address { get; }
+    }
+
+    /// <summary>
+    /// The recipients of a message.
+    /// </summary>
+    public interface IRecipientsCollection
+    {
+        void ForEach(Action<IEmailPerson> action);
+
+        void Clear();
+
+        void Add(IEmailPerson person);
     }
 
     [Serializable]

@@ -6,7 +6,7 @@ using ER.Shared.Placeholders;
 using ER.Shared.RulesProcessor.Html;
 using ER.Shared.RulesProcessor.Parser;
 using ER.Shared.RulesProcessor.Services;
-using ER.Shared.RulesProcessor.Common;
+using ER.Shared.Common;
 using ER.Shared.RulesProcessor.Support;
 using ER.Shared.RulesProcessor.Utils;
 using ER.Shared.Settings.Actions;
@@ -198,7 +198,7 @@ namespace ER.Shared.RulesProcessor.Actions
 				m_context.AgentLogFile.LogInfoMessage(String.Format("Bottom disclaimer location: {0}", m_action.Options.Bottom.InsertOptions.ToString()));
 				int positionToInsert = -1;
 
-				if (m_action.Options.Bottom.InsertOptions == CDisclaimerOptionsBottom.EnumInsertOption.ioDirectlyAfterReplayText)
+				if (m_action.Options.Bottom.InsertOptions == CDisclaimerOptionsBottom.EnumInsertOption.insertAfterResponse)
 				{
 					// A negative result means no reply position was found, and the code falls back
 					// to inserting before the end tag.

@@ -8,7 +8,7 @@ using ER.Shared.RulesProcessor.Support;
 using ER.Shared.RulesProcessor.Text;
 using ER.Shared.HtmlDom;
 using ER.Shared.RulesProcessor.Html;
-using AD;
+using ER.Shared.AD;
 using ER.Shared.RulesProcessor.Utils;
 
 using ER.Shared.RulesProcessor.Services;
@@ -144,7 +144,7 @@ namespace ER.Shared.RulesProcessor.Actions
 			{
 				int positionToInsert = -1;
 
-				if (m_action.Options.Bottom.InsertOptions == CDisclaimerOptionsBottom.EnumInsertOption.ioDirectlyAfterReplayText)
+				if (m_action.Options.Bottom.InsertOptions == CDisclaimerOptionsBottom.EnumInsertOption.insertAfterResponse)
 				{
 					positionToInsert = this.FindReplyTextPosition(strOldBodText);
 

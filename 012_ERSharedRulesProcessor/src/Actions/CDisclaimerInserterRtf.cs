@@ -10,7 +10,7 @@ using Html = ER.Shared.Html;
 using Services = ER.Shared.RulesProcessor.Services;
 using Support = ER.Shared.RulesProcessor.Support;
 using C2Common;
-using PositionFinderResult = TextProcessors.CDisclaimerPositionFinderResult ;
+using PositionFinderResult = ER.Shared.TextProcessors.CDisclaimerPositionFinderResult ;
 
 namespace ER.Shared.RulesProcessor.Actions
 {
@@ -135,7 +135,7 @@ namespace ER.Shared.RulesProcessor.Actions
 							// search also returns -1 and falls back to the end.
 							int iBottomInsertPosition = -1;
 
-							if (m_action.Options.Bottom.InsertOptions == Settings.Actions.CDisclaimerOptionsBottom.EnumInsertOption.FindOriginalMessagePosition)
+							if (m_action.Options.Bottom.InsertOptions == Settings.Actions.CDisclaimerOptionsBottom.EnumInsertOption.insertAfterResponse)
 							{
 								iBottomInsertPosition = FindReplyTextPosition(strBodyPureTextNoDisclaimer);
 

@@ -1,5 +1,4 @@
 using ER.Shared.HtmlDom;
-using ER.Shared.HtmlDom.CSS;
 using ER.Shared.Html;
 using ER.Shared.RulesProcessor.Html;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AD;
+using ER.Shared.AD;
 
 namespace ER.Shared.RulesProcessor.Conditions
 {

@@ -4,7 +4,7 @@ using C2Common.Multimethods;
 using ER.Shared.AD;
 using ER.Shared.RulesProcessor.Trace;
 using ER.Shared.Settings.Conditions.UserFilters;
-using Common = ER.Shared.RulesProcessor.Utils.Common;
+using Common = ER.Shared.Common;
 using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Conditions

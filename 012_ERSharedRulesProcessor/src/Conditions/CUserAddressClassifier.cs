@@ -1,5 +1,5 @@
-using Common;
-using AD;
+using ER.Shared.Common;
+using ER.Shared.AD;
 using C2Common;
 
 namespace ER.Shared.RulesProcessor.Conditions

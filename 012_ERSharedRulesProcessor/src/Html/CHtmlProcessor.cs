@@ -3,7 +3,6 @@ using ER.Shared.HtmlDom;
 using CHtmlDocument = ER.Shared.HtmlDom.CHtmlDocument;
 using ER.Shared.RulesProcessor.Actions;
 using ER.Shared.RulesProcessor.Text;
-using ER.Shared.LogFile;
 
 namespace ER.Shared.RulesProcessor.Html
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ER.Shared.RulesProcessor.Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Parser
 {

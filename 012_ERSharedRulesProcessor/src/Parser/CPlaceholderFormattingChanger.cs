@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using Common;
+using ER.Shared.Common;
 using ER.Shared.RulesProcessor.Parser;
 
 using ER.Shared.Placeholders;
@@ -25,22 +25,22 @@ namespace ER.Shared.RulesProcessor.Parser
 
             switch (format)
             {
-                case EnumTextualPlaceholderFormatting.allLowerCase:
+                case EnumTextualPlaceholderFormatting.LowerCase:
                     output = input.ToLower();
                     break;
-                case EnumTextualPlaceholderFormatting.allUpperCase:
+                case EnumTextualPlaceholderFormatting.UpperCase:
                     output = input.ToUpper();
                     break;
-                case EnumTextualPlaceholderFormatting.sentenceCase:
+                case EnumTextualPlaceholderFormatting.SentenceCase:
                     output = SentenceCase(input.Trim());
                     break;
-                case EnumTextualPlaceholderFormatting.startWithUpperCase:
+                case EnumTextualPlaceholderFormatting.CapitializeEachWord:
                     output = CapitializeEachWord(input.Trim());
                     break;
-                case EnumTextualPlaceholderFormatting.switchSize:
+                case EnumTextualPlaceholderFormatting.ToggleCase:
                     output = ToggleCase(input.Trim());
                     break;
-                case EnumTextualPlaceholderFormatting.unspecified:
+                case EnumTextualPlaceholderFormatting.DoNotChange:
                     output = input;
                     break;
                 default:

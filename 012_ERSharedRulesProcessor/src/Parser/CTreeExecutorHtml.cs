@@ -1,4 +1,4 @@
-using Common;
+using ER.Shared.Common;
 using C2Common.Multimethods;
 using ER.Shared.Html;
 using ER.Shared.Placeholders.Utils;
@@ -129,14 +129,14 @@ namespace ER.Shared.RulesProcessor.Parser
                 {
                     // Plain text is escaped and its line breaks become <br /> so it shows the same
                     // inside HTML.
-                    case EnumMailFormat.ETEXT:
+                    case EnumMailFormat.PlainText:
                         {
                             replacedValue = C2Common.CHtmlHelpers.EscapeHtmlEntities(placeholderString.Value);
                             replacedValue = replacedValue.Replace(Environment.NewLine, "<br />");
                         }
                         break;
 
-                    case EnumMailFormat.EHTML:
+                    case EnumMailFormat.HTML:
                         {
                             replacedValue = placeholderString.Value;
                         }
@@ -144,7 +144,7 @@ namespace ER.Shared.RulesProcessor.Parser
 
                     // RTF is converted to a full HTML document, and only its body is kept so that
                     // it can be embedded.
-                    case EnumMailFormat.ERTF:
+                    case EnumMailFormat.RTF:
                         {
                             using (var obj = new CTXControlRtfConverter())
                             {

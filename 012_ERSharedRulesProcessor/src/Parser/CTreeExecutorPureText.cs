@@ -3,7 +3,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using C2Common;
 using C2Common.Multimethods;
-using Common;
+using ER.Shared.Common;
 using ER.Shared.Html;
 using ER.Shared.Placeholders.Utils;
 using ER.Shared.RulesProcessor.RTF;
@@ -110,7 +110,7 @@ namespace ER.Shared.RulesProcessor.Parser
                 CPlaceholderValueString placeholderString = (CPlaceholderValueString)placeholderValue;
                 switch (placeholderString.Format)
                 {
-                    case EnumMailFormat.ETEXT:
+                    case EnumMailFormat.PlainText:
                         {
                             strReplacedVal = placeholderString.Value;
                         }
@@ -118,7 +118,7 @@ namespace ER.Shared.RulesProcessor.Parser
 
                     // HTML values are reduced to text by stripping tags only; entities are left as
                     // they are.
-                    case EnumMailFormat.EHTML:
+                    case EnumMailFormat.HTML:
                         {
                             System.Text.RegularExpressions.Regex reg =
                                 new System.Text.RegularExpressions.Regex("<[^>]+>", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
@@ -126,7 +126,7 @@ namespace ER.Shared.RulesProcessor.Parser
                         }
                         break;
 
-                    case EnumMailFormat.ERTF:
+                    case EnumMailFormat.RTF:
                         {
                             using (CRtfProcessor obj = new CRtfProcessor())
                             {

@@ -13,7 +13,7 @@ namespace ER.Shared.RulesProcessor.RTF
     using ER.Shared.Placeholders.Utils;
     using ER.Shared.RulesProcessor.Parser;
 
-    using global::Common;
+    using ER.Shared.Common;
 
     using Image = System.Drawing.Image;
 
@@ -137,7 +137,7 @@ namespace ER.Shared.RulesProcessor.RTF
                             case EnumMailFormat.PlainText:
                                 nativePlaceholder.SetPlaceholderValuePureText(phValue.Value);
                                 break;
-                            case EnumMailFormat.Html: {
+                            case EnumMailFormat.HTML: {
                                 if(pd is CPlaceholderSenderEmailAsLink || pd is CPlaceholderSenderWebPageAsLink) {
 
                                     string strUrl = string.Empty;
@@ -149,7 +149,7 @@ namespace ER.Shared.RulesProcessor.RTF
                                     throw new Exception("HTML placeholder value is not supported in RTF format");
                             }
                                 break;
-                            case EnumMailFormat.RichText: {
+                            case EnumMailFormat.RTF: {
                                 throw new Exception("Rich text formated placeholder value is not supported in RTF format");
                             }
                         }

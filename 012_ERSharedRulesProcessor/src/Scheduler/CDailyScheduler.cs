@@ -15,14 +15,14 @@ namespace ER.Shared.RulesProcessor.Scheduler
 
 			switch (desc.Trigger)
 			{
-				case CScheduleDailyDesc.EnumDailyTrigger.dtEveryWorkingDay:
+				case CScheduleDailyDesc.EnumDailyTrigger.OnWeekdays:
 					if ((date.DayOfWeek != DayOfWeek.Sunday) && (date.DayOfWeek != DayOfWeek.Saturday))
 					{
 						Result = true;
 					}
 					break;
 
-				case CScheduleDailyDesc.EnumDailyTrigger.dtEveryXDays:
+				case CScheduleDailyDesc.EnumDailyTrigger.EveryXDays:
 
 					// The distance is counted in whole calendar days, with time of day ignored.
 					// With Interval 3 and the last check on the 1st, it fires on the 4th, 7th and

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using ER.Shared.RulesProcessor.Services;
 using ER.Shared.RulesProcessor.Parser;
 
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Services {
     #region CServiceCounters

@@ -1,4 +1,4 @@
-using Common;
+using ER.Shared.Common;
 using C2Common;
 
 namespace ER.Shared.RulesProcessor.Services

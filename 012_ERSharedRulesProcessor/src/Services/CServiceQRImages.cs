@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Xml;
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Services
 {

@@ -3,7 +3,7 @@ using ER.Shared.RulesProcessor.Scheduler;
 using ER.Shared.Settings.Scheduler;
 using ER.Shared.Settings;
 using C2Common.Multimethods;
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Services
 {
@@ -75,7 +75,7 @@ namespace ER.Shared.RulesProcessor.Services
                 return false;
             
             // From
-            if (desc.RangeType == CScheduleTimeAndRangeDesc.EnumRangeType.FromTo)
+            if (desc.RangeType == CScheduleTimeAndRangeDesc.EnumRangeType.EndBy)
             {
                 // To
                 if (m_dateToCheck.Date > desc.RangeEnd.Date)
@@ -84,7 +84,7 @@ namespace ER.Shared.RulesProcessor.Services
             
             // Check time type
 
-            if (desc.TimeType == CScheduleTimeAndRangeDesc.EnumTimeType.FromTo)
+            if (desc.TimeType == CScheduleTimeAndRangeDesc.EnumTimeType.Range)
             {
                 // Both bounds are inclusive. A window whose TimeStart is later than TimeEnd, such
                 // as one crossing midnight, never matches.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using Common;
+using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Trace
 {

@@ -2,7 +2,6 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using ER.Shared.RulesProcessor.Utils;
-using ER.Shared.LogFile;
 using ER.Shared.Common;
 
 namespace ER.Shared.RulesProcessor.Utils
