@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ER.Shared.AD;
 
 namespace ER.Shared.Common
 {
@@ -21,7 +20,6 @@ namespace ER.Shared.Common
     /// </summary>
     public interface IEmailPerson
     {
-        UserAddress Address { get; }
     }
 
     /// <summary>
