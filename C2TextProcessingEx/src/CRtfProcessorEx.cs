@@ -464,10 +464,13 @@ namespace C2TextProcessingEx
             for (int i = table.First + 2; i < table.Last; i++)
             {
                 CRtfToken token = reader.Tokens[i];
-                if (token.Kind == EnumTokenKind.Text && strRtf[token.Start] == ';')
+                for (int j = token.Start; token.Kind == EnumTokenKind.Text && j < token.End; j++)
                 {
-                    colors.Add(strRtf.Substring(iFrom, token.End - iFrom));
-                    iFrom = token.End;
+                    if (strRtf[j] == ';')
+                    {
+                        colors.Add(strRtf.Substring(iFrom, j + 1 - iFrom));
+                        iFrom = j + 1;
+                    }
                 }
             }
             return colors;

@@ -13,7 +13,7 @@ namespace C2TextProcessingEx
 
     /// <summary>
     /// One token of RTF source: a brace, a control word or symbol (a symbol has its character as
-    /// Word; \'hh has "'" with the byte as Param) or one character of text.
+    /// Word; \'hh has "'" with the byte as Param) or a run of text.
     /// </summary>
     internal class CRtfToken
     {
@@ -108,7 +108,7 @@ namespace C2TextProcessingEx
                             i++;
                         }
                         token.HasParam = i > iParam && char.IsDigit(s[i - 1]);
-                        token.Param = token.HasParam ? int.Parse(s.Substring(iParam, i - iParam)) : 0;
+                        token.HasParam = token.HasParam && int.TryParse(s.Substring(iParam, i - iParam), out token.Param);
                         i = token.HasParam ? i : iParam;
                         if (i < s.Length && s[i] == ' ')
                         {
@@ -139,7 +139,10 @@ namespace C2TextProcessingEx
                 else
                 {
                     token.Kind = EnumTokenKind.Text;
-                    i++;
+                    while (i < s.Length && s[i] != '\\' && s[i] != '{' && s[i] != '}' && s[i] != '\r' && s[i] != '\n')
+                    {
+                        i++;
+                    }
                 }
                 token.End = System.Math.Min(i, s.Length);
                 Tokens.Add(token);
@@ -193,17 +196,26 @@ namespace C2TextProcessingEx
                     continue;
                 }
 
-                bool bChar = token.Kind == EnumTokenKind.Text || token.Word == "'";
-                if (iFallback > 0 && bChar)
+                if (token.Kind == EnumTokenKind.Text)
+                {
+                    for (int i = token.Start; i < token.End; i++)
+                    {
+                        if (iFallback > 0)
+                        {
+                            iFallback--;
+                            CharEnd[CharEnd.Count - 1] = i + 1;
+                        }
+                        else
+                        {
+                            AddChar(m_strRtf[i], i, i + 1);
+                        }
+                    }
+                    iLeadStart = -1;
+                }
+                else if (iFallback > 0 && token.Word == "'")
                 {
                     iFallback--;
                     CharEnd[CharEnd.Count - 1] = token.End;
-                    continue;
-                }
-
-                if (token.Kind == EnumTokenKind.Text)
-                {
-                    AddChar(m_strRtf[token.Start], token.Start, token.End);
                 }
                 else if (token.Word == "'")
                 {
