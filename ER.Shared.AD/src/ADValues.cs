@@ -35,4 +35,28 @@ namespace ER.Shared.AD
             return string.Join("; ", this);
         }
     }
+
+    /// <summary>
+    /// An integer property such as userAccountControl.
+    /// </summary>
+    public interface IADValueInteger : IADValue
+    {
+        int Value { get; }
+    }
+
+    [Serializable]
+    public class ADValueInteger : IADValueInteger
+    {
+        public ADValueInteger(int nValue)
+        {
+            Value = nValue;
+        }
+
+        public int Value { get; private set; }
+
+        public override string ToString()
+        {
+            return Value.ToString();
+        }
+    }
 }
