@@ -2,7 +2,7 @@ namespace SolraBex.Controls.ViewModels.Wizard
 {
     /// <summary>
     /// Progress of a configuration step; Warning and Failure are end states after a run, along with
-    /// Finished.
+    /// Finished. Cancelling and ResultUnconfirmed are states of a connection wizard's verification.
     /// </summary>
     public enum ConfigurationState
     {
@@ -10,6 +10,8 @@ namespace SolraBex.Controls.ViewModels.Wizard
         InProgress,
         Finished,
         Warning,
-        Failure
+        Failure,
+        Cancelling,
+        ResultUnconfirmed
     }
 }
