@@ -49,7 +49,7 @@ namespace SolraBex.Connections.Abstractions.ViewModels
          if (nSelectedIndex == Pages.Count - 1)
          {
             FinishButtonContent = SolraBex.Connections.Abstractions.Properties.Resources.IDS_CONNECTION_CONFIGURATION_BUTTON;
-            m_configurationState = ConfigurationState.NotConfiguring;
+            m_configurationState = ConfigurationState.NotStarted;
          }
          else
          {
@@ -69,11 +69,11 @@ namespace SolraBex.Connections.Abstractions.ViewModels
          {
             switch (m_configurationState)
             {
-               case ConfigurationState.NotConfiguring:
+               case ConfigurationState.NotStarted:
                   m_configurationState = await ConfigureConnection();
                   break;
 
-               case ConfigurationState.Succeeded:
+               case ConfigurationState.Finished:
                   base.OnCommandOk();                  
                   break;
 
@@ -86,7 +86,7 @@ namespace SolraBex.Connections.Abstractions.ViewModels
                      base.OnCommandOk();
                   break;
 
-               case ConfigurationState.Failed:
+               case ConfigurationState.Failure:
 
                   // Declining a rerun closes the wizard only when m_bCanCloseWizardOnFailure
                   // allows it; otherwise the dialog stays open on the failed state.

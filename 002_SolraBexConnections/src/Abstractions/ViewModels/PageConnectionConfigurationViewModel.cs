@@ -29,7 +29,7 @@ namespace SolraBex.Connections.Abstractions.ViewModels
       {
          base.OnPageEntered();
 
-         ContentControlViewModel.State = ConfigurationState.NotConfiguring;
+         ContentControlViewModel.State = ConfigurationState.NotStarted;
          // Clears first so steps from an earlier visit are not duplicated.
          ContentControlViewModel.Steps.Clear();
          // Steps are shown in the order GetConfiguratonSteps yields them; an empty sequence leaves
