@@ -84,8 +84,8 @@ namespace SolraBex.Connections.Office365
 
             var authProvider = new AuthenticationProvider(new TokenProviderFromMemory(authentication));
             var graphClient = new Microsoft.Graph.GraphServiceClient(
-                    m_urlsGraphApiEndpoint[cloudInstance],
-                    authProvider);
+                    authProvider,
+                    m_urlsGraphApiEndpoint[cloudInstance]);
 
             return new ApplicationsService(graphClient);
         }

@@ -73,7 +73,7 @@ namespace SolraBex.Connections.Office365
         /// </summary>
         public X509Certificate2 GenerateSelfSignedCertificate(string strCertificateCN)
         {
-            var certificate = Graph.Client.Services.Applications.X509CertificateGenerator.GenerateSelfSignedCertificate(
+            var certificate = EVVEREL.Graph.Client.Services.Applications.X509CertificateGenerator.GenerateSelfSignedCertificate(
                 "CN = " + strCertificateCN,
                 DateTime.Now,
                 DateTime.Now + m_certValidityPeriod);

@@ -39,27 +39,27 @@ namespace SolraBex.Connections.Office365.ViewModels
         {
             try
             {
-                State = ConfigurationState.pending;
+                State = ConfigurationState.InProgress;
                 Description = Resources.IDS_STEP_AUTHENTICATE_INPROGRESS;
                 // The token is passed on, so cancellation surfaces here as an exception and lands
                 // in the failure branch.
                 await m_checkAction.CheckAsync(m_connection, cancellationToken);
                 Description = Resources.IDS_STEP_AUTHENTICATE_FINISHED;
-                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.success,
+                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.Finished,
                     new Inline[]
                     {
                         new Run(string.Format(Resources.IDS_STEP_AUTHENTICATE_DETAILS_SUCCESS, m_connection.SelectedApplicationId))
                     });
                 // State is set last so observers see success only once the description and details
                 // are already in place.
-                State = ConfigurationState.success;
+                State = ConfigurationState.Finished;
                 return true;
             }
             catch (Exception exception)
             {
-                State = ConfigurationState.failure;
+                State = ConfigurationState.Failure;
                 Description = Resources.IDS_STEP_AUTHENTICATE_FAILED;
-                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.failure,
+                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.Failure,
                     new Inline[]
                     {
                         new Run(string.Format(Resources.IDS_STEP_AUTHENTICATE_DETAILS_ERROR, m_connection.SelectedApplicationId, exception.Message)),
@@ -76,7 +76,7 @@ namespace SolraBex.Connections.Office365.ViewModels
         {
             Description = Resources.IDS_STEP_AUTHENTICATE_NOTSTARTED;
             DetailsViewModel = null;
-            State = ConfigurationState.notStarted;
+            State = ConfigurationState.NotStarted;
         }
 
         private readonly Office365ConnectionModel m_connection;

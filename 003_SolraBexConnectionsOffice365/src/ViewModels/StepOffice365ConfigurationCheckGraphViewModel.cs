@@ -38,27 +38,27 @@ namespace SolraBex.Connections.Office365.ViewModels
         {
             try
             {
-                State = ConfigurationState.pending;
+                State = ConfigurationState.InProgress;
                 Description = Resources.IDS_STEP_CHECK_GRAPH_INPROGRESS;
 
                 await m_checkAction.CheckAsync(m_connection, cancellationToken);
 
                 Description = Resources.IDS_STEP_CHECK_GRAPH_FINISHED;
-                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.success,
+                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.Finished,
                     new Inline[]
                     {
                         new Run(string.Format(Resources.IDS_STEP_CHECK_GRAPH_DETAILS_SUCCESS, m_connection.SelectedApplicationId))
                     });
                 // Success is published after the description and details so bound views update in
                 // one consistent pass.
-                State = ConfigurationState.success;
+                State = ConfigurationState.Finished;
                 return true;
             }
             catch (Exception exception)
             {
-                State = ConfigurationState.failure;
+                State = ConfigurationState.Failure;
                 Description = Resources.IDS_STEP_CHECK_GRAPH_ERROR;
-                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.failure,
+                DetailsViewModel = new DlgConfigurationStepDetailsViewModel(ConfigurationState.Failure,
                     new Inline[]
                     {
                         new Run   (string.Format(Resources.IDS_STEP_CHECK_GRAPH_DETAILS_ERROR, m_connection.SelectedApplicationId, exception.Message)),
@@ -76,7 +76,7 @@ namespace SolraBex.Connections.Office365.ViewModels
         {
             Description = Resources.IDS_STEP_CHECK_GRAPH_NOTSTARTED;
             DetailsViewModel = null;
-            State = ConfigurationState.notStarted;
+            State = ConfigurationState.NotStarted;
         }
 
         private readonly Office365ConnectionModel m_connection;

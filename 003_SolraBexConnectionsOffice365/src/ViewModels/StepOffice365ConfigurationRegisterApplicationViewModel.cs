@@ -40,7 +40,7 @@ namespace SolraBex.Connections.Office365.ViewModels
         {
             try
             {
-                State = ConfigurationState.pending;
+                State = ConfigurationState.InProgress;
                 Description = Resources.IDS_STEP_REGISTER_INPROGRESS;
                 // The certificate must exist before the install call, which takes it as the
                 // credential of the new application.
@@ -60,12 +60,12 @@ namespace SolraBex.Connections.Office365.ViewModels
                 // Built after the model fields are set because the success text reads the tenant
                 // and application id from the model.
                 DetailsViewModel = GetSuccessDetails();
-                State = ConfigurationState.success;
+                State = ConfigurationState.Finished;
                 return true;
             }
             catch (Exception exception)
             {
-                State = ConfigurationState.failure;
+                State = ConfigurationState.Failure;
                 Description = Resources.IDS_STEP_REGISTER_ERROR;
                 // Cancellation yields null details, so a cancelled run shows only the error
                 // description with no message or link.
@@ -77,7 +77,7 @@ namespace SolraBex.Connections.Office365.ViewModels
         {
             Description = Resources.IDS_STEP_REGISTER_NOTSTARTED;
             DetailsViewModel = null;
-            State = ConfigurationState.notStarted;
+            State = ConfigurationState.NotStarted;
         }
         /// <summary>
         /// Returns null for cancellation so the user is not shown a cancellation as a registration
@@ -88,7 +88,7 @@ namespace SolraBex.Connections.Office365.ViewModels
             if (exception is OperationCanceledException operationCanceledException)
                 return null;
 
-            return new DlgConfigurationStepDetailsViewModel(ConfigurationState.failure,
+            return new DlgConfigurationStepDetailsViewModel(ConfigurationState.Failure,
                 new Inline[] 
                 { 
                     new Run   (string.Format(Resources.IDS_STEP_REGISTER_DETAILS_ERROR, m_applicationCreateRequest.ApplicationName, m_connection.AutomaticConfiguration.TenantId, exception.Message)),
@@ -102,7 +102,7 @@ namespace SolraBex.Connections.Office365.ViewModels
         /// </summary>
         protected DlgConfigurationStepDetailsViewModel GetSuccessDetails()
         {
-            return new DlgConfigurationStepDetailsViewModel(ConfigurationState.success,
+            return new DlgConfigurationStepDetailsViewModel(ConfigurationState.Finished,
                 new Inline[]
                 {
                     new Run(string.Format(Resources.IDS_STEP_REGISTER_DETAILS_SUCCESS, m_applicationCreateRequest.ApplicationName, m_connection.AutomaticConfiguration.TenantId, m_connection.AutomaticConfiguration.ApplicationDesc.ApplicationId)),
