@@ -1,4 +1,4 @@
-using EVVEREL.Common;
+using ER.Shared.Common;
 using EVVEREL.Patterns;
 using SolraBex.Common;
 using ER.Shared.Settings.Filters;

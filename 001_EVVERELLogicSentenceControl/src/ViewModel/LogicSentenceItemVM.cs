@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
-using EVVEREL.Common;
+using ER.Shared.Common;
 using EVVEREL.LogicSentenceControl.ValueControls;
 using EVVEREL.LogicSentenceControl.View;
 using EVVEREL.Patterns;
