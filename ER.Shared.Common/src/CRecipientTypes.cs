@@ -15,8 +15,23 @@ namespace ER.Shared.Common
     {
     }
 
+    /// <summary>
+    /// A sender or recipient of a message.
+    /// </summary>
     public interface IEmailPerson
     {
+    }
+
+    /// <summary>
+    /// The recipients of a message.
+    /// </summary>
+    public interface IRecipientsCollection
+    {
+        void ForEach(Action<IEmailPerson> action);
+
+        void Clear();
+
+        void Add(IEmailPerson person);
     }
 
     [Serializable]
