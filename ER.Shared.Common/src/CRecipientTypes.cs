@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ER.Shared.AD;
 
 namespace ER.Shared.Common
 {
@@ -20,6 +21,7 @@ namespace ER.Shared.Common
     /// </summary>
     public interface IEmailPerson
     {
+        UserAddress Address { get; }
     }
 
     /// <summary>
