@@ -156,6 +156,10 @@ namespace ER.Shared.AD
             {
                 return new ADValueInteger(Convert.ToInt32(values[0], CultureInfo.InvariantCulture));
             }
+            if (values.Count == 1 && values[0] is byte[])
+            {
+                return new ADValueBinary((byte[])values[0]);
+            }
             return new ADValueString(values.Cast<object>().Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)));
         }
 

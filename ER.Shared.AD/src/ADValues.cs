@@ -59,4 +59,17 @@ namespace ER.Shared.AD
             return Value.ToString();
         }
     }
+
+    /// <summary>
+    /// A binary property, such as a photo.
+    /// </summary>
+    public class ADValueBinary : IADValue
+    {
+        public ADValueBinary(byte[] value)
+        {
+            Value = value;
+        }
+
+        public byte[] Value { get; private set; }
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using ER.Shared.Common;
 using ER.Shared.Placeholders.Utils;
 using ER.Shared.RulesProcessor.Parser;
 

@@ -1,5 +1,6 @@
 using ER.Shared.Common;
 using C2Common;
+using C2Common.LogFile;
 
 namespace ER.Shared.RulesProcessor.Services
 {
