@@ -1,4 +1,4 @@
-using Common;
+using ER.Shared.Common;
 
 namespace ExchangeRulesLib
 {

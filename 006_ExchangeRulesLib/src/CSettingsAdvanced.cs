@@ -1,5 +1,5 @@
 using System;
-using Common;
+using ER.Shared.Common;
 
 namespace ExchangeRulesLib
 {

@@ -1,4 +1,5 @@
 using System;
+using Common = ER.Shared.Common;
 using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;

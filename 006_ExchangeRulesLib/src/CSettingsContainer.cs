@@ -1,5 +1,5 @@
 using System;
-using Common;
+using ER.Shared.Common;
 using System.IO;
 using ER.Shared.Settings;
 using ER.Shared.Settings.Scheduler;

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using Common;
+using ER.Shared.Common;
 using ER.Shared.Settings;
 
 namespace ExchangeRulesLib

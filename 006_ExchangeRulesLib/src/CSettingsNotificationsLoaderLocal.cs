@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using ER.Shared.Settings.Conditions.UserFilters;
-using Common;
+using ER.Shared.Common;
 
 namespace ExchangeRulesLib
 {

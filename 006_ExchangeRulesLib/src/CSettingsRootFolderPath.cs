@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using ER.Shared.Common;
-using Common;
+using ER.Shared.Common;
 
 namespace ExchangeRulesLib
 {

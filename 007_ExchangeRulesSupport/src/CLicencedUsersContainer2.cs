@@ -1,6 +1,6 @@
 using System;
-using AD;
-using Common;
+using ER.Shared.AD;
+using ER.Shared.Common;
 using ER.Shared.Html;
 using ER.Shared.RulesProcessor;
 using ER.Shared.Settings;
