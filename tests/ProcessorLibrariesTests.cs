@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using C2Common;
+using ER.Shared.Common;
+using ER.Shared.RulesProcessor.Services;
+using ER.Shared.Settings;
+using ER.Shared.Settings.Conditions;
+using ER.Shared.Settings.Conditions.UserFilters;
+using ER.Shared.Settings.Scheduler;
+using ExchangeRulesLib;
+using Xunit;
+
+namespace Backend.Tests
+{
+    // J10 (settings stored and loaded) and the schedule half of J1 (parts 006 and 012).
+    public class ProcessorLibrariesTests
+    {
+        [Fact]
+        public void SettingsAreStoredLoadedAndSignalled()
+        {
+            CSettingsContainer settings = new CSettingsContainer();
+            CRuleDesc rule = new CRuleDesc("Disclaimer for sales", true);
+            CRuleConditionSenderIs senderIs = new CRuleConditionSenderIs();
+            senderIs.Filters.Add(new CUserFilterSmtpAddress("*@example.com", true));
+            rule.Conditions.Add(senderIs);
+            settings.RulesContainer.Add(rule);
+            settings.AdvancedSettings.SplitMessages = true;
+
+            CSettingsLoaderLocal loader = new CSettingsLoaderLocal(EnumSettingsFolderLocation.locationExport);
+            CSettingsChangeKey key = new CSettingsChangeKey(CProductConfig.ProductName);
+            loader.Store(settings);
+
+            Assert.True(key.CheckIfKeysChanged());
+            CSettingsContainer loaded = new CSettingsLoaderLocal(EnumSettingsFolderLocation.locationExport).Load();
+            CRuleDesc loadedRule = loaded.RulesContainer.Single();
+            Assert.Equal(rule.ID, loadedRule.ID);
+            Assert.Equal("Disclaimer for sales", loadedRule.Name);
+            Assert.Equal("*@example.com", ((CUserFilterSmtpAddress)((CRuleConditionSenderIs)loadedRule.Conditions.Single()).Filters[0]).Addresses.ToString());
+            Assert.True(loaded.AdvancedSettings.SplitMessages);
+        }
+
+        private static bool Fits(IScheduleDesc desc, DateTime date)
+        {
+            CServiceScheduler scheduler = new CServiceScheduler();
+            scheduler.Proceed(desc, date);
+            return scheduler.Result;
+        }
+
+        [Fact]
+        public void SimpleRangeHoldsItsTimePoints()
+        {
+            CScheduleSimpleFromToDesc desc = new CScheduleSimpleFromToDesc();
+            desc.Add(new CRuleDateRange(new DateTime(2026, 3, 1, 8, 0, 0), new DateTime(2026, 3, 5, 18, 0, 0)));
+            Assert.True(Fits(desc, new DateTime(2026, 3, 5, 17, 0, 0)));
+            Assert.False(Fits(desc, new DateTime(2026, 3, 5, 19, 0, 0)));
+        }
+
+        [Fact]
+        public void DateRangeAndTimeWindowBoundEverySchedule()
+        {
+            CScheduleYearlyDesc desc = new CScheduleYearlyDesc { Months = new List<EnumMonths> { EnumMonths.March } };
+            desc.RangeStart = new DateTime(2026, 3, 2);
+            desc.RangeType = CScheduleTimeAndRangeDesc.EnumRangeType.EndBy;
+            desc.RangeEnd = new DateTime(2026, 3, 20);
+            desc.TimeType = CScheduleTimeAndRangeDesc.EnumTimeType.Range;
+
+            Assert.True(Fits(desc, new DateTime(2026, 3, 10, 12, 0, 0)));
+            Assert.False(Fits(desc, new DateTime(2026, 3, 1, 12, 0, 0)));
+            Assert.False(Fits(desc, new DateTime(2026, 3, 21, 12, 0, 0)));
+            Assert.False(Fits(desc, new DateTime(2026, 3, 10, 18, 0, 0)));
+        }
+
+        [Fact]
+        public void DailyScheduleRunsOnWeekdaysOrEveryXDays()
+        {
+            CScheduleDailyDesc weekdays = new CScheduleDailyDesc(CScheduleDailyDesc.EnumDailyTrigger.OnWeekdays, 1);
+            Assert.True(Fits(weekdays, new DateTime(2026, 12, 11)));
+            Assert.False(Fits(weekdays, new DateTime(2026, 12, 12)));
+
+            CScheduleDailyDesc everyThird = new CScheduleDailyDesc(CScheduleDailyDesc.EnumDailyTrigger.EveryXDays, 3) { LastDayCheck = new DateTime(2026, 12, 1) };
+            Assert.False(Fits(everyThird, new DateTime(2026, 12, 3)));
+            Assert.True(Fits(everyThird, new DateTime(2026, 12, 4)));
+            Assert.False(Fits(everyThird, new DateTime(2026, 12, 5)));
+            Assert.True(Fits(everyThird, new DateTime(2026, 12, 7)));
+        }
+
+        [Fact]
+        public void WeeklyScheduleRunsOnItsDaysEveryNthWeek()
+        {
+            CScheduleWeeklyDesc desc = new CScheduleWeeklyDesc { Interval = 2, LastDateCheck = new DateTime(2026, 11, 30) };
+            desc.DaysOfWeek.Add(DayOfWeek.Monday);
+            Assert.False(Fits(desc, new DateTime(2026, 12, 7)));
+            Assert.False(Fits(desc, new DateTime(2026, 12, 15)));
+            Assert.True(Fits(desc, new DateTime(2026, 12, 14)));
+        }
+
+        [Fact]
+        public void MonthlyScheduleNeedsMonthAndDayIncludingTheLastDay()
+        {
+            CScheduleMonthlyDesc desc = new CScheduleMonthlyDesc
+            {
+                Months = new List<EnumMonths> { EnumMonths.February },
+                Days = new List<EnumDays> { EnumDays.Day10, EnumDays.LastDay }
+            };
+            Assert.True(Fits(desc, new DateTime(2026, 2, 10)));
+            Assert.True(Fits(desc, new DateTime(2024, 2, 29)));
+            Assert.False(Fits(desc, new DateTime(2024, 2, 28)));
+            Assert.False(Fits(desc, new DateTime(2026, 3, 10)));
+        }
+    }
+}
