@@ -24,7 +24,7 @@ namespace Agent
         {
             Config config = Config.Load();
             Registry = new CRegistryConfig();
-            TypeActivator = new TypeActivator(Path.GetDirectoryName(typeof(CAgentFactory).Assembly.Location));
+            TypeActivator = new TypeActivator(Path.GetDirectoryName(new System.Uri(typeof(CAgentFactory).Assembly.CodeBase).LocalPath));
             m_strLogsFolder = Path.Combine(new CSettingsRootFolderPath(EnumSettingsFolderLocation.locationDefault).Value, "Logs");
             Directory.CreateDirectory(m_strLogsFolder);
             Context = new CRulesProcessorContext(Registry,

@@ -12,7 +12,7 @@ namespace Agent
     [DataContract(Namespace = "http://www.calnelia.com")]
     public class Config
     {
-        public const string RelativePath = @"CalneLia Exchange Rules\Config\Agent.xml";
+        public static readonly string RelativePath = Path.Combine("CalneLia Exchange Rules", "Config", "Agent.xml");
 
         /// <summary>
         /// The directory the agent asks about senders and recipients, e.g.

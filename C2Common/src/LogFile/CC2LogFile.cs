@@ -4,9 +4,9 @@ using System.IO;
 namespace C2Common.LogFile
 {
     /// <summary>
-    /// Appends time-stamped lines to a text file. A message is written when its level is at or
-    /// below the file's level; errors and exceptions are always written. A plain info message has
-    /// the Info level.
+    /// Appends time-stamped lines to a text file. An info message is written when its level is at
+    /// or below the file's level (a plain one has the Info level); errors and exceptions are always
+    /// written.
     /// </summary>
     public class CC2LogFile : IC2LogFile2
     {
@@ -32,18 +32,18 @@ namespace C2Common.LogFile
         {
             if (level <= Level)
             {
-                Write(level.ToString(), strMessage);
+                Write("INFO", strMessage);
             }
         }
 
         public void LogErrorMessage(string strMessage)
         {
-            Write(EnumC2LogFileLevel.ERROR.ToString(), strMessage);
+            Write("ERROR", strMessage);
         }
 
         public void LogException(Exception ex, string strMessage)
         {
-            Write(EnumC2LogFileLevel.ERROR.ToString(), string.Format("{0} {1}", strMessage, ex));
+            Write("ERROR", string.Format("{0} {1}", strMessage, ex));
         }
 
         private void Write(string strLevel, string strMessage)
