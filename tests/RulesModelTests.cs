@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using C2Common.Multimethods;
 using ER.Shared.Common;
 using ER.Shared.Settings;
@@ -47,6 +49,23 @@ namespace Backend.Tests
             Assert.Single(rules);
 
             Assert.Equal("Sender is  Email address:  *@example.com ", first.Conditions.First().Description.ToString());
+        }
+
+        [Fact]
+        public void RenamingARuleBackKeepsItsFolderOnSave()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            CRuleDescContainer rules = new CRuleDescContainer();
+            CRuleDesc rule = NewRule("Alpha", "a@example.com");
+            rules.Add(rule);
+            rules.Rename(rule, "Beta");
+            rules.Rename(rule, "Alpha ");
+
+            StreamingContext context = new StreamingContext(StreamingContextStates.File, new CSerializationAdditionalData(Path.Combine(dir, "ExchangeRules.dat")));
+            new BinaryFormatter(null, context).Serialize(new MemoryStream(), rules);
+
+            Assert.True(File.Exists(Path.Combine(dir, "Alpha-" + rule.ID, "rule.dat")));
         }
 
         [Fact]

@@ -64,12 +64,15 @@ namespace Backend.Tests
             Assert.Equal(ConfigurationState.Finished, steps.State);
         }
 
+        // The expected state is passed as a number: xunit reads the attributes of a data type's
+        // assembly, and SolraBex.Controls' ThemeInfo (WPF) cannot be loaded under Mono.
         [Theory]
-        [InlineData(false, false, ConfigurationState.Failure)]
-        [InlineData(true, false, ConfigurationState.Finished)]
-        [InlineData(true, true, ConfigurationState.Warning)]
-        public async Task StepRunnerGoesOnAfterANonCriticalStepAndCountsWarningsOnlyWhenAsked(bool bWarnInsteadOfFail, bool bSupportsWarning, ConfigurationState expected)
+        [InlineData(false, false, (int)ConfigurationState.Failure)]
+        [InlineData(true, false, (int)ConfigurationState.Finished)]
+        [InlineData(true, true, (int)ConfigurationState.Warning)]
+        public async Task StepRunnerGoesOnAfterANonCriticalStepAndCountsWarningsOnlyWhenAsked(bool bWarnInsteadOfFail, bool bSupportsWarning, int nExpected)
         {
+            var expected = (ConfigurationState)nExpected;
             var ran = new List<string>();
             var steps = new CtrlConfigurationStepsViewModel(new[]
             {

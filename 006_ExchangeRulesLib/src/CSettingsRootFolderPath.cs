@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using ER.Shared.Common;
-using ER.Shared.Common;
 
 namespace ExchangeRulesLib
 {

@@ -245,11 +245,11 @@ namespace ER.Shared.Settings
                 }
             }
 
-            // Delete rules dirs that were removed from the collection
+            // Delete rules dirs that were removed from the collection, except those a current rule was just written to
             foreach (string strRuleToDelete in m_rulesRemoved)
             {
                 string strRuleDir = Path.Combine(strAppDir, strRuleToDelete);
-                if (Directory.Exists(strRuleDir))
+                if (Directory.Exists(strRuleDir) && !listRulesDirs.Contains(strRuleToDelete, StringComparer.OrdinalIgnoreCase))
                 {
                     Directory.Delete(strRuleDir, true);
                 }
