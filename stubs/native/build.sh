@@ -4,8 +4,8 @@
 # beside the assemblies that import them, so run this before `dotnet build`/`dotnet test`.
 set -euo pipefail
 cd "$(dirname "$0")"
-if ! dpkg -s gcc make >/dev/null 2>&1; then
+if ! dpkg -s gcc make openssl libzip-dev libssl-dev >/dev/null 2>&1; then
   apt-get update -qq
-  DEBIAN_FRONTEND=noninteractive apt-get install -y -qq gcc make >/dev/null
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -qq gcc make openssl libzip-dev libssl-dev >/dev/null
 fi
 make -s
