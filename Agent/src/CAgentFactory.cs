@@ -63,8 +63,10 @@ namespace Agent
 
         private void LoadSettings()
         {
-            m_settings = new CSettingsLoaderLocal().Load();
+            CSettingsLoaderLocal loader = new CSettingsLoaderLocal();
+            m_settings = loader.Load();
             Context.AgentLogFile = new CAgentLogFile(m_strLogsFolder, m_settings.LogFile.LogLevel, m_settings.LogFile.MaxLogCount);
+            Context.CheckLicence(loader.GetConfFilePath());
         }
     }
 }

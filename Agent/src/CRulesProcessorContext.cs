@@ -1,3 +1,5 @@
+using System;
+using ER.Native.Lib.Interop.Licensing;
 using ER.Shared.AD;
 using ER.Shared.Common;
 using ER.Shared.RulesProcessor;
@@ -35,12 +37,34 @@ namespace Agent
             get { return true; }
         }
 
-        public IDemoMarkers DemoMarkers { get; } = new CDemoMarkers();
+        public IDemoMarkers DemoMarkers { get; private set; }
+
+        public ILicensedUsersContainer LicensedUsers { get; private set; }
 
         /// <summary>
-        /// No licence has been validated, so no seat is licensed.
+        /// Asks the licence of the settings file: the trial markers are added unless a retail licence
+        /// is validated, and the licence's seats are counted. A licensing call that fails leaves the
+        /// product unlicensed.
         /// </summary>
-        public ILicensedUsersContainer LicensedUsers { get; } = new CLicencedUsersContainer2(0);
+        public void CheckLicence(string strSettingsFilePath)
+        {
+            LicenseInfo license;
+            try
+            {
+                license = CLicensing.QueryLicenseInfo(strSettingsFilePath);
+                if (license.LicenseType == LicenseType.LICENSE_TYPE_RETAIL)
+                {
+                    license = CLicensing.ValidateLicenseInfo(strSettingsFilePath);
+                }
+            }
+            catch (Exception ex)
+            {
+                AgentLogFile.LogException(ex, "Failed to check the licence.");
+                license = LicenseInfo.CreateEmpty();
+            }
+            DemoMarkers = new CDemoMarkers(license.LicenseType != LicenseType.LICENSE_TYPE_RETAIL);
+            LicensedUsers = new CLicencedUsersContainer2(license.SeatsCount);
+        }
 
         public bool HexHtmlEntities { get; private set; }
     }
@@ -50,10 +74,12 @@ namespace Agent
     /// </summary>
     public class CDemoMarkers : IDemoMarkers
     {
-        public bool AddMarkers
+        public CDemoMarkers(bool bAddMarkers)
         {
-            get { return true; }
+            AddMarkers = bAddMarkers;
         }
+
+        public bool AddMarkers { get; private set; }
 
         public string HtmlMarker
         {

@@ -41,15 +41,6 @@ namespace ER.Shared.RulesProcessor.Actions
 
 			try
 			{
-				// Without user data the raw template is returned and no trial marker is added,
-				// unlike the empty-template path below.
-				if (userData == null)
-				{
-					m_logFile.LogInfoMessage("No data passed to loader. Exiting.", EnumC2LogFileLevel.Debug);
-					m_strDisclaimer = strDisclaimer;
-					return;
-				}
-
 				m_logFile.LogInfoMessage("Creating RTF processor.", EnumC2LogFileLevel.Debug);
 				using (RTF.CRtfProcessor rtf = new RTF.CRtfProcessor())
 				{
@@ -61,17 +52,21 @@ namespace ER.Shared.RulesProcessor.Actions
 						m_logFile.LogInfoMessage("Empty disclaimer passed to loader. Exiting.", EnumC2LogFileLevel.Debug);
 						if (m_bAddDemoMarker)
 						{
-							rtf.InsertRTF(RTF.EnumInsertPosition.AtTheEnd, m_demoMarker);
-							m_strDisclaimer = rtf.GetRTF();
+							m_strDisclaimer = m_demoMarker;
 						}
 						return;
 					}
 
 					rtf.PutRTF(strDisclaimer);
 
-					m_logFile.LogInfoMessage("Replacing placeholders.", EnumC2LogFileLevel.Debug);
+					// Without user data the placeholders stay as they are; the trial marker is
+					// still added.
+					if (userData != null)
+					{
+						m_logFile.LogInfoMessage("Replacing placeholders.", EnumC2LogFileLevel.Debug);
 
-					rtf.ReplacePlaceHolders(new Parser.CParserParams(userData, message, m_logFile, services));
+						rtf.ReplacePlaceHolders(new Parser.CParserParams(userData, message, m_logFile, services));
+					}
 
 					// The marker goes in after placeholder replacement, so the marker text is
 					// never treated as placeholders.
