@@ -65,7 +65,7 @@ namespace Agent
             IRulesProcessorContext context = m_factory.Context;
             try
             {
-                CMessage message = new CMessage(mailItem, source, m_server, m_factory.TypeActivator);
+                CMessage message = new CMessage(mailItem, source, m_server, m_factory.TypeActivator, context);
                 CRulesFinder finder = new CRulesFinder(context, new CExecutorCondition(context), null);
                 IList<CRuleDesc> rules;
                 if (settings.AdvancedSettings.SplitMessages)

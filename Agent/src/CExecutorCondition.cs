@@ -18,7 +18,7 @@ namespace Agent
 {
     /// <summary>
     /// Judges one condition of a rule against a message: "sender is", "recipient is" (any of the
-    /// message's recipients) and keywords in the subject or body.
+    /// message's recipients), keywords in the subject or body, and groups of these.
     /// </summary>
     public class CExecutorCondition : IExecutorCondition
     {
@@ -50,6 +50,15 @@ namespace Agent
             {
                 trace.AddCondition(traceItem);
                 bResult = FindKeywords(((CRuleConditionFindKeywords)condition).Conditions, message);
+            }
+            else if (condition is CRuleConditionsGroup)
+            {
+                // A group holds conditions judged in its own AND/OR mode; their traces go below its own.
+                CRuleConditionsGroup group = (CRuleConditionsGroup)condition;
+                CTraceConditions members = new CTraceConditions { AndMode = group.AndMode };
+                bResult = group.AndMode ? group.All(member => Proceed(member, message, members)) : group.Any(member => Proceed(member, message, members));
+                CTreeNode<CTraceItemCondition> node = trace.AddCondition(traceItem);
+                members.ToList().ForEach(node.Children.Add);
             }
             else
             {

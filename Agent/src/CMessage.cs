@@ -14,7 +14,8 @@ namespace Agent
     /// <summary>
     /// A mail item of the transport as the rules processor sees it. The sender is the envelope
     /// sender, the recipients the envelope recipients; the server's address book tells internal
-    /// addresses from external ones.
+    /// addresses from external ones. The sender gets its distinguished name from the directory, as
+    /// Exchange hands it over for a sender of its own organisation.
     /// </summary>
     public class CMessage : IMessage
     {
@@ -24,18 +25,29 @@ namespace Agent
         private readonly CEmailPerson m_sender;
         private readonly CRecipientsCollection m_recipients = new CRecipientsCollection();
 
-        public CMessage(MailItem mailItem, QueuedMessageEventSource source, SmtpServer server, TypeActivator typeActivator)
+        public CMessage(MailItem mailItem, QueuedMessageEventSource source, SmtpServer server, TypeActivator typeActivator, IRulesProcessorContext context)
         {
             m_mailItem = mailItem;
             m_source = source;
             m_typeActivator = typeActivator;
-            m_sender = new CEmailPerson(mailItem.FromAddress, UserAddress.EnumAddressType.EA_SENDER, server);
+            m_sender = new CEmailPerson(mailItem.FromAddress, SenderDN(mailItem.FromAddress, context), UserAddress.EnumAddressType.EA_SENDER, server);
             foreach (EnvelopeRecipient recipient in mailItem.Recipients)
             {
-                m_recipients.Add(new CEmailPerson(recipient.Address, UserAddress.EnumAddressType.EA_RECIPIENT, server));
+                m_recipients.Add(new CEmailPerson(recipient.Address, string.Empty, UserAddress.EnumAddressType.EA_RECIPIENT, server));
             }
             Body = new CBody(mailItem.Message.Body);
             Attachments = new CAttachmentsCollection(mailItem.Message.Attachments);
+        }
+
+        /// <summary>
+        /// The sender's distinguished name in the directory; empty when it holds no such user or
+        /// can't be asked.
+        /// </summary>
+        private static string SenderDN(RoutingAddress address, IRulesProcessorContext context)
+        {
+            UserAdData user = context.Cache.GetUser(new UserAddress(address.ToString(), string.Empty, UserAddress.EnumAddressType.EA_SENDER, UserAddress.EnumUserLocation.ULOC_UNKNOWN), context.AgentLogFile);
+            IADValue value = user == null ? null : user.Properties.FindValue(ADPropertyNamesContainer.LdapDistinguishedName);
+            return value == null ? string.Empty : value.ToString();
         }
 
         public IEmailPerson Sender
@@ -120,9 +132,9 @@ namespace Agent
 
     public class CEmailPerson : IEmailPerson
     {
-        public CEmailPerson(RoutingAddress address, UserAddress.EnumAddressType type, SmtpServer server)
+        public CEmailPerson(RoutingAddress address, string strDistinguishedName, UserAddress.EnumAddressType type, SmtpServer server)
         {
-            Address = new UserAddress(address.ToString(), string.Empty, type,
+            Address = new UserAddress(address.ToString(), strDistinguishedName, type,
                 server.AddressBook.IsInternal(address) ? UserAddress.EnumUserLocation.ULOC_INTERNAL : UserAddress.EnumUserLocation.ULOC_EXTERNAL);
             RoutingAddress = address;
         }

@@ -143,7 +143,7 @@ namespace ER.Shared.RulesProcessor.RTF
                                     string strUrl = string.Empty;
                                     string strText = string.Empty;
 
-                                    GetPlainTextFromHtmlPlaceholder(phValue.Value, out strText, out strUrl);
+                                    GetPlainTextFromHtmlPlaceholder(phValue.Value, out strUrl, out strText);
                                     nativePlaceholder.SetPlaceholderValueLink(strUrl, strText);
                                 } else
                                     throw new Exception("HTML placeholder value is not supported in RTF format");
