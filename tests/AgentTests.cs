@@ -3,6 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Agent;
+using System.Text.RegularExpressions;
+using ER.Shared.AD;
+using ER.Shared.Common;
+using ER.Shared.Placeholders;
+using ER.Shared.Placeholders.Utils;
 using ER.Shared.Settings;
 using ER.Shared.Settings.Actions;
 using ER.Shared.Settings.Conditions;
@@ -17,7 +22,8 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    // J1, J3, J4, J7, J8 and J10 through the agent as the transport creates it (CalneLia.ER.Agent).
+    // J1 to J8 and J10 through the agent as the transport creates it (CalneLia.ER.Agent), with the
+    // directory stand-in (stubs/ActiveDirectory) running.
     public class AgentTests
     {
         private const string PlainMessage =
@@ -30,9 +36,33 @@ namespace Backend.Tests
             "MIME-Version: 1.0\r\nContent-Type: text/html; charset=utf-8\r\n\r\n" +
             "<html><head><title>x</title></head><body><p>Hello partner</p></body></html>\r\n";
 
+        private const string RtfMessage =
+            "From: John Smith <john.smith@example.com>\r\nTo: partner@other.test\r\nSubject: Offer\r\n" +
+            "MIME-Version: 1.0\r\nContent-Type: text/rtf; charset=us-ascii\r\n\r\n" +
+            "{\\rtf1\\ansi\\ansicpg1252\\deff0{\\fonttbl{\\f0 Arial;}}\\pard\\f0 Hello partner\\par}\r\n";
+
+        private const string Dc = ",DC=example,DC=com";
+
         static AgentTests()
         {
-            new SettingsLoaderT<Config>().Store(Config.RelativePath, new Config { LdapPath = "LDAP://127.0.0.1:1/DC=example,DC=com" });
+            new SettingsLoaderT<Config>().Store(Config.RelativePath, new Config { LdapPath = "LDAP://127.0.0.1:10389/DC=example,DC=com" });
+        }
+
+        // A placeholder as the parsers read it in plain text ({C2Field/blob}); Html and Rtf turn a
+        // template of these into the other formats.
+        private static string Field(IPlaceholderDesc placeholder, string strKind = "C2Field")
+        {
+            return "{" + strKind + "/" + CPlaceholderHelper.PlaceholderToBlob(placeholder) + "}";
+        }
+
+        private static string Html(string strText)
+        {
+            return "<p>" + Regex.Replace(strText, @"\{(C2\w+)/([^}]*)\}", "<span id=$1 alt=\"$2\">{x}</span>") + "</p>";
+        }
+
+        private static string Rtf(string strText)
+        {
+            return "{\\rtf1\\ansi{\\fonttbl{\\f0 Arial;}}\\pard\\f0 " + strText.Replace("{", "\\{").Replace("}", "\\}") + "\\par}";
         }
 
         private static CRuleDesc Rule(string strName, string strDisclaimer, params IRuleConditionDesc[] conditions)
@@ -57,6 +87,20 @@ namespace Backend.Tests
             CRuleConditionSenderIs condition = new CRuleConditionSenderIs();
             condition.Filters.Add(filter);
             return condition;
+        }
+
+        private static CRuleConditionRecipientIs RecipientIs(IUserFilter filter)
+        {
+            CRuleConditionRecipientIs condition = new CRuleConditionRecipientIs();
+            condition.Filters.Add(filter);
+            return condition;
+        }
+
+        private static CRuleConditionsGroup Group(bool bAndMode, params IRuleConditionDesc[] conditions)
+        {
+            CRuleConditionsGroup group = new CRuleConditionsGroup { AndMode = bAndMode };
+            conditions.ToList().ForEach(group.Add);
+            return group;
         }
 
         private static void Store(bool bSplit, params CRuleDesc[] rules)
@@ -101,18 +145,18 @@ namespace Backend.Tests
             CRuleDesc outOfSchedule = Rule("Out of schedule", "D-SCHEDULE");
             outOfSchedule.Schedule = new CScheduleDesc { Active = true, Desc = new CScheduleYearlyDesc { Months = { (C2Common.EnumMonths)((DateTime.Now.Month % 12) + 1) } } };
             CRuleDesc internalSender = Rule("Internal sender", "D-INTERNAL", SenderIs(new CUserFilterInternalUser()));
+            CRuleDesc grouped = Rule("Grouped", "D-GROUPED", Group(false, SenderIs(new CUserFilterSmtpAddress("nobody@example.com", true)), SenderIs(new CUserFilterInternalUser())));
             CRuleDesc excepted = Rule("Excepted", "D-EXCEPTED");
-            CRuleConditionSenderIs exception = new CRuleConditionSenderIs(true);
-            exception.Filters.Add(new CUserFilterSmtpAddress("john.smith@example.com", true));
-            excepted.Exceptions.Add(exception);
+            excepted.Exceptions.Add(Group(true, SenderIs(new CUserFilterSmtpAddress("john.smith@example.com", true)), SenderIs(new CUserFilterInternalUser())));
             CRuleDesc stopping = Rule("Stopping", "D-STOP", SenderIs(new CUserFilterSmtpAddress("*@example.com", true)));
             stopping.ProcessingOptionsIfApplied.StopProcessingAfterMe = true;
             CRuleDesc afterStop = Rule("After stop", "D-AFTER");
-            Store(false, inactive, outOfSchedule, internalSender, excepted, stopping, afterStop);
+            Store(false, inactive, outOfSchedule, internalSender, grouped, excepted, stopping, afterStop);
 
             string strBody = Body(Submit(PlainMessage).Single());
 
             Assert.Contains("D-INTERNAL", strBody);
+            Assert.Contains("D-GROUPED", strBody);
             Assert.Contains("D-STOP", strBody);
             Assert.DoesNotContain("D-INACTIVE", strBody);
             Assert.DoesNotContain("D-SCHEDULE", strBody);
@@ -123,9 +167,7 @@ namespace Backend.Tests
         [Fact]
         public void SplitMessageGivesEachRecipientGroupItsRules()
         {
-            CRuleConditionRecipientIs externalRecipient = new CRuleConditionRecipientIs();
-            externalRecipient.Filters.Add(new CUserFilterExternalUser());
-            Store(true, Rule("External recipients", "D-EXTERNAL", externalRecipient));
+            Store(true, Rule("External recipients", "D-EXTERNAL", RecipientIs(new CUserFilterExternalUser())));
 
             MailItem[] items = Submit(PlainMessage);
 
@@ -196,6 +238,94 @@ namespace Backend.Tests
             Assert.DoesNotContain("D-AND", strBody);
             Assert.Contains("D-OR", strBody);
             Assert.Contains("D-EMPTY", strBody);
+        }
+
+        [Fact]
+        public void SenderAndRecipientFiltersAreJudgedAgainstTheDirectory()
+        {
+            ADPropertyCompareCriteria department = new ADPropertyCompareCriteria { new ADPropertyCompareCriterion {
+                PropertyName = new ADPropertyName("department", "Department"), PropertyValue = new ADValueString(new[] { "sales" }), ComparsionType = EnumComparsionType.ceqContains } };
+            Store(false,
+                Rule("Sender in OU", "D-OU", SenderIs(new CUserFilterOrganizationalUnit("OU=Sales" + Dc))),
+                Rule("Sender is John", "D-JOHN", SenderIs(new CUserFilterAdUser("CN=John Smith,OU=Europe,OU=Sales" + Dc))),
+                Rule("Sender is Alice", "D-ALICE", SenderIs(new CUserFilterAdUser("CN=Alice Brown,OU=IT" + Dc))),
+                Rule("Sender in nested group", "D-ALLSTAFF", SenderIs(new CUserFilterAdGroup("CN=All Staff,OU=Groups" + Dc))),
+                Rule("Sender in other group", "D-ADMINS", SenderIs(new CUserFilterAdGroup("CN=IT Admins,OU=Groups" + Dc))),
+                Rule("Recipient in group", "D-TOADMINS", RecipientIs(new CUserFilterAdGroup("CN=IT Admins,OU=Groups" + Dc))),
+                Rule("Sender property", "D-DEPARTMENT", SenderIs(new CUserFilterAdProperty(department))),
+                Rule("Sender alias", "D-ALIAS", SenderIs(new CUserFilterSmtpAddress("john@sales.example.com", false))),
+                Rule("Sender disabled", "D-SENDERDISABLED", SenderIs(new CUserFilterDisabledInAD())),
+                Rule("Recipient disabled", "D-TODISABLED", RecipientIs(new CUserFilterDisabledInAD())),
+                Rule("Sender not in AD", "D-SENDERUNKNOWN", SenderIs(new CUserFilterNotExistingInAD())),
+                Rule("Recipient not in AD", "D-TOUNKNOWN", RecipientIs(new CUserFilterNotExistingInAD())),
+                Rule("All users", "D-EVERYONE", SenderIs(new CUserFilterAllUsers())));
+
+            string strBody = Body(Submit(PlainMessage.Replace("Cc: alice.brown@example.com", "Cc: alice.brown@example.com, bob.old@example.com")).Single());
+
+            foreach (string strApplied in new[] { "D-OU", "D-JOHN", "D-ALLSTAFF", "D-TOADMINS", "D-DEPARTMENT", "D-ALIAS", "D-TODISABLED", "D-TOUNKNOWN", "D-EVERYONE" })
+                Assert.Contains(strApplied, strBody);
+            foreach (string strSkipped in new[] { "D-ALICE", "D-ADMINS", "D-SENDERDISABLED", "D-SENDERUNKNOWN" })
+                Assert.DoesNotContain(strSkipped, strBody);
+        }
+
+        [Fact]
+        public void PlaceholdersAreFilledInEachFormatAndEmptyRtBlocksDropped()
+        {
+            string strTemplate = Field(new CPlaceholderSenderProperty("title")) + " / " + Field(new CPlaceholderMessageSubject()) + " / " + Field(new CPlaceholderRecipientAddress())
+                + Field(new CPlaceholderRtOpenTag(), "C2RTOpen") + " Tel " + Field(new CPlaceholderSenderProperty("telephoneNumber")) + Field(new CPlaceholderRtCloseTag(), "C2RTClose")
+                + Field(new CPlaceholderRtOpenTag(), "C2RTOpen") + " Fax " + Field(new CPlaceholderSenderProperty("facsimileTelephoneNumber")) + Field(new CPlaceholderRtCloseTag(), "C2RTClose");
+            CRuleDesc rule = Rule("Placeholders", "");
+            CRuleActionInsertDisclaimer action = (CRuleActionInsertDisclaimer)rule.Actions.Single();
+            action.TextTemplates.Bottom.ParserReadyTemplateText = strTemplate;
+            action.HtmlTemplates.Top.Visible = false;
+            action.HtmlTemplates.Bottom.TemplateText = Html(strTemplate);
+            action.RtfTemplates.Top.Visible = false;
+            action.RtfTemplates.Bottom.TemplateText = Rtf(strTemplate);
+            Store(false, rule);
+            CAgentFactory factory = new CAgentFactory();
+
+            foreach (string strMessage in new[] { PlainMessage, HtmlMessage, RtfMessage })
+            {
+                string strBody = Body(Submit(strMessage, factory).Single());
+                Assert.Matches(@"Sales Manager / (Quarterly o|O)ffer / partner@other.test(; alice.brown@example.com)? Tel \+44 20 7946 0001", strBody);
+                Assert.DoesNotContain("Fax", strBody);
+            }
+        }
+
+        [Fact]
+        public void RtfMessageGetsItsDisclaimersWithLinksTheRightWayRound()
+        {
+            CRuleDesc rule = Rule("Rich text", "");
+            CRuleActionInsertDisclaimer action = (CRuleActionInsertDisclaimer)rule.Actions.Single();
+            action.RtfTemplates.Top.TemplateText = Rtf("D-TOP");
+            action.RtfTemplates.Bottom.TemplateText = Rtf("Mail " + Field(new CPlaceholderSenderEmailAsLink()));
+            Store(false, rule);
+
+            string strBody = Body(Submit(RtfMessage).Single());
+
+            Assert.True(strBody.IndexOf("D-TOP") < strBody.IndexOf("Hello partner"));
+            Assert.Matches(@"Hello partner[\s\S]*Mail \{\\field\{\\\*\\fldinst HYPERLINK ""mailto:john.smith@example.com""\}\{\\fldrslt\{\\ul john.smith@example.com\}", strBody);
+        }
+
+        [Fact]
+        public void TemplateRotatingAndQrImagesArriveAsInlineAttachments()
+        {
+            string strFolder = Path.Combine(Path.GetTempPath(), "er-agent-images");
+            Directory.CreateDirectory(strFolder);
+            File.WriteAllBytes(Path.Combine(strFolder, "logo.png"), Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+            CRuleDesc rule = Rule("Images", "");
+            ((CRuleActionInsertDisclaimer)rule.Actions.Single()).HtmlTemplates.Bottom.TemplateText = "<p><img src=\"" + Path.Combine(strFolder, "logo.png") + "\">"
+                + Html(Field(new CPlaceholderRotatingImage { FolderPath = strFolder }) + Field(new CPlaceholderQRCode { QRCodeTemplate = "D-QR" })) + "</p>";
+            Store(false, rule);
+
+            MailItem mailItem = Submit(HtmlMessage).Single();
+            MemoryStream saved = new MemoryStream();
+            mailItem.Save(saved);
+            MimeKit.MimeMessage mime = MimeKit.MimeMessage.Load(new MemoryStream(saved.ToArray()));
+
+            Assert.Equal(3, mime.BodyParts.OfType<MimeKit.MimePart>().Count(p => p.ContentId != null && p.ContentDisposition.Disposition == "inline"
+                && mime.HtmlBody.Contains("src=\"cid:" + p.ContentId + "\"")));
         }
     }
 }

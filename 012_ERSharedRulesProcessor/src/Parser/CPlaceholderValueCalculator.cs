@@ -276,13 +276,15 @@ namespace ER.Shared.RulesProcessor.Parser
         }
 
         /// <summary>
-        /// One of the matching files: in turn (the sequential counter of the folder) or at random.
+        /// One of the files matching the mask ("*.png; *.gif"): in turn (the sequential counter of
+        /// the folder) or at random.
         /// </summary>
         private string RotatingFile(string strFolder, string strMask, bool bSubfolders, bool bSequential)
         {
             if (!Directory.Exists(strFolder))
                 return null;
-            string[] files = Directory.GetFiles(strFolder, strMask, bSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+            string[] files = strMask.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).SelectMany(mask =>
+                Directory.GetFiles(strFolder, mask.Trim(), bSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)).Distinct().ToArray();
             if (files.Length == 0)
                 return null;
             Array.Sort(files, StringComparer.OrdinalIgnoreCase);

@@ -188,9 +188,9 @@ namespace ER.Shared.RulesProcessor.Parser
 
         private void Proceed(CTextFragmentImage fragment)
         {
-            // The path is lower-cased and stripped of quotes before it is resolved; the
-            // replacement below searches for the raw FilePath, not this normalised form.
-            string strImagePath = fragment.FilePath.ToLower().Trim(new char[] { ' ', '\"', '\'' });
+            // The path is stripped of quotes before it is resolved; the replacement below
+            // searches for the raw FilePath, not this normalised form.
+            string strImagePath = fragment.FilePath.Trim(new char[] { ' ', '\"', '\'' });
             if (!string.IsNullOrEmpty(this.m_strHtmlWorkingDir))
                 strImagePath = Path.Combine(this.m_strHtmlWorkingDir, strImagePath);
 
@@ -247,7 +247,7 @@ namespace ER.Shared.RulesProcessor.Parser
                 path = pathBuilder.ToString();
 
             // validate path exists
-            path = path.Replace('/', '\\');
+            path = path.Replace('/', '\\').Replace('\\', Path.DirectorySeparatorChar);
             if (!File.Exists(path))
                 return false;
 
