@@ -24,6 +24,7 @@ namespace Backend.Tests
 {
     // J1 to J8 and J10 through the agent as the transport creates it (CalneLia.ER.Agent), with the
     // directory stand-in (stubs/ActiveDirectory) running.
+    [Collection("Agent settings")]
     public class AgentTests
     {
         private const string PlainMessage =

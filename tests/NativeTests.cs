@@ -19,7 +19,7 @@ namespace Backend.Tests
 {
     // J18, J19 and J9 through part 014's wrappers over the native library's stand-in, and the agent.
     // Runs in AgentTests' collection: both store the agent's settings file.
-    [Collection("Test collection for Backend.Tests.AgentTests")]
+    [Collection("Agent settings")]
     public class NativeTests
     {
         private static string NewFolder()
