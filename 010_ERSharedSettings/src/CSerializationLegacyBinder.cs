@@ -247,8 +247,9 @@ namespace ER.Shared.Settings
                 case  "AD.IADValue":
                 case  "AD.IADValueInteger":
                 case  "AD.EnumADPropertyType":
+                    // The directory types now live in namespace ER.Shared.AD.
                     type = Type.GetType(
-                        string.Format("{0}, {1}", typeName, "ER.Shared.AD")
+                        string.Format("ER.Shared.{0}, {1}", typeName, "ER.Shared.AD")
                     );
                     break;
             }

@@ -23,9 +23,6 @@ namespace SettingsConverter.ExchangeRules1
 			m_placeholders.Add("[Display name]");
 			m_placeholders.Add("[Description]");
 			m_placeholders.Add("[Office]");
-			// "[Description]" appears twice; the second pass finds no text left to replace but
-			// still registers another placeholder when the original content had it.
-			m_placeholders.Add("[Description]");
 			m_placeholders.Add("[Phone]");
 			m_placeholders.Add("[E-mail]");
 			m_placeholders.Add("[Web page]");

@@ -5,11 +5,8 @@ using ER.Shared.Settings;
 using ER.Shared.Settings.Disclaimers;
 using ER.Shared.Settings.Filters;
 using ExchangeRulesLib;
-using ExchangeRulesSupport;
 using Legacy.Version29.SentItemsUpdate;
-using Settings;
-using Settings.Actions;
-using Settings.Advanced;
+using ER.Shared.Settings.Actions;
 using SettingsConverter.Common;
 using SettingsConverter.ExchangeRules1.Extensions;
 using System;
@@ -121,9 +118,7 @@ namespace SettingsConverter.ExchangeRules1
 					excludedCondRecipients.Add(new FilterOr());
 				}
 
-				// Excluded recipients are wrapped in FilterNot and typed as Sender, unlike the
-				// other three lists.
-				excludedCondRecipients.Add(new FilterNot(entry.Convert(EnumPersonType.Sender)));
+				excludedCondRecipients.Add(entry.Convert(EnumPersonType.Recipient));
 			}
 
 			if (excludedCondRecipients.Count > 0)
@@ -137,8 +132,7 @@ namespace SettingsConverter.ExchangeRules1
 					includedCondSenders.Add(new FilterOr());
 				}
 
-				// Accepted senders are typed as Recipient here.
-				includedCondSenders.Add(entry.Convert(EnumPersonType.Recipient));
+				includedCondSenders.Add(entry.Convert(EnumPersonType.Sender));
 			}
 
 			if (includedCondSenders.Count > 0)
@@ -173,7 +167,7 @@ namespace SettingsConverter.ExchangeRules1
 		/// </summary>
 		private IRuleActionDesc CreateInsertDisclaimerActionFromOldRule(CRuleDescDisclaimer rule)
 		{
-			var action = new ActionApplyInsertDisclaimer();
+			var action = new ActionApplyMessageComposition();
 			string strTemplatePurePath = rule.PureTextDisclaimerTemplatePath;
 
 			// A stored path that no longer exists is retried by file name under Templates beside
@@ -208,11 +202,10 @@ namespace SettingsConverter.ExchangeRules1
 			action.CompositionLayout.PureText.Bottom.Content = placeholdersConverter.Proceed(strPureText, action.CompositionLayout.PureText.Placeholders);
 			action.CompositionLayout.Html.Bottom.Content = placeholdersConverter.Proceed(strHtml, action.CompositionLayout.Html.Placeholders);
 
-			// RTF is generated from the plain-text template, not the HTML one.
-			var rtf = CRtfConversionHelper.RtfFromPureText(strPureText);
-			// Only the placeholder registration is kept here; the returned string is discarded, so
-			// the RTF content keeps the bracketed names.
-			placeholdersConverter.Proceed(rtf, action.CompositionLayout.Rtf.Placeholders);
+			// RTF is generated from the converted plain-text template, not the HTML one, so its
+			// tags' braces are escaped as RTF text; the placeholders are those of the plain text.
+			var rtf = CRtfConversionHelper.RtfFromPureText(action.CompositionLayout.PureText.Bottom.Content);
+			placeholdersConverter.Proceed(strPureText, action.CompositionLayout.Rtf.Placeholders);
 			action.CompositionLayout.Rtf.Bottom.Content = rtf;
 
 			return action;

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
 using SettingsConverter.ExchangeRules2.Extensions;
-using SettingsConverter.ExchangeRulesPro1;
 using server = ER.Settings.Server.Lib;
 
 namespace SettingsConverter.ExchangeRules2
@@ -21,7 +20,7 @@ namespace SettingsConverter.ExchangeRules2
 
         public override Legacy26.Security.RulesSecuritySettings Proceed(string strDatFilePath, CConversionTrace trace)
         {
-            return DeserializeSettings(strDatFilePath).Convert();
+            return DeserializeSettings(strDatFilePath).Convert(trace);
         }
 
         public override bool CanConvert(string strDatFilePath)
@@ -52,7 +51,7 @@ namespace SettingsConverter.ExchangeRules2
                 BinaryFormatter bf = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File, null))
                 {
                     AssemblyFormat = FormatterAssemblyStyle.Simple,
-                    Binder = new global::Common.CSerializationLegacyVersionBinder(),
+                    Binder = new ER.Shared.Common.CSerializationLegacyVersionBinder(),
                 };
 
                 bf.Deserialize(fs);

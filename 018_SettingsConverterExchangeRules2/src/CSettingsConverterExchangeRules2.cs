@@ -3,11 +3,12 @@ using System;
 using System.Text;
 using SettingsConverter.Common.Extensions;
 using SettingsConverter.ExchangeRulesPro1;
-using SettingsConverter.ExchangeRulesPro1.Extensions;
+using SettingsConverter.ExchangeRules1.Extensions;
 using SettingsConverter.ExchangeRules2.Extensions;
+using ER.Native.Lib.Interop;
 using Legacy26 = Legacy.Version26;
 using Legacy29 = Legacy.Version29;
-using Settings = ER.Shared.Settings;
+using Shared = ER.Shared.Settings;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -38,14 +39,14 @@ namespace SettingsConverter.ExchangeRules2
 
 			strDatFilePath = GetUncompressedDataFilePath(strDatFilePath);
 
-			Legacy.CSettingsContainer oldSettings = null;
+			ExchangeRulesLib.CSettingsContainer oldSettings = null;
             using (FileStream fs = new FileStream(strDatFilePath, FileMode.Open, FileAccess.Read))
             {
                 if (fs.Length == 0)
                     return null;
 
-                Settings.CSerializationAdditionalData serializationData =
-                    new Settings.CSerializationAdditionalData(strDatFilePath);
+                Shared.CSerializationAdditionalData serializationData =
+                    new Shared.CSerializationAdditionalData(strDatFilePath);
 
                 //чтение без инфы о версии (для корректной работы бридеров и серриализаторов)
                 BinaryFormatter bf = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File, serializationData))
@@ -54,10 +55,10 @@ namespace SettingsConverter.ExchangeRules2
                     Binder = new CSerializationLegacyBinder(),
                 };
 
-                global::Common.CSettingsVersion version = bf.Deserialize(fs) as global::Common.CSettingsVersion;
+                ER.Shared.Common.CSettingsVersion version = bf.Deserialize(fs) as ER.Shared.Common.CSettingsVersion;
                 serializationData.Version = version;
 
-                oldSettings = bf.Deserialize(fs) as Legacy.CSettingsContainer;
+                oldSettings = bf.Deserialize(fs) as ExchangeRulesLib.CSettingsContainer;
             }
 
             if (oldSettings == null)
@@ -75,7 +76,7 @@ namespace SettingsConverter.ExchangeRules2
             var advSettings = oldSettings.AdvancedSettings.Convert();
 
             //конвертим правила
-            foreach (Settings.CRuleDesc rule in oldSettings.RulesContainer)
+            foreach (Shared.CRuleDesc rule in oldSettings.RulesContainer)
                 try
                 {
                     newSettings.Rules.Add(ConvertRule(rule));
@@ -84,7 +85,7 @@ namespace SettingsConverter.ExchangeRules2
                 }
                 catch (Exception ex)
                 {
-                    trace.Add(new CConversionTraceItem(rule.Name, ex.Message, EnumConversionResultState.Failed));
+                    trace.Add(new CConversionTraceItem(rule.Name, ex.Message, EnumConversionResultState.Error));
 
                     log.LogException(ex);
                 }
@@ -106,7 +107,7 @@ namespace SettingsConverter.ExchangeRules2
 				catch (Exception ex)
 				{
 					secuiritySettings = null;
-					trace.Add(new CConversionTraceItem("Rules access rights settings", ex.Message, EnumConversionResultState.Failed));
+					trace.Add(new CConversionTraceItem("Rules access rights settings", ex.Message, EnumConversionResultState.Error));
 					log.LogException(ex, "Access rights converting error");
 				}
 			}
@@ -138,18 +139,18 @@ namespace SettingsConverter.ExchangeRules2
                     if (fs.Length == 0)
                         return false;
 
-                    Settings.CSerializationAdditionalData serializationData =
-                        new Settings.CSerializationAdditionalData(strDatFilePath);
+                    Shared.CSerializationAdditionalData serializationData =
+                        new Shared.CSerializationAdditionalData(strDatFilePath);
 
                     //чтение без инфы о версии (для корректной работы бридеров и серриализаторов)
                     BinaryFormatter bf = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File, serializationData))
                     {
                         AssemblyFormat = FormatterAssemblyStyle.Simple,
-                        Binder = new global::Common.CSerializationLegacyVersionBinder(),
+                        Binder = new ER.Shared.Common.CSerializationLegacyVersionBinder(),
                     };
 
-                    var isupportedVersion = bf.Deserialize(fs) as global::Common.CSettingsVersion;
-                    if (isupportedVersion.VersionNumber != 1)
+                    var isupportedVersion = bf.Deserialize(fs) as ER.Shared.Common.CSettingsVersion;
+                    if (isupportedVersion.Version != 1)
                         return false;
                 }
 
@@ -176,7 +177,7 @@ namespace SettingsConverter.ExchangeRules2
             var directoryInfo = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             if (Directory.Exists(directoryInfo)) Directory.Delete(directoryInfo, true);
             Directory.CreateDirectory(directoryInfo);
-            CZip.C2UncompressDirectory(directoryInfo, strDatFilePath);
+            CZipper.UncompressDirectory(strDatFilePath, directoryInfo);
             return Path.Combine(directoryInfo, "Rules\\ExchangeRules.dat");
         }
 

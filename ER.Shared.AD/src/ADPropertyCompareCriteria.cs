@@ -4,10 +4,17 @@ using System.Linq;
 
 namespace ER.Shared.AD
 {
+    /// <summary>
+    /// The second generation compares values (ceqEquals, ceqContains); the first tested whether
+    /// the property exists or has the values. Stored settings keep the numbers.
+    /// </summary>
     public enum EnumComparsionType
     {
         ceqEquals,
-        ceqContains
+        ceqContains,
+        IsExist,
+        IsNotExist,
+        HasValues
     }
 
     /// <summary>

@@ -8,5 +8,16 @@ namespace ER.Shared.Settings
     [DataContract(Namespace = "http://www.calnelia.com")]
     public class RuleProcessingOptions
     {
+        /// <summary>
+        /// No later rule is processed once this one applied.
+        /// </summary>
+        [DataMember]
+        public bool StopIfApplied { get; set; }
+
+        /// <summary>
+        /// No later rule is processed once this one was skipped.
+        /// </summary>
+        [DataMember]
+        public bool StopIfSkipped { get; set; }
     }
 }

@@ -4,7 +4,6 @@ using RTF = ER.Shared.RulesProcessor.RTF;
 using AD = ER.Shared.AD;
 using Utils = ER.Shared.RulesProcessor.Utils;
 using Common = ER.Shared.Common;
-using Settings = ER.Shared.Settings;
 
 using Html = ER.Shared.Html;
 using Services = ER.Shared.RulesProcessor.Services;

@@ -1,7 +1,11 @@
+using C2Common;
 using C2Common.AD;
 using C2Common.LogFile;
+using ER.Shared.Common;
+using ER.Shared.Settings;
+using ER.Shared.Settings.Conditions.UserFilters;
 using ExchangeRulesLib;
-using ExchangeRulesSupport;
+using ER.Shared.AD;
 using Legacy.Version29.SentItemsUpdate;
 using System;
 using System.Collections.Generic;
@@ -17,18 +21,18 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 	/// Extension methods that map each legacy settings type onto its current counterpart; a null
 	/// input gives null, an unknown enum value or subtype throws.
 	/// </summary>
-	static class CConversionExtensions
+	public static class CConversionExtensions
 	{
 		/// <summary>
 		/// Only Debug and Info are mapped; any other legacy level throws ArgumentException.
 		/// </summary>
-		public static EnumC2LogFileLevel Convert(this EnumAgentLogLevel old)
+		public static EnumC2LogFileLevel Convert(this EnumC2LogFileLevel old)
 		{
 			switch (old)
 			{
-				case EnumAgentLogLevel.Debug:
+				case EnumC2LogFileLevel.Debug:
 					return EnumC2LogFileLevel.Debug;
-				case EnumAgentLogLevel.Info:
+				case EnumC2LogFileLevel.Info:
 					return EnumC2LogFileLevel.Info;
 				default:
 					throw new ArgumentException("Not supported enum value");
@@ -189,6 +193,7 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 			{
 				PersonType = personType,
 				Addresses = old.Addresses.Convert(),
+				UseMainAddressOnly = old.UseMainAddressOnly,
 			};
 		}
 
@@ -219,7 +224,7 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 			return new CDistinguishedName(old.Value());
 		}
 
-		public static C2Common.AD.ADPropertyCompareCriteria Convert(this ExchangeRulesSupport.ADPropertyCompareCriteria old)
+		public static C2Common.AD.ADPropertyCompareCriteria Convert(this ER.Shared.AD.ADPropertyCompareCriteria old)
 		{
 			if (old == null)
 				return null;
@@ -238,7 +243,7 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 			return result;
 		}
 
-		public static C2Common.AD.ADPropertyCompareCriterion Convert(this ExchangeRulesSupport.ADPropertyCompareCriterion old)
+		public static C2Common.AD.ADPropertyCompareCriterion Convert(this ER.Shared.AD.ADPropertyCompareCriterion old)
 		{
 			if (old == null)
 				return null;
@@ -251,15 +256,16 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 			};
 		}
 
-		public static C2Common.AD.EnumComparsionType Convert(this ExchangeRulesSupport.EnumComparsionType old)
+		public static C2Common.AD.EnumComparsionType Convert(this ER.Shared.AD.EnumComparsionType old)
 		{
 			switch (old)
 			{
-				case ExchangeRulesSupport.EnumComparsionType.IsExist:
+				case ER.Shared.AD.EnumComparsionType.IsExist:
 					return C2Common.AD.EnumComparsionType.IsExist;
-				case ExchangeRulesSupport.EnumComparsionType.IsNotExist:
+				case ER.Shared.AD.EnumComparsionType.IsNotExist:
 					return C2Common.AD.EnumComparsionType.IsNotExist;
-				case ExchangeRulesSupport.EnumComparsionType.HasValues:
+				case ER.Shared.AD.EnumComparsionType.HasValues:
+				case ER.Shared.AD.EnumComparsionType.ceqEquals:
 					return C2Common.AD.EnumComparsionType.HasValues;
 				default:
 					throw new ArgumentException("Not supported enum value");
@@ -270,13 +276,12 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 		/// Only string values are supported; a null input also falls through to the exception,
 		/// since "is" is false for null.
 		/// </summary>
-		public static C2Common.AD.IADValue Convert(this ExchangeRulesSupport.IADValue old)
+		public static C2Common.AD.IADValue Convert(this ER.Shared.AD.IADValue old)
 		{
-			if (old is ExchangeRulesSupport.ADValueString)
+			if (old is ER.Shared.AD.ADValueString)
 			{
-				// ADValueString is treated as a StringCollection; its strings are copied so the
-				// new value shares no storage with the old one.
-				var stringCollection = (old as ExchangeRulesSupport.ADValueString) as StringCollection;
+				// The strings are copied so the new value shares no storage with the old one.
+				var stringCollection = old as ER.Shared.AD.ADValueString;
 				string[] arrayofstrings = new string[stringCollection.Count];
 				stringCollection.CopyTo(arrayofstrings, 0);
 
@@ -286,7 +291,7 @@ namespace SettingsConverter.ExchangeRules1.Extensions
 			throw new NotImplementedException("Not supported IADValue");
 		}
 
-		public static C2Common.AD.ADPropertyName Convert(this ExchangeRulesSupport.ADPropertyName old)
+		public static C2Common.AD.ADPropertyName Convert(this ER.Shared.AD.ADPropertyName old)
 		{
 			if (old == null)
 				return null;

@@ -1,17 +1,15 @@
-using EVVEREL.Common.AD.ADS;
 using Legacy26 = Legacy.Version26;
 using SettingsConverter.Common;
 using System.DirectoryServices;
 using server = ER.Settings.Server.Lib;
 using shared = ER.Shared.Settings;
-using SettingsConverter.ExchangeRulesPro1;
-using SettingsConverter.ExchangeRulesPro1.Extensions;
+using SettingsConverter.ExchangeRules1.Extensions;
 
 namespace SettingsConverter.ExchangeRules2.Extensions
 {
 	static class CConversionExtensions
 	{
-		public static Legacy26.Security.RulesSecuritySettings Convert(this server.CConfiguration old)
+		public static Legacy26.Security.RulesSecuritySettings Convert(this server.CConfiguration old, CConversionTrace trace)
 		{
 			if (old == null)
 				return null;
@@ -19,11 +17,11 @@ namespace SettingsConverter.ExchangeRules2.Extensions
 			return new Legacy26.Security.RulesSecuritySettings
 			{
 				SecurityEnabled = old.AllowedUsers.IsEmpty() == false,
-				AllowedUsers = old.AllowedUsers.Convert()
+				AllowedUsers = old.AllowedUsers.Convert(trace)
 			};
 		}
 
-		public static Legacy26.Security.SecurityDescList Convert(this server.CAllowedUsersContainer old)
+		public static Legacy26.Security.SecurityDescList Convert(this server.CAllowedUsersContainer old, CConversionTrace trace)
 		{
 			if (old == null)
 				return null;
@@ -32,8 +30,12 @@ namespace SettingsConverter.ExchangeRules2.Extensions
 			foreach (server.ISecurityDesc securDesk in old)
 			{
 				var securDeskOld = securDesk.Convert();
+				// A user or group the directory does not know is left out, and said so.
 				if (securDeskOld == null)
+				{
+					trace.Add(new CConversionTraceItem(securDesk.ToString(), "Not found in the directory; its access rights were not converted", EnumConversionResultState.Warning));
 					continue;
+				}
 
 				securityList.Add(securDeskOld);
 			}

@@ -18,6 +18,11 @@ namespace C2Common.AD
             m_strValue = strValue;
         }
 
+        public string Value
+        {
+            get { return m_strValue; }
+        }
+
         public override string ToString()
         {
             return m_strValue;

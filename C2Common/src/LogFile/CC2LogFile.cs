@@ -41,6 +41,11 @@ namespace C2Common.LogFile
             Write("ERROR", strMessage);
         }
 
+        public void LogException(Exception ex)
+        {
+            Write("ERROR", ex.ToString());
+        }
+
         public void LogException(Exception ex, string strMessage)
         {
             Write("ERROR", string.Format("{0} {1}", strMessage, ex));

@@ -18,5 +18,6 @@ namespace C2Common.LogFile
 
     public interface IC2LogFile2 : IC2LogFile
     {
+        void LogException(Exception ex);
     }
 }

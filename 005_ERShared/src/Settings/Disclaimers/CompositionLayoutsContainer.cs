@@ -1,18 +1,39 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ER.Shared.Placeholders;
 
 namespace ER.Shared.Settings.Disclaimers
 {
+    /// <summary>
+    /// How a section is inserted into a message that may already hold a disclaimer.
+    /// </summary>
     [DataContract(Namespace = "http://www.calnelia.com")]
     public class CompositionSectionOptions
     {
+        [DataMember]
+        public bool DoNotInsertIfAlreadyExists { get; set; } = true;
+
+        [DataMember]
+        public bool RemoveExistingDisclaimer { get; set; }
+
+        /// <summary>
+        /// Bottom section: inserted after the reply's own text rather than at the very end.
+        /// </summary>
+        [DataMember]
+        public bool InsertAfterResponse { get; set; }
+
+        /// <summary>
+        /// Inserted as one of several disclaimers a message may get from several rules.
+        /// </summary>
+        [DataMember]
+        public bool IsMultiDisclaimer { get; set; }
     }
 
     /// <summary>
-    /// The images a composition's content shows.
+    /// The images a composition's content shows, by the file name the content refers to them by.
     /// </summary>
-    [DataContract(Namespace = "http://www.calnelia.com")]
-    public class CompositionImages
+    [CollectionDataContract(Namespace = "http://www.calnelia.com")]
+    public class CompositionImages : Dictionary<string, byte[]>
     {
     }
 
@@ -62,6 +83,9 @@ namespace ER.Shared.Settings.Disclaimers
 
         [DataMember]
         public PlaceholdersCollection Placeholders { get; set; } = new PlaceholdersCollection();
+
+        [DataMember]
+        public CompositionImages Images { get; set; } = new CompositionImages();
     }
 
     /// <summary>

@@ -1,0 +1,46 @@
+using System;
+using System.Runtime.Serialization;
+using ER.Shared.Settings;
+using ER.Shared.Settings.Filters;
+using ER.Shared.Settings.Scheduler;
+
+namespace Settings
+{
+    /// <summary>
+    /// A rule of the current format: the filters choosing the messages, the actions applied to
+    /// them and what happens after it.
+    /// </summary>
+    [DataContract(Namespace = "http://www.calnelia.com")]
+    public class RuleDesc : IRule
+    {
+        [DataMember]
+        public bool Active { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string ID { get; private set; } = Guid.NewGuid().ToString();
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public FilterCollection Conditions { get; set; }
+
+        [DataMember]
+        public FilterCollection Exceptions { get; set; }
+
+        [DataMember]
+        public CRuleActionsContainer Actions { get; set; } = new CRuleActionsContainer();
+
+        [DataMember]
+        public RuleProcessingOptions ProcessingOptions { get; set; } = new RuleProcessingOptions();
+
+        [DataMember]
+        public CScheduleDesc Schedule { get; set; }
+
+        [DataMember]
+        public string ContentHash { get; set; }
+    }
+}
