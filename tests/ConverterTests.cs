@@ -213,5 +213,45 @@ namespace Backend.Tests
             CConversionTraceItem unknown = trace.Single(item => item.Name == "CN=Gone,OU=Nowhere,DC=example,DC=com");
             Assert.Equal(EnumConversionResultState.Warning, unknown.Result);
         }
+        private static CConversionResult ConvertSecondGeneration(CConversionTrace trace, params CRuleDesc[] rules)
+        {
+            return new CSettingsConverterExchangeRules2().Proceed(StoreSecondGeneration(null, rules), trace, Log);
+        }
+
+        [Fact]
+        public void EachUserFilterKindBecomesItsCurrentFilter()
+        {
+            ADPropertyCompareCriteria criteria = new ADPropertyCompareCriteria { new ADPropertyCompareCriterion { PropertyName = new ADPropertyName("department", "Department"), PropertyValue = new ADValueString(new[] { "Sales" }), ComparsionType = EnumComparsionType.ceqEquals } };
+            CRuleDesc rule = Rule("Kinds", Condition(new CRuleConditionRecipientIs(), new CUserFilterAllUsers(), new CUserFilterAdGroup("CN=Sales,DC=example,DC=com"),
+                new CUserFilterAdUser("CN=John Smith,DC=example,DC=com"), new CUserFilterAdProperty(criteria), new CUserFilterInternalUser(), new CUserFilterSmtpAddressRecipients("a@other.test", false)));
+
+            Filter[] filters = Items(ConvertSecondGeneration(new CConversionTrace(), rule).EngineSettings.Rules.Single().Conditions.Single()).Where(f => !(f is FilterOr)).ToArray();
+
+            Assert.Equal(new[] { typeof(FilterUser), typeof(FilterUserIsMemberOfGroup), typeof(FilterUserIsAdUser), typeof(FilterUserAdProperty), typeof(FilterUserInternal), typeof(FilterUserSmtpAddress) }, filters.Select(f => f.GetType()));
+            Assert.All(filters, f => Assert.Equal(EnumPersonType.Recipient, ((FilterUser)f).PersonType));
+            Assert.Equal("CN=John Smith,DC=example,DC=com", ((FilterUserIsAdUser)filters[2]).DistinguishedName.Value);
+            C2Common.AD.ADPropertyCompareCriterion criterion = ((FilterUserAdProperty)filters[3]).Criterion;
+            Assert.Equal(C2Common.AD.EnumComparsionType.HasValues, criterion.ComparsionType);
+            Assert.Equal(new[] { "department", "Sales" }, new[] { criterion.PropertyName.LdapName, ((C2Common.AD.ADValueString)criterion.PropertyValue).Single() });
+            Assert.Equal(new[] { "a@other.test" }, ((FilterUserSmtpAddress)filters[5]).Addresses);
+        }
+
+        [Fact]
+        public void RulesTheCurrentFormatCannotHoldAreReportedAndTheOthersConverted()
+        {
+            ADPropertyCompareCriteria contains = new ADPropertyCompareCriteria { new ADPropertyCompareCriterion { PropertyName = new ADPropertyName("title", "Title"), PropertyValue = new ADValueString(new[] { "Sales" }), ComparsionType = EnumComparsionType.ceqContains } };
+            CConversionTrace trace = new CConversionTrace();
+            CConversionResult result = ConvertSecondGeneration(trace,
+                Rule("Body", Keyword("urgent", EnumTextSearchLocation.locationSubject | EnumTextSearchLocation.locationBody)),
+                Rule("Contains", Condition(new CRuleConditionSenderIs(), new CUserFilterAdProperty(contains))),
+                Rule("Unknown users", Condition(new CRuleConditionSenderIs(), new CUserFilterNotExistingInAD())),
+                Rule("Fine", Condition(new CRuleConditionSenderIs(), new CUserFilterExternalUser())));
+
+            Assert.Equal("Fine", result.EngineSettings.Rules.Single().Name);
+            Assert.Null(result.SecuritySettings);
+            Assert.True(trace.ErrorsOccured);
+            Assert.Equal(new[] { "Body", "Contains", "Unknown users" }, trace.Where(i => i.Result == EnumConversionResultState.Error).Select(i => i.Name));
+            Assert.Contains("urgent", trace.First().Comment);
+        }
     }
 }
