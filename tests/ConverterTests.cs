@@ -213,6 +213,23 @@ namespace Backend.Tests
             CConversionTraceItem unknown = trace.Single(item => item.Name == "CN=Gone,OU=Nowhere,DC=example,DC=com");
             Assert.Equal(EnumConversionResultState.Warning, unknown.Result);
         }
+        [Fact]
+        public void SecondGenerationArchiveConvertsWithItsAccessRights()
+        {
+            server.CConfiguration access = new server.CConfiguration();
+            access.AllowedUsers.Add(new server.CSecurityDescExternalUser { UserName = "auditor", UserPassword = "secret" });
+            string strDatFile = StoreSecondGeneration(access, Rule("Archived", Condition(new CRuleConditionSenderIs(), new CUserFilterExternalUser())));
+            string strArchive = Path.Combine(NewFolder(), "settings.ersaf");
+            ER.Native.Lib.Interop.CZipper.CompressDirectory(Path.GetDirectoryName(Path.GetDirectoryName(strDatFile)), strArchive);
+
+            CSettingsConverterExchangeRules2 converter = new CSettingsConverterExchangeRules2();
+            Assert.True(converter.CanConvert(strArchive));
+            CConversionResult result = converter.Proceed(strArchive, new CConversionTrace(), Log);
+
+            Assert.Equal("Archived", result.EngineSettings.Rules.Single().Name);
+            Assert.Equal("auditor", ((Legacy.Version26.Security.SecurityDescExternalUser)result.SecuritySettings.AllowedUsers.Single()).UserName);
+        }
+
         private static CConversionResult ConvertSecondGeneration(CConversionTrace trace, params CRuleDesc[] rules)
         {
             return new CSettingsConverterExchangeRules2().Proceed(StoreSecondGeneration(null, rules), trace, Log);
