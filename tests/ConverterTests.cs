@@ -230,6 +230,35 @@ namespace Backend.Tests
             Assert.Equal("auditor", ((Legacy.Version26.Security.SecurityDescExternalUser)result.SecuritySettings.AllowedUsers.Single()).UserName);
         }
 
+        // Writes the directory types under the names older builds gave them ("AD.ADValueString").
+        private class OldDirectoryNames : System.Runtime.Serialization.SerializationBinder
+        {
+            public override void BindToName(Type serializedType, out string assemblyName, out string typeName)
+            {
+                assemblyName = null;
+                typeName = serializedType.Namespace == "ER.Shared.AD" ? "AD." + serializedType.Name : null;
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                return null;
+            }
+        }
+
+        [Fact]
+        public void StoredDirectoryTypesLoadUnderTheirOldNames()
+        {
+            ADPropertyCompareCriteria criteria = new ADPropertyCompareCriteria { new ADPropertyCompareCriterion { PropertyName = new ADPropertyName("department", "Department"), PropertyValue = new ADValueString(new[] { "Sales" }) } };
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter { Binder = new OldDirectoryNames() }.Serialize(stream, new CUserFilterAdProperty(criteria));
+            stream.Position = 0;
+            Assert.Contains("AD.ADValueString", System.Text.Encoding.ASCII.GetString(stream.ToArray()));
+
+            CUserFilterAdProperty loaded = (CUserFilterAdProperty)new BinaryFormatter { Binder = new SettingsConverter.Common.CSerializationLegacyBinder() }.Deserialize(stream);
+
+            Assert.Equal("Sales", ((ADValueString)loaded.Criteria.Single().PropertyValue).Single());
+        }
+
         private static CConversionResult ConvertSecondGeneration(CConversionTrace trace, params CRuleDesc[] rules)
         {
             return new CSettingsConverterExchangeRules2().Proceed(StoreSecondGeneration(null, rules), trace, Log);
