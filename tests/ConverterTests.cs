@@ -104,7 +104,7 @@ namespace Backend.Tests
 
         // A second-generation settings folder: Rules\ExchangeRules.dat as 006 stores it, and the
         // settings server's access rights beside the Rules folder.
-        private static string StoreSecondGeneration(server.CConfiguration access, params CRuleDesc[] rules)
+        internal static string StoreSecondGeneration(server.CConfiguration access, params CRuleDesc[] rules)
         {
             CSettingsContainer settings = new CSettingsContainer();
             rules.ToList().ForEach(settings.RulesContainer.Add);
@@ -125,14 +125,14 @@ namespace Backend.Tests
             return strDatFile;
         }
 
-        private static CRuleDesc Rule(string strName, params IRuleConditionDesc[] conditions)
+        internal static CRuleDesc Rule(string strName, params IRuleConditionDesc[] conditions)
         {
             CRuleDesc rule = new CRuleDesc(strName, true);
             conditions.ToList().ForEach(rule.Conditions.Add);
             return rule;
         }
 
-        private static T Condition<T>(T condition, params IUserFilter[] filters) where T : IRuleConditionDesc
+        internal static T Condition<T>(T condition, params IUserFilter[] filters) where T : IRuleConditionDesc
         {
             CUserFiltersCollection collection = condition is CRuleConditionSenderIs ? ((CRuleConditionSenderIs)(object)condition).Filters : ((CRuleConditionRecipientIs)(object)condition).Filters;
             filters.ToList().ForEach(collection.Add);

@@ -42,7 +42,7 @@ namespace SettingsConverter.Loader
 		{
 			if (ER.Configuration.CNetworkConfigLoader.Load().StandAloneMode)
 			{
-				m_service = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", Settings.Default.AddressSentItemsUpdate);
+				m_service = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", Properties.Settings.Default.AddressSentItemsUpdate);
 				return;
 			}
 			// Holds the last fault seen. Connection errors and version mismatches are skipped

@@ -19,7 +19,7 @@ namespace SettingsConverter.Loader
 		{
 			if (CNetworkConfigLoader.Load().StandAloneMode)
 			{
-				Create(Settings.Default.AddressSettingsStorage);
+				Create(Properties.Settings.Default.AddressSettingsStorage);
 				return;
 			}
 			FaultException ex = null;
@@ -45,15 +45,13 @@ namespace SettingsConverter.Loader
 				catch (FaultException ex2)
 				{
 					ex = ex2;
+					Reset();
 					continue;
 				}
 				catch (Exception)
 				{
-					continue;
-				}
-				finally
-				{
 					Reset();
+					continue;
 				}
 			}
 			if (ex != null)

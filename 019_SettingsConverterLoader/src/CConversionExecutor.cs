@@ -120,7 +120,7 @@ namespace SettingsConverter.Loader
 						{
 							// A null tenant is passed here, as with DefaultTenantName below.
 							cCallerSettingsStorageNoAuth.Service.AddRule(null, rule);
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(string.Format(Resources.IDS_REPORT_SUBMITTING_RULE, rule.Name), null, EnumConversionResultState.OK));
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(string.Format(Resources.IDS_REPORT_SUBMITTING_RULE, rule.Name), null, EnumConversionResultState.Success));
 						}
 						catch (Exception ex)
 						{
@@ -133,7 +133,7 @@ namespace SettingsConverter.Loader
 						try
 						{
 							cCallerSettingsStorageNoAuth.Service.UploadAdvancedSettings(Result.AdvancedSettings);
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, null, EnumConversionResultState.OK));
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, null, EnumConversionResultState.Success));
 						}
 						catch (Exception ex2)
 						{
@@ -149,7 +149,7 @@ namespace SettingsConverter.Loader
 							// same order, so each ID sits at the index of its role.
 							ItemsSnapshotT<SecurityRole> roleSnapshot = new ItemsSnapshotT<SecurityRole>(Result.SecuritySettings.Roles.Select((SecurityRole x) => x.ID).ToArray(), null, null, Result.SecuritySettings.Roles.ToArray());
 							cCallerSettingsStorageNoAuth.Service.UploadRulesSecuritySettings(DefaultTenantName, roleSnapshot, Result.SecuritySettings.SecurityEnabled);
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, null, EnumConversionResultState.OK));
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, null, EnumConversionResultState.Success));
 						}
 						catch (Exception ex3)
 						{
@@ -162,7 +162,7 @@ namespace SettingsConverter.Loader
 						try
 						{
 							cCallerSettingsStorageNoAuth.Service.UploadPhrases(DefaultTenantName, new PhrasesSettings(Result.PhrasesSettings.Phrases));
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, null, EnumConversionResultState.OK));
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, null, EnumConversionResultState.Success));
 						}
 						catch (Exception ex4)
 						{
@@ -184,7 +184,7 @@ namespace SettingsConverter.Loader
 					try
 					{
 						cCallerSentItemsUpdate.Service.UploadSettings(Result.SentItemsUpdateSettings.ConvertToProxy());
-						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", null, EnumConversionResultState.OK));
+						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", null, EnumConversionResultState.Success));
 					}
 					catch (Exception ex5)
 					{

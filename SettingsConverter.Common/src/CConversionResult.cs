@@ -22,5 +22,7 @@ namespace SettingsConverter.Common
         public Settings.Advanced.AdvancedSettings AdvancedSettings { get; set; }
 
         public Legacy.Version26.Security.RulesSecuritySettings SecuritySettings { get; set; }
+
+        public ER.Shared.Settings.Phrases.CKeywordDescContainer Phrases { get; set; }
     }
 }

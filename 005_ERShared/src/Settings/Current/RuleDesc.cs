@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using ER.Shared.Settings;
+using ER.Shared.Settings.Actions;
 using ER.Shared.Settings.Filters;
 using ER.Shared.Settings.Scheduler;
 
@@ -8,9 +9,17 @@ namespace Settings
 {
     /// <summary>
     /// A rule of the current format: the filters choosing the messages, the actions applied to
-    /// them and what happens after it.
+    /// them and what happens after it. The known types are the actions and schedules its
+    /// containers hold.
     /// </summary>
     [DataContract(Namespace = "http://www.calnelia.com")]
+    [KnownType(typeof(ActionApplyMessageComposition))]
+    [KnownType(typeof(ActionForceEmailFormat))]
+    [KnownType(typeof(CScheduleSimpleFromToDesc))]
+    [KnownType(typeof(CScheduleDailyDesc))]
+    [KnownType(typeof(CScheduleWeeklyDesc))]
+    [KnownType(typeof(CScheduleMonthlyDesc))]
+    [KnownType(typeof(CScheduleYearlyDesc))]
     public class RuleDesc : IRule
     {
         [DataMember]
