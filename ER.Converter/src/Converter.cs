@@ -43,6 +43,25 @@ namespace ER.Converter
             return settings;
         }
 
+        /// <summary>
+        /// Brings the settings files of a data folder to the newest version in place: the
+        /// version 2.6 access rights (RulesSecurity.xml) become SecuritySettings.xml; the other
+        /// files are already kept in the version CollectExportedSettingsFromFolder reads.
+        /// </summary>
+        public void UpdateSettings(string strDataFolder, IConversionLog log)
+        {
+            RulesSecuritySettings security = Load<RulesSecuritySettings>(strDataFolder, "RulesSecurity.xml", log);
+            if (security == null)
+            {
+                log.LogInfoMessage("The settings in " + strDataFolder + " are up to date.");
+                return;
+            }
+            string strPath = Path.Combine(strDataFolder, "SecuritySettings.xml");
+            log.LogInfoMessage("Writing " + strPath);
+            new CSettingsLoaderT<SecuritySettings>(strPath).Store(Convert(security));
+            File.Delete(Path.Combine(strDataFolder, "RulesSecurity.xml"));
+        }
+
         private static T Load<T>(string strFolder, string strFileName, IConversionLog log) where T : class
         {
             string strPath = Path.Combine(strFolder, strFileName);
