@@ -114,7 +114,7 @@ namespace Backend.Tests
         }
 
         // Plays the transport: raises the event for the message and every fork, waits for the agent.
-        private static MailItem[] Submit(string strMime, CAgentFactory factory = null)
+        internal static MailItem[] Submit(string strMime, CAgentFactory factory = null)
         {
             factory = factory ?? new CAgentFactory();
             MailItem mailItem = MailItem.Load(new MemoryStream(Encoding.UTF8.GetBytes(strMime)));
@@ -130,7 +130,7 @@ namespace Backend.Tests
             return new[] { mailItem }.Concat(source.ForkedMailItems.SelectMany(f => Submit(factory, f))).ToArray();
         }
 
-        private static string Body(MailItem mailItem)
+        internal static string Body(MailItem mailItem)
         {
             using (StreamReader reader = new StreamReader(mailItem.Message.Body.GetContentReadStream(), Encoding.GetEncoding(mailItem.Message.Body.CharsetName ?? "utf-8")))
             {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Agent;
 using ER.Native.Lib.Interop;
 using ER.Native.Lib.Interop.Licensing;
@@ -12,7 +11,6 @@ using ER.Shared.Settings.Actions;
 using EVVEREL.Serializers;
 using ExchangeRulesLib;
 using Microsoft.Exchange.Data.Transport;
-using Microsoft.Exchange.Data.Transport.Routing;
 using Xunit;
 
 namespace Backend.Tests
@@ -70,13 +68,10 @@ namespace Backend.Tests
             foreach (string strType in new[] { "text/plain", "text/html", "text/rtf" })
             {
                 string strBody = strType == "text/rtf" ? @"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\f0 Hello\par}" : "Hello";
-                MailItem mailItem = MailItem.Load(new MemoryStream(Encoding.UTF8.GetBytes(
-                    "From: john.smith@example.com\r\nTo: partner@other.test\r\nSubject: Offer\r\nMIME-Version: 1.0\r\nContent-Type: " + strType + "\r\n\r\n" + strBody + "\r\n")));
-                RoutingAgent agent = factory.CreateAgent(new SmtpServer("server", new[] { "example.com" }));
-                agent.RaiseSubmittedMessage(new SubmittedMessageEventSource(mailItem), new QueuedMessageEventArgs(mailItem));
-                Assert.True(agent.AsyncContext.Completed.WaitOne(TimeSpan.FromSeconds(60)));
+                MailItem mailItem = AgentTests.Submit(
+                    "From: john.smith@example.com\r\nTo: partner@other.test\r\nSubject: Offer\r\nMIME-Version: 1.0\r\nContent-Type: " + strType + "\r\n\r\n" + strBody + "\r\n", factory).Single();
 
-                Assert.Contains("Disclaimer added by", new StreamReader(mailItem.Message.Body.GetContentReadStream()).ReadToEnd());
+                Assert.Contains("Disclaimer added by", AgentTests.Body(mailItem));
             }
             Assert.False(factory.Context.LicensedUsers.AddUser(new UserAddress("alice.brown@example.com", "CN=Alice Brown,DC=example,DC=com", UserAddress.EnumAddressType.EA_RECIPIENT, UserAddress.EnumUserLocation.ULOC_INTERNAL), null));
             Assert.Throws<InvalidOperationException>(() => CLicensing.ActivateLicenseOnline("ABCDE-FGHIJ-KLMNO-PQRST"));
