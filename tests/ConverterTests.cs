@@ -29,7 +29,7 @@ namespace Backend.Tests
     {
         private static readonly IC2LogFile2 Log = new CC2LogFile(Path.Combine(Path.GetTempPath(), "converter-tests.log"), EnumC2LogFileLevel.Debug);
 
-        private static string NewFolder()
+        internal static string NewFolder()
         {
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
         }

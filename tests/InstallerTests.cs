@@ -25,15 +25,10 @@ namespace Backend.Tests
 
         private static readonly string AgentXml = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Config.RelativePath);
 
-        private static string NewFolder()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        }
-
         // The old agent's folder: its assembly and the .config beside it, holding its settings.
         private static Session OldInstallation(StringWriter log, string strLdapPath)
         {
-            string strFolder = NewFolder();
+            string strFolder = ConverterTests.NewFolder();
             File.WriteAllText(Path.Combine(strFolder, "CalneLia.ER.Agent.dll"), string.Empty);
             File.WriteAllText(Path.Combine(strFolder, "CalneLia.ER.Agent.dll.config"),
                 "<configuration><configSections><sectionGroup name=\"applicationSettings\" type=\"System.Configuration.ApplicationSettingsGroup, System\">" +
@@ -96,7 +91,7 @@ namespace Backend.Tests
         public void LinkOpenerIsHandedTheUrl()
         {
             // a stand-in xdg-open first on PATH records what it is handed
-            string strFolder = NewFolder();
+            string strFolder = ConverterTests.NewFolder();
             File.WriteAllText(Path.Combine(strFolder, "xdg-open"), "#!/bin/sh\nprintf %s \"$1\" > \"$0.url\"\n");
             Process.Start("chmod", "+x \"" + Path.Combine(strFolder, "xdg-open") + "\"").WaitForExit();
             string strPath = Environment.GetEnvironmentVariable("PATH");

@@ -27,11 +27,6 @@ namespace Backend.Tests
 
         private static readonly IC2LogFile2 Log = new CC2LogFile(Path.Combine(Path.GetTempPath(), "loader-tests.log"), EnumC2LogFileLevel.Debug);
 
-        private static string NewFolder()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        }
-
         private static string StoreSettings()
         {
             server.CConfiguration access = new server.CConfiguration();
@@ -54,7 +49,7 @@ namespace Backend.Tests
         [Fact]
         public void SecondGenerationSettingsReachTheEngineServices()
         {
-            string strFolder = NewFolder();
+            string strFolder = ConverterTests.NewFolder();
             using (new CEngineServices(strFolder, Address, VersionChecker.GetVersion()))
             {
                 Assert.False(Upload(StoreSettings()).Trace.ErrorsOccured);
@@ -79,7 +74,7 @@ namespace Backend.Tests
         public void ChecksPassThenWarnOfRulesOnTheServerAndFailWhenAServiceIsDown()
         {
             string strDatFile = StoreSettings();
-            using (CEngineServices services = new CEngineServices(NewFolder(), Address, VersionChecker.GetVersion()))
+            using (CEngineServices services = new CEngineServices(ConverterTests.NewFolder(), Address, VersionChecker.GetVersion()))
             {
                 Assert.Equal(new[] { EnumStepResult.Success, EnumStepResult.Success, EnumStepResult.Success, EnumStepResult.Success }, Check(strDatFile));
                 Upload(strDatFile);
@@ -92,7 +87,7 @@ namespace Backend.Tests
         [Fact]
         public void AFileNoConverterTakesIsReportedAndNothingConverted()
         {
-            string strFile = Path.Combine(NewFolder(), "settings.txt");
+            string strFile = Path.Combine(ConverterTests.NewFolder(), "settings.txt");
             File.WriteAllText(strFile, "no settings");
 
             CConversionExecutor executor = Upload(strFile);
@@ -112,7 +107,7 @@ namespace Backend.Tests
                 config.Servers.Add(new CServerDesc { Service = CServiceDescription.DescriptionSentItemsUpdate.Name, Address = strAddress + "ER.SentItemsUpdater" });
             }
             new SettingsLoaderT<CNetworkConfig>().Store(CNetworkConfigLoader.RelativePath, config);
-            string strOther = NewFolder(), strFolder = NewFolder();
+            string strOther = ConverterTests.NewFolder(), strFolder = ConverterTests.NewFolder();
             try
             {
                 using (new CEngineServices(strOther, strOtherAddress, "2.9.0.0"))

@@ -20,15 +20,10 @@ namespace Backend.Tests
     [Collection("Agent settings")]
     public class NativeTests
     {
-        private static string NewFolder()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "native-" + Guid.NewGuid().ToString("N"))).FullName;
-        }
-
         [Fact]
         public void FileAndFolderAreZippedAndUnzippedByteIdentical()
         {
-            string strRoot = NewFolder();
+            string strRoot = ConverterTests.NewFolder();
             string strSource = Directory.CreateDirectory(Path.Combine(strRoot, "source", "sub")).Parent.FullName;
             byte[] data = Enumerable.Range(0, 70000).Select(i => (byte)(i * 7 % 251)).ToArray();
             File.WriteAllBytes(Path.Combine(strSource, "data.bin"), data);
@@ -80,7 +75,7 @@ namespace Backend.Tests
         [Fact]
         public void NativeErrorBecomesTheWrappersException()
         {
-            string strMissing = Path.Combine(NewFolder(), "missing");
+            string strMissing = Path.Combine(ConverterTests.NewFolder(), "missing");
 
             Exception ex = Assert.Throws<Exception>(() => CZipper.CompressDirectory(strMissing, strMissing + ".zip"));
 
