@@ -52,7 +52,7 @@ namespace Microsoft.Exchange.Data.Transport.Email
         /// <summary>What is written replaces the content when the stream is closed, in the body's charset.</summary>
         public Stream GetContentWriteStream()
         {
-            return GetWriteStream( null );
+            return GetContentWriteStream( null );
         }
 
         /// <summary>
@@ -60,11 +60,6 @@ namespace Microsoft.Exchange.Data.Transport.Email
         /// charset, which the part's Content-Type then names.
         /// </summary>
         public Stream GetContentWriteStream( string charsetName )
-        {
-            return GetWriteStream( charsetName );
-        }
-
-        private Stream GetWriteStream( string charsetName )
         {
             BodyFormat format;
             MimePart part = m_message.FindBody( out format );
