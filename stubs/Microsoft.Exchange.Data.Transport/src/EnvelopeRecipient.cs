@@ -25,8 +25,6 @@ namespace Microsoft.Exchange.Data.Transport
 
         public int Count { get { return m_recipients.Count; } }
 
-        public EnvelopeRecipient this[ int index ] { get { return m_recipients[ index ]; } }
-
         public void Add( RoutingAddress address )
         {
             m_recipients.Add( new EnvelopeRecipient( address ) );

@@ -25,9 +25,6 @@ namespace Microsoft.Exchange.Data.Transport
             }
         }
 
-        /// <summary>The text before the '@'; null when the address is not valid.</summary>
-        public string LocalPart { get { return IsValid ? m_address.Substring( 0, m_address.IndexOf( '@' ) ) : null; } }
-
         /// <summary>The text after the '@'; null when the address is not valid.</summary>
         public string DomainPart { get { return IsValid ? m_address.Substring( m_address.IndexOf( '@' ) + 1 ) : null; } }
 

@@ -27,9 +27,6 @@ namespace Microsoft.Exchange.Data.Transport.Email
             }
         }
 
-        /// <summary>The media type, e.g. "image/png".</summary>
-        public string ContentType { get { return m_entity.ContentType.MimeType; } }
-
         /// <summary>The Content-ID without its angle brackets; setting it makes the attachment inline.</summary>
         public string ContentId
         {
@@ -57,35 +54,10 @@ namespace Microsoft.Exchange.Data.Transport.Email
             return content;
         }
 
-        /// <summary>What is written replaces the content when the stream is closed.</summary>
+        /// <summary>What is written replaces the content when the stream is closed (an added attachment).</summary>
         public Stream GetContentWriteStream()
         {
-            MessagePart message = m_entity as MessagePart;
-            if ( message == null )
-                return new ContentWriteStream( (MimePart)m_entity, null );
-            return new MessageWriteStream( message );
-        }
-
-        /// <summary>Parses what is written as the attached message when closed.</summary>
-        private class MessageWriteStream : MemoryStream
-        {
-            private readonly MessagePart m_part;
-            private bool m_closed;
-
-            internal MessageWriteStream( MessagePart part )
-            {
-                m_part = part;
-            }
-
-            protected override void Dispose( bool disposing )
-            {
-                if ( disposing && !m_closed )
-                {
-                    m_closed = true;
-                    m_part.Message = MimeMessage.Load( new MemoryStream( ToArray() ) );
-                }
-                base.Dispose( disposing );
-            }
+            return new ContentWriteStream( (MimePart)m_entity, null );
         }
     }
 }

@@ -24,16 +24,13 @@ namespace Microsoft.Exchange.Data.Transport.Email
 
         public Attachment this[ int index ] { get { return new Attachment( m_message.ListAttachments()[ index ] ); } }
 
-        /// <summary>Adds an empty attachment whose content type follows from the file name's extension.</summary>
+        /// <summary>
+        /// Adds an empty attachment whose content type follows from the file name's extension;
+        /// write its content through GetContentWriteStream().
+        /// </summary>
         public Attachment Add( string fileName )
         {
-            return Add( fileName, MimeTypes.GetMimeType( fileName ) );
-        }
-
-        /// <summary>Adds an empty attachment; write its content through GetContentWriteStream().</summary>
-        public Attachment Add( string fileName, string contentType )
-        {
-            MimePart part = new MimePart( ContentType.Parse( contentType ) );
+            MimePart part = new MimePart( ContentType.Parse( MimeTypes.GetMimeType( fileName ) ) );
             part.Content = new MimeContent( new MemoryStream() );
             part.ContentTransferEncoding = ContentEncoding.Base64;
             part.FileName = fileName;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using MimeKit;
 
 namespace Microsoft.Exchange.Data.Transport.Email
@@ -25,25 +24,6 @@ namespace Microsoft.Exchange.Data.Transport.Email
             m_body = new Body( this );
             m_attachments = new AttachmentCollection( this );
         }
-
-        /// <summary>The first mailbox of the From header; null when there is none.</summary>
-        public EmailRecipient From
-        {
-            get
-            {
-                MailboxAddress from = m_mime.From.Mailboxes.FirstOrDefault();
-                return from != null ? new EmailRecipient( from ) : null;
-            }
-        }
-
-        /// <summary>The Sender header, or From when it is absent.</summary>
-        public EmailRecipient Sender { get { return m_mime.Sender != null ? new EmailRecipient( m_mime.Sender ) : From; } }
-
-        public EmailRecipientCollection To { get { return new EmailRecipientCollection( m_mime.To ); } }
-
-        public EmailRecipientCollection Cc { get { return new EmailRecipientCollection( m_mime.Cc ); } }
-
-        public EmailRecipientCollection Bcc { get { return new EmailRecipientCollection( m_mime.Bcc ); } }
 
         public string Subject
         {
