@@ -12,16 +12,12 @@ namespace ER.Shared.Html
     public class CHtmlFragmentText : ITextFragment
     {
         private string m_strValue;
-        private int m_iStart;
-        private int m_iLength;
 
         /// <param name="iStart">Offset of the text in the source it was read from.</param>
         /// <param name="iLength">Length of the text in that source.</param>
         public CHtmlFragmentText(string strValue, int iStart, int iLength)
         {
             m_strValue = strValue;
-            m_iStart = iStart;
-            m_iLength = iLength;
         }
 
         public string Value
