@@ -136,12 +136,9 @@ namespace Agent
         {
             Address = new UserAddress(address.ToString(), strDistinguishedName, type,
                 server.AddressBook.IsInternal(address) ? UserAddress.EnumUserLocation.ULOC_INTERNAL : UserAddress.EnumUserLocation.ULOC_EXTERNAL);
-            RoutingAddress = address;
         }
 
         public UserAddress Address { get; private set; }
-
-        public RoutingAddress RoutingAddress { get; private set; }
     }
 
     public class CRecipientsCollection : List<IEmailPerson>, IRecipientsCollection
