@@ -28,7 +28,7 @@ namespace Agent
             m_strLogsFolder = Path.Combine(new CSettingsRootFolderPath(EnumSettingsFolderLocation.locationDefault).Value, "Logs");
             Directory.CreateDirectory(m_strLogsFolder);
             Context = new CRulesProcessorContext(Registry,
-                string.IsNullOrEmpty(config.LdapPath) ? new ADCache() : new ADCache(config.LdapPath), null);
+                string.IsNullOrEmpty(config.LdapPath) ? new ADCache() : new ADCache(config.LdapPath));
             LoadSettings();
         }
 

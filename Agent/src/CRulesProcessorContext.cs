@@ -14,12 +14,11 @@ namespace Agent
     /// </summary>
     public class CRulesProcessorContext : IRulesProcessorContext
     {
-        public CRulesProcessorContext(CRegistryConfig registry, ADCache cache, IAgentLogFile logFile)
+        public CRulesProcessorContext(CRegistryConfig registry, ADCache cache)
         {
             UserFilterOptions = registry.UserFilterOptions;
             HexHtmlEntities = registry.HexHtmlEntities;
             Cache = cache;
-            AgentLogFile = logFile;
             Services = new CServicesContainer();
             Services.AddService(new CServiceCommonConfig());
         }
