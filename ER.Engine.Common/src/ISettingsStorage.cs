@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using System.Runtime.Serialization;
 using System.ServiceModel;
 using ER.Engine.Settings;
 using Settings;
@@ -17,7 +12,6 @@ namespace ER.Engine.Common
     /// them, per tenant (null: the default one).
     /// </summary>
     [ServiceContract(Namespace = "http://www.calnelia.com")]
-    [ServiceKnownType("GetRuleKnownTypes", typeof(CSettingsStorageKnownTypes))]
     public interface ISettingsStorage
     {
         /// <summary>
@@ -40,17 +34,5 @@ namespace ER.Engine.Common
 
         [OperationContract]
         void UploadPhrases(string strTenant, PhrasesSettings phrases);
-    }
-
-    public static class CSettingsStorageKnownTypes
-    {
-        /// <summary>
-        /// The actions and schedules a rule holds (RuleDesc's known types), which the service's
-        /// messages must know as well.
-        /// </summary>
-        public static IEnumerable<Type> GetRuleKnownTypes(ICustomAttributeProvider provider)
-        {
-            return typeof(RuleDesc).GetCustomAttributes(typeof(KnownTypeAttribute), false).Cast<KnownTypeAttribute>().Select(a => a.Type);
-        }
     }
 }
