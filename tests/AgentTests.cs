@@ -206,6 +206,35 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void RemovedCopiesLeaveNothingOfThemselvesBehind()
+        {
+            CRuleDesc rule = Rule("Everyone", "K BOTTOM NOTE");
+            CRuleActionInsertDisclaimer action = (CRuleActionInsertDisclaimer)rule.Actions.Single();
+            action.TextTemplates.Top.Visible = true;
+            action.TextTemplates.Top.ParserReadyTemplateText = "A TOP NOTE";
+            action.HtmlTemplates.Top.TemplateText = "<p>A TOP NOTE</p>";
+            foreach (var options in new[] { action.Options.Top, action.Options.Bottom })
+            {
+                options.RemoveExistingDisclaimer = true;
+                options.DoNotInsertIfAlreadyExists = false;
+            }
+            Store(false, rule);
+            CAgentFactory factory = new CAgentFactory();
+
+            foreach (string strMime in new[] { PlainMessage, HtmlMessage })
+            {
+                MemoryStream saved = new MemoryStream();
+                Submit(strMime, factory).Single().Save(saved);
+                string strAgain = Body(Submit(factory, MailItem.Load(new MemoryStream(saved.ToArray()))).Single());
+                Assert.Single(Regex.Matches(strAgain, "A TOP NOTE"));
+                Assert.Single(Regex.Matches(strAgain, "K BOTTOM NOTE"));
+                string strBare = Regex.Replace(strAgain, @"<[^>]*>|\s", "");
+                Assert.DoesNotContain("NOTEA", strBare);
+                Assert.DoesNotContain("KK", strBare);
+            }
+        }
+
+        [Fact]
         public void TraceGoesToTheAgentLogAndNewSettingsAreRead()
         {
             Store(false, Rule("First settings", "D-FIRST"));

@@ -52,6 +52,8 @@ namespace ER.Shared.RulesProcessor.Text
                     {
                         if (this.RemoveWhiteSpaces(this.m_strText[i].ToString()).Length > 0)
                             nCount++;
+                        else
+                            continue;
 
                         if (nCount == (idx + 1))
                             nStartIndex = i;
