@@ -130,6 +130,14 @@ namespace Backend.Tests
             return new[] { mailItem }.Concat(source.ForkedMailItems.SelectMany(f => Submit(factory, f))).ToArray();
         }
 
+        // The message as the agent left it, read back and submitted once more.
+        private static MailItem[] SubmitAgain(CAgentFactory factory, MailItem mailItem)
+        {
+            MemoryStream saved = new MemoryStream();
+            mailItem.Save(saved);
+            return Submit(factory, MailItem.Load(new MemoryStream(saved.ToArray())));
+        }
+
         internal static string Body(MailItem mailItem)
         {
             using (StreamReader reader = new StreamReader(mailItem.Message.Body.GetContentReadStream(), Encoding.GetEncoding(mailItem.Message.Body.CharsetName ?? "utf-8")))
@@ -199,9 +207,7 @@ namespace Backend.Tests
             Assert.StartsWith("D-TOP", strText);
             Assert.True(strText.IndexOf("D-BOTTOM") > strText.IndexOf("offer below"));
 
-            MemoryStream saved = new MemoryStream();
-            html.Save(saved);
-            string strAgain = Body(Submit(factory, MailItem.Load(new MemoryStream(saved.ToArray()))).Single());
+            string strAgain = Body(SubmitAgain(factory, html).Single());
             Assert.Equal(1, strAgain.Split(new[] { "<p>D-BOTTOM</p>" }, StringSplitOptions.None).Length - 1);
         }
 
@@ -223,9 +229,7 @@ namespace Backend.Tests
 
             foreach (string strMime in new[] { PlainMessage, HtmlMessage })
             {
-                MemoryStream saved = new MemoryStream();
-                Submit(strMime, factory).Single().Save(saved);
-                string strAgain = Body(Submit(factory, MailItem.Load(new MemoryStream(saved.ToArray()))).Single());
+                string strAgain = Body(SubmitAgain(factory, Submit(strMime, factory).Single()).Single());
                 Assert.Single(Regex.Matches(strAgain, "A TOP NOTE"));
                 Assert.Single(Regex.Matches(strAgain, "K BOTTOM NOTE"));
                 string strBare = Regex.Replace(strAgain, @"<[^>]*>|\s", "");
