@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -11,8 +12,8 @@ namespace SettingsConverter.Loader
 {
 	/// <summary>
 	/// The loader's window: runs the checks over one settings file in the check list, then, when
-	/// none failed (and, after warnings, the user agrees), converts and uploads the settings and
-	/// shows how each part went.
+	/// none failed (and, after warnings, the user agrees), converts and uploads the settings off
+	/// the window's thread, as the check list runs the checks, and shows how each part went.
 	/// </summary>
 	public class CFormLoader : Form
 	{
@@ -72,7 +73,18 @@ namespace SettingsConverter.Loader
 			}
 			ShowResult(string.Format(Resources.IDS_LOADER_CONVERTING, m_settings.SettingsFilePath));
 			CConversionExecutor executor = new CConversionExecutor(new CConverterProvider(), m_log);
-			executor.Proceed(m_settings.SettingsFilePath);
+			BackgroundWorker backgroundWorker = new BackgroundWorker();
+			backgroundWorker.DoWork += (s, args) => executor.Proceed(m_settings.SettingsFilePath);
+			backgroundWorker.RunWorkerCompleted += (s, args) => ShowTrace(executor);
+			backgroundWorker.RunWorkerAsync();
+		}
+
+		/// <summary>
+		/// Raised on the window's thread once the conversion and upload, run off it like the
+		/// checks, are done: shows how each part went.
+		/// </summary>
+		private void ShowTrace(CConversionExecutor executor)
+		{
 			foreach (CConversionTraceItem item in executor.Trace)
 				ShowResult(string.Format("{0}: {1}{2}", item.Result, item.Name, string.IsNullOrEmpty(item.Comment) ? string.Empty : " (" + item.Comment + ")"));
 		}
