@@ -80,7 +80,7 @@ namespace SettingsConverter.Loader
 		}
 
 		/// <summary>
-		/// Raised on the window's thread once the conversion and upload, run off it like the
+		/// Called on the window's thread once the conversion and upload, run off it like the
 		/// checks, are done: shows how each part went.
 		/// </summary>
 		private void ShowTrace(CConversionExecutor executor)
