@@ -133,7 +133,7 @@ namespace SolraBex.Connections.OnPremises.ViewModels
                 }
 
                 // Any exception here is swallowed, leaving the URL and IP flag as far as they got.
-                IpAddressInUse = IsValidIPFormat(strValue);
+                IpAddressInUse = UseManualConnection && IsValidIPFormat(strValue);
             }
             catch (Exception)
             {
@@ -143,7 +143,7 @@ namespace SolraBex.Connections.OnPremises.ViewModels
 
         protected bool IsValidIPFormat(string strIPAddress)
         {
-            return Regex.IsMatch(
+            return strIPAddress != null && Regex.IsMatch(
                 strIPAddress,
                 @"^(([0-9]|[1-9][0-9]|1[0-9]{2}|2[0-4][0-9]|25[0-5])\.){3}"
                 + @"([0-9]|[1-9][0-9]|1[0-9]{2}|2[0-4][0-9]|25[0-5])$");

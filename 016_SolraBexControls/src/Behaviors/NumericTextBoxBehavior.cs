@@ -124,8 +124,8 @@ namespace SolraBex.Controls.Behaviors
 
                 long temp;
                 // Only the clipboard text is checked, not the merged result, so pasting "12" into
-                // "34" is allowed while "1a" blocks the whole paste.
-                e.Handled = !Int64.TryParse(strText, out temp);
+                // "34" is allowed while "1a", a sign or spaces block the whole paste.
+                e.Handled = !Int64.TryParse(strText, System.Globalization.NumberStyles.None, null, out temp);
             }
             catch (Exception)
             {

@@ -77,6 +77,8 @@ namespace SolraBex.Controls.Behaviors
 
         protected override void OnDetaching()
         {
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
+            AssociatedObject.Unloaded -= AssociatedObject_Unloaded;
             base.OnDetaching();
         }
 

@@ -73,6 +73,8 @@ namespace SolraBex.Controls.Behaviors
 
         protected override void OnDetaching()
         {
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
+            AssociatedObject.Closing -= AssociatedObject_Closing;
             base.OnDetaching();
         }
 
@@ -100,14 +102,15 @@ namespace SolraBex.Controls.Behaviors
 
         private void AssociatedObject_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Width and Height are the declared values, not the actual rendered size.
+            // Width and Height are the declared values, not the actual rendered size. A minimized
+            // window is stored as a normal one, so it does not reopen minimized.
             WindowStateInfo val = new WindowStateInfo()
             {
                 Left = AssociatedObject.Left,
                 Top = AssociatedObject.Top,
                 Width = AssociatedObject.Width,
                 Height = AssociatedObject.Height,
-                WindowState = AssociatedObject.WindowState
+                WindowState = AssociatedObject.WindowState == WindowState.Minimized ? WindowState.Normal : AssociatedObject.WindowState
             };
 
             var xmlFilePath = GetSettingsFilePath();

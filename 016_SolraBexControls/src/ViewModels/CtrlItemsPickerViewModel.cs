@@ -77,14 +77,15 @@ namespace SolraBex.Controls.ViewModels
             set
             {
                 m_dataSource = value;
-                // Changing the source reloads in the background after a 100 ms delay, without
-                // forcing the data source. If a load is already running, the reload is skipped by
-                // the IsLoading guard.
-                Task.Run(async () =>
+                // Changing the source reloads after a 100 ms delay, without forcing the data
+                // source, on the caller's synchronization context (the UI thread, like refresh and
+                // search). If a load is already running, the reload is skipped by the IsLoading guard.
+                Func<Task> reload = async () =>
                 {
                     await Task.Delay(100);
                     await RefreshDataAsync(null, false);
-                } );
+                };
+                reload();
             }
         }
 

@@ -86,7 +86,7 @@ namespace SolraBex.Controls.ViewModels.Wizard
                     else State = ConfigurationState.Finished;
                 }
             }
-            catch (OperationCanceledException) { throw; }
+            catch (OperationCanceledException) { this.State = ConfigurationState.NotStarted; throw; }
             catch (System.Exception) { this.State = ConfigurationState.Failure; }
             // True only for Finished, so Warning also returns false.
             return State == ConfigurationState.Finished;

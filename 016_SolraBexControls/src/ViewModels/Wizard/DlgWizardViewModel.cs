@@ -193,11 +193,11 @@ namespace SolraBex.Controls.ViewModels.Wizard
             try
             {
                 // The current page is checked as if moving forward; if it refuses, the dialog
-                // stays open. If the check throws, the error is shown and the dialog still closes.
+                // stays open. If the check throws, the error is shown and the dialog stays open.
                 if (!SelectedPage.OnPageLeaving(true)) return;
             }
             catch (Exception ex)
-            { MessageBoxService.Show(ex, "Unable to perform this command."); }
+            { MessageBoxService.Show(ex, "Unable to perform this command."); return; }
 
             base.OnCommandOk();
         }
@@ -233,7 +233,7 @@ namespace SolraBex.Controls.ViewModels.Wizard
         /// </summary>
         protected virtual void OnCommandKeyEnter()
         {
-            if (this.CanMoveNext)
+            if (this.CanMoveNext && m_nSelectedPageIndex < this.Pages.Count - 1)
             {
                 this.OnCommandNext();
                 return;

@@ -161,9 +161,11 @@ namespace SolraBex.Controls.Views.Wizard
                     if (GetTemplateChild(RibbonPart) is StackPanel ribbonPanelContainter)
                     {
                         // OnApplyTemplate can run again when the template is reapplied. The image
-                        // is only added to an empty panel, so it is never inserted twice.
+                        // is only added to an empty panel, so it is never inserted twice; it leaves
+                        // the previous template's panel first.
                         if (ribbonPanelContainter.Children.Count == 0)
                         {
+                            (RibbonImage.Parent as Panel)?.Children.Remove(RibbonImage);
                             ribbonPanelContainter.Children.Insert(0, RibbonImage);
                         }
                     }
