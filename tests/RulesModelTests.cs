@@ -9,6 +9,8 @@ using ER.Shared.Settings;
 using ER.Shared.Settings.Actions;
 using ER.Shared.Settings.Conditions;
 using ER.Shared.Settings.Conditions.UserFilters;
+using ER.Shared.Settings.Phrases;
+using ExchangeRulesLib;
 using Xunit;
 
 namespace Backend.Tests
@@ -66,6 +68,40 @@ namespace Backend.Tests
             new BinaryFormatter(null, context).Serialize(new MemoryStream(), rules);
 
             Assert.True(File.Exists(Path.Combine(dir, "Alpha-" + rule.ID, "rule.dat")));
+        }
+
+        [Fact]
+        public void ClonedDisclaimerKeepsItsOwnTemplatesOnDisk()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "ExchangeRules.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            CRuleDescContainer rules = new CRuleDescContainer();
+            CRuleDesc rule = NewRule("Rule", "a@example.com");
+            CRuleActionInsertDisclaimer copy = (CRuleActionInsertDisclaimer)((CRuleDesc)rule.Clone()).Actions.First();
+            ((CRuleActionInsertDisclaimer)rule.Actions.First()).HtmlTemplates.Top.TemplateText = "original";
+            copy.HtmlTemplates.Top.TemplateText = "copy";
+            rule.Actions.Add(copy);
+            rules.Add(rule);
+
+            BinaryFormatter formatter = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File, new CSerializationAdditionalData(file)));
+            MemoryStream stream = new MemoryStream();
+            formatter.Serialize(stream, rules);
+            stream.Position = 0;
+            CRuleDescContainer loaded = (CRuleDescContainer)formatter.Deserialize(stream);
+
+            Assert.Equal(new[] { "original", "copy" }, loaded.Single().Actions.Select(a => ((CRuleActionInsertDisclaimer)a).HtmlTemplates.Top.TemplateText));
+        }
+
+        [Fact]
+        public void WrapperTemplatesReplaceTheRulesDisclaimer()
+        {
+            CRuleDescWrapper rule = new CRuleDescWrapper("Rule", true);
+            rule.Actions.Add(new CRuleActionInsertDisclaimer());
+            CRuleActionInsertDisclaimer disclaimer = new CRuleActionInsertDisclaimer();
+
+            rule.Templates = disclaimer;
+
+            Assert.Same(disclaimer, rule.Actions.Single());
         }
 
         [Fact]

@@ -228,7 +228,13 @@ namespace ExchangeRulesLib
             set
             {
                 CRuleActionInsertDisclaimer actionDisclaimer = GetActionInsertDisclaimer();
-                actionDisclaimer = value;
+                this.Actions.Add(value);
+                if(null != actionDisclaimer)
+                {
+                    // the new action takes the old one's place in the list
+                    this.Actions.Swap(actionDisclaimer, value);
+                    this.Actions.RemoveAt(this.Actions.Count - 1);
+                }//end if
             }
 
         }

@@ -41,8 +41,7 @@ namespace ER.Shared.Settings.Actions
             m_htmlTemplates.Right.Visible = false;
 
             // Built from the ID, so each action gets its own data directory, for example
-            // "Disclaimer-" followed by the GUID. It is not rebuilt when SetNewIDAfterClone
-            // changes the ID.
+            // "Disclaimer-" followed by the GUID. SetNewIDAfterClone rebuilds it with the new ID.
             m_strDataDirName = string.Format("Disclaimer-{0}", this.ID);
         }
       
@@ -510,6 +509,7 @@ namespace ER.Shared.Settings.Actions
         public void SetNewIDAfterClone(string newID)
         {
             m_strID = newID;
+            m_strDataDirName = string.Format("Disclaimer-{0}", newID);
         }
 
         #endregion
