@@ -118,12 +118,22 @@ namespace Backend.Tests
             template.TemplateFilePath = Path.Combine(root, "template.html");
             template.TemplateText = "<p><img src=\"logo.png\"></p>";
 
+            Directory.CreateDirectory(Path.Combine(root, "other"));
+            File.WriteAllBytes(Path.Combine(root, "other", "logo.png"), new byte[] { 4, 5 });
+            CDisclaimerTemplateDescHtml other = new CDisclaimerTemplateDescHtml();
+            other.DirtyIndicator = new CDirtyIndicator();
+            other.TemplateFilePath = Path.Combine(root, "other", "template.html");
+            other.TemplateText = "<img src=\"logo.png\">";
+
             CDisclaimerTemplateHtmlImagesHarvester harvester = new CDisclaimerTemplateHtmlImagesHarvester(images);
             harvester.AddTemplate(template);
+            harvester.AddTemplate(other);
             harvester.Proceed();
 
             Assert.Equal("<p><img src=\"Images\\logo.png\"></p>", template.TemplateText);
-            Assert.Equal(new[] { "logo.png" }, Directory.GetFiles(images).Select(Path.GetFileName));
+            Assert.Equal("<img src=\"Images\\logo1.png\">", other.TemplateText);
+            Assert.Equal(new[] { "logo.png", "logo1.png" }, Directory.GetFiles(images).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(images, "logo.png")));
         }
 
         [Fact]

@@ -255,10 +255,10 @@ namespace ER.Shared.Settings
 			string[] locatedFiles = Directory.GetFiles(m_strImagesTargetFolderPath);
 			foreach (string strFilePathToRemove in locatedFiles)
 			{
-				// Paths are compared as exact strings, so a file listed with different casing or
-				// separators from the path built here is deleted. GetFiles returns full paths, and
-				// Combine with a rooted second part keeps just that part.
-				if (m_copiedImagesPaths.IndexOf(strFilePathToRemove) == -1)
+				// Every path here is in the images folder, so files are matched by name ignoring case:
+				// a file listed with different casing or separators from the path built here is kept.
+				// GetFiles returns full paths, and Combine with a rooted second part keeps just that part.
+				if (!m_copiedImagesPaths.Exists(p => string.Equals(Path.GetFileName(p), Path.GetFileName(strFilePathToRemove), StringComparison.OrdinalIgnoreCase)))
 					File.Delete(Path.Combine(m_strImagesTargetFolderPath, strFilePathToRemove));
 			}
 		}
@@ -308,7 +308,7 @@ namespace ER.Shared.Settings
 					if (strResolvedPath != strTargetImageFilePath)
 					{
 						// seems there are already some images that have the same short name
-						if (filesList.Contains(strTargetImageFilePath))
+						if (filesList.Contains(strTargetImageFilePath) || m_copiedImagesPaths.Contains(strTargetImageFilePath))
 						{
 							for(int i = 1; ; ++i)
 							{
