@@ -161,6 +161,10 @@ namespace Backend.Tests
 
             Assert.True(copy.DirtyIndicator.IsDirty);
             Assert.False(rule.DirtyIndicator.IsDirty);
+
+            CUserFilterAdProperty property = new CUserFilterAdProperty();
+            ((CUserFilterAdProperty)property.Clone()).Criteria.AndCondition = true;
+            Assert.False(property.Criteria.AndCondition);
         }
 
         [Theory]

@@ -59,12 +59,12 @@ namespace ER.Shared.Settings.Conditions.UserFilters
         }
 
         /// <summary>
-        /// The clone receives the same Criteria instance, so an edit through either filter shows in
-        /// both.
+        /// The clone receives a deep copy of Criteria, so an edit through either filter stays in
+        /// that filter.
         /// </summary>
         public IUserFilter Clone()
         {
-            var filter = new CUserFilterAdProperty(this.Criteria);
+            var filter = new CUserFilterAdProperty(Common.CObjectCloner<AD.ADPropertyCompareCriteria>.Proceed(this.Criteria));
             return filter;
         }
 
