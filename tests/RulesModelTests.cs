@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -148,6 +149,31 @@ namespace Backend.Tests
             filter.UseMainAddressOnly = false;
 
             Assert.True(rules.DirtyIndicator.IsDirty);
+
+            CRuleConditionFindKeywords keywords = new CRuleConditionFindKeywords();
+            keywords.Conditions.Add(new CKeywordDesc("confidential"));
+            rule.Conditions.Add(keywords);
+            rules.DirtyIndicator.IsDirty = false;
+            keywords.Conditions[0].Keyword = "secret";
+            Assert.True(rules.DirtyIndicator.IsDirty);
+
+            CRuleDesc added = NewRule("Added", "b@example.com");
+            rules.AddRange(new[] { added });
+            rules.DirtyIndicator.IsDirty = false;
+            added.Active = false;
+            Assert.True(rules.DirtyIndicator.IsDirty);
+        }
+
+        [Fact]
+        public void LoadedObjectsTakeEditsBeforeTheyGetAnIndicator()
+        {
+            CRuleDesc rule = CObjectCloner<CRuleDesc>.Proceed(NewRule("Rule", "a@example.com"));
+            rule.Name = "Renamed";
+            Assert.Equal("Renamed", rule.Name);
+
+            CUserFilterWithSmtpEmails recipients = CObjectCloner<CUserFilterWithSmtpEmails>.Proceed(new CUserFilterWithSmtpEmails(new CUserFilterAllUsers(), new List<string>()));
+            recipients.SmtpEmailsCollection = new List<string> { "admin@example.com" };
+            Assert.Equal("admin@example.com", recipients.SmtpEmailsCollection.Single());
         }
 
         [Fact]

@@ -47,6 +47,8 @@ namespace ER.Shared.Settings
             if (m_dirtyIndicator != null)
                 m_dirtyIndicator.IsDirty = true;
 
+            foreach (CRuleDesc rule in collection)
+                rule.DirtyIndicator = m_dirtyIndicator;
             base.AddRange(collection);
         }
         public new void Remove(CRuleDesc rule)
@@ -101,6 +103,7 @@ namespace ER.Shared.Settings
             if (m_dirtyIndicator != null)
                 m_dirtyIndicator.IsDirty = true;
 
+            ruleNew.DirtyIndicator = m_dirtyIndicator;
             this[iIndex] = ruleNew;
         }
         #region serialization/deserialization methods
@@ -506,12 +509,12 @@ namespace ER.Shared.Settings
         }
 
         public string Name { get { return m_strName; } 
-            set { m_dirtyIndicator.IsDirty = true; m_strName = value; } }
+            set { if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; m_strName = value; } }
         public bool Active { 
             get { return m_bActive; } 
-            set { m_dirtyIndicator.IsDirty = true; m_bActive = value; } }
+            set { if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; m_bActive = value; } }
         public string Description { get { return m_strDescription; } 
-            set { m_dirtyIndicator.IsDirty = true; m_strDescription = value; } }
+            set { if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; m_strDescription = value; } }
 
         public CRuleProcessingOptions ProcessingOptionsIfApplied { get { return m_processingOptionsIfApplied; } }
         public CRuleProcessingOptions ProcessingOptionsIfSkipped { get { return m_processingOptionsIfSkipped; } }

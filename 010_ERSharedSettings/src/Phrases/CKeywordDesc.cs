@@ -43,19 +43,19 @@ namespace ER.Shared.Settings.Phrases
 		public string Keyword
 		{
 			get { return this.m_strKeyword; }
-			set { this.m_strKeyword = value; }
+			set { this.m_strKeyword = value; if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; }
 		}
 
 		public bool Trim
 		{
 			get { return this.m_bTrim; }
-			set { this.m_bTrim = value; }
+			set { this.m_bTrim = value; if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; }
 		}
 
 		public EnumTextSearchLocation SearchLocation
 		{
 			get { return m_searchLocation; }
-			set { this.m_searchLocation = value; }
+			set { this.m_searchLocation = value; if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; }
 		}
 		#endregion
 

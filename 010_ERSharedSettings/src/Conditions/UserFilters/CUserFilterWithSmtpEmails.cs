@@ -37,16 +37,16 @@ namespace ER.Shared.Settings.Conditions.UserFilters
         public IUserFilter UserFilter
         {
             get { return m_userFilter; }
-            // Unlike the address filter, these setters do not check for null. After
-            // deserialization they throw until a dirty indicator is assigned again.
-            set { m_userFilter = value; m_dirtyIndicator.IsDirty = true; }
+            // After deserialization the indicator is null until one is assigned again, so these
+            // setters mark it only when it is set.
+            set { m_userFilter = value; if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; }
         }
 
         // Accessor and modifier for m_smtpEmailsCollection
         public List<string> SmtpEmailsCollection
         {
             get { return m_smtpEmailsCollection; }
-            set { m_smtpEmailsCollection = value; m_dirtyIndicator.IsDirty = true; }
+            set { m_smtpEmailsCollection = value; if (m_dirtyIndicator != null) m_dirtyIndicator.IsDirty = true; }
         }
 
         /// <summary>
