@@ -431,7 +431,7 @@ namespace ER.Shared.Settings
         public CRuleDateRangesList Clone()
         {
             CRuleDateRangesList list = new CRuleDateRangesList();
-            list.m_data.AddRange(this);
+            list.m_data.AddRange(this.Select(r => r.Clone()));
             list.m_bIsActive = m_bIsActive;
             return list;
         }

@@ -105,7 +105,7 @@ namespace ER.Shared.Settings.Remote
 			foreach (string strFilePath in files)
 			{
 				byte[] bytes = null;
-				using (FileStream stream = new FileStream(strFilePath, FileMode.Open))
+				using (FileStream stream = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
 				{
 					bytes = new byte[stream.Length];
 					// A single Read call is relied on to fill the whole buffer.

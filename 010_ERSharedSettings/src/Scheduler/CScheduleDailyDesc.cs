@@ -22,6 +22,7 @@ namespace ER.Shared.Settings.Scheduler
         public CScheduleDailyDesc(CScheduleDailyDesc oth) : base(oth)
         {
             Init(oth.Trigger, oth.Interval);
+            LastDayCheck = oth.LastDayCheck;
         }
         public CScheduleDailyDesc(EnumDailyTrigger trigger, int interval) : base()
         {

@@ -12,7 +12,7 @@ namespace ER.Shared.Settings.Scheduler
         public CScheduleSimpleFromToDesc(CScheduleSimpleFromToDesc oth)
         {
             foreach (CRuleDateRange range in oth)
-                this.Add(range);
+                this.Add(range.Clone());
             this.Active = oth.Active;
         }
         #region ICloneable Members

@@ -22,6 +22,7 @@ namespace ER.Shared.Settings.Scheduler
         {
             Init();
             this.Interval = oth.Interval;
+            this.LastDateCheck = oth.LastDateCheck;
             foreach (DayOfWeek d in oth.DaysOfWeek)
                 this.DaysOfWeek.Add(d);
         }
