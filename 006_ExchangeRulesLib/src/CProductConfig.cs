@@ -126,7 +126,7 @@ namespace ExchangeRulesLib
 
         public static string UrlHelpEventSink
         {
-            get { return "http://www.vendor.example/exchange-rules-2007/userguide/settings/transport-agent.htm ?sts=1736"; }
+            get { return "http://www.vendor.example/exchange-rules-2007/userguide/settings/transport-agent.htm?sts=1736"; }
         }
 
         public static string UrlHelpDisclaimerGeneral

@@ -89,6 +89,8 @@ namespace ExchangeRulesLib
                     {
                         m_updateCheckerIsTester = Convert.ToBoolean(readValue);
                     }
+
+                    rk.Close();
                 }
                 // else use the default values
 			}

@@ -131,7 +131,7 @@ namespace ExchangeRulesLib
         public void Store()
         {
             // open the file for saving the settings
-            string  filePath = "c:\\ExchangeRules.dat";
+            string  filePath = new CSettingsLoaderLocal().GetConfFilePath();
             using(System.IO.FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite))
             {
                 // first store the default version of the settings

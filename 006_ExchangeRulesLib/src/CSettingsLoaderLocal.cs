@@ -59,7 +59,6 @@ namespace ExchangeRulesLib
 
         private void StoreSettings(CSettingsContainer settings)
         {
-            settings.DirtyIndicator.IsDirty = false;
             string confFile = GetConfFilePath();
 
             using (FileStream file = new FileStream(confFile, FileMode.Create, FileAccess.ReadWrite))
@@ -72,6 +71,7 @@ namespace ExchangeRulesLib
                 file.Flush();
                 file.Close();
             }
+            settings.DirtyIndicator.IsDirty = false;
         }
 
         public string GetConfFilePath()

@@ -17,9 +17,12 @@ namespace ExchangeRulesLib
             {
                 using (FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
-                    BinaryFormatter formatter = new BinaryFormatter(null, new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.File));
-                    formatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
-                    settings = formatter.Deserialize(file) as CUserFilterWithSmtpEmailsCollection;
+                    if (file.Length > 0)
+                    {
+                        BinaryFormatter formatter = new BinaryFormatter(null, new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.File));
+                        formatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
+                        settings = formatter.Deserialize(file) as CUserFilterWithSmtpEmailsCollection ?? settings;
+                    }
                 }
             }
             settings.DirtyIndicator = new CDirtyIndicator();
