@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -9,6 +10,8 @@ using ER.Shared.Settings;
 using ER.Shared.Settings.Actions;
 using ER.Shared.Settings.Conditions;
 using ER.Shared.Settings.Conditions.UserFilters;
+using ER.Shared.Settings.Phrases;
+using ExchangeRulesLib;
 using Xunit;
 
 namespace Backend.Tests
@@ -69,6 +72,40 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ClonedDisclaimerKeepsItsOwnTemplatesOnDisk()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "ExchangeRules.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            CRuleDescContainer rules = new CRuleDescContainer();
+            CRuleDesc rule = NewRule("Rule", "a@example.com");
+            CRuleActionInsertDisclaimer copy = (CRuleActionInsertDisclaimer)((CRuleDesc)rule.Clone()).Actions.First();
+            ((CRuleActionInsertDisclaimer)rule.Actions.First()).HtmlTemplates.Top.TemplateText = "original";
+            copy.HtmlTemplates.Top.TemplateText = "copy";
+            rule.Actions.Add(copy);
+            rules.Add(rule);
+
+            BinaryFormatter formatter = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File, new CSerializationAdditionalData(file)));
+            MemoryStream stream = new MemoryStream();
+            formatter.Serialize(stream, rules);
+            stream.Position = 0;
+            CRuleDescContainer loaded = (CRuleDescContainer)formatter.Deserialize(stream);
+
+            Assert.Equal(new[] { "original", "copy" }, loaded.Single().Actions.Select(a => ((CRuleActionInsertDisclaimer)a).HtmlTemplates.Top.TemplateText));
+        }
+
+        [Fact]
+        public void WrapperTemplatesReplaceTheRulesDisclaimer()
+        {
+            CRuleDescWrapper rule = new CRuleDescWrapper("Rule", true);
+            rule.Actions.Add(new CRuleActionInsertDisclaimer());
+            CRuleActionInsertDisclaimer disclaimer = new CRuleActionInsertDisclaimer();
+
+            rule.Templates = disclaimer;
+
+            Assert.Same(disclaimer, rule.Actions.Single());
+        }
+
+        [Fact]
         public void HarvesterCopiesTemplateImagesBesideTheSettings()
         {
             string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -82,12 +119,22 @@ namespace Backend.Tests
             template.TemplateFilePath = Path.Combine(root, "template.html");
             template.TemplateText = "<p><img src=\"logo.png\"></p>";
 
+            Directory.CreateDirectory(Path.Combine(root, "other"));
+            File.WriteAllBytes(Path.Combine(root, "other", "logo.png"), new byte[] { 4, 5 });
+            CDisclaimerTemplateDescHtml other = new CDisclaimerTemplateDescHtml();
+            other.DirtyIndicator = new CDirtyIndicator();
+            other.TemplateFilePath = Path.Combine(root, "other", "template.html");
+            other.TemplateText = "<img src=\"logo.png\">";
+
             CDisclaimerTemplateHtmlImagesHarvester harvester = new CDisclaimerTemplateHtmlImagesHarvester(images);
             harvester.AddTemplate(template);
+            harvester.AddTemplate(other);
             harvester.Proceed();
 
             Assert.Equal("<p><img src=\"Images\\logo.png\"></p>", template.TemplateText);
-            Assert.Equal(new[] { "logo.png" }, Directory.GetFiles(images).Select(Path.GetFileName));
+            Assert.Equal("<img src=\"Images\\logo1.png\">", other.TemplateText);
+            Assert.Equal(new[] { "logo.png", "logo1.png" }, Directory.GetFiles(images).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(images, "logo.png")));
         }
 
         [Fact]
@@ -102,6 +149,31 @@ namespace Backend.Tests
             filter.UseMainAddressOnly = false;
 
             Assert.True(rules.DirtyIndicator.IsDirty);
+
+            CRuleConditionFindKeywords keywords = new CRuleConditionFindKeywords();
+            keywords.Conditions.Add(new CKeywordDesc("confidential"));
+            rule.Conditions.Add(keywords);
+            rules.DirtyIndicator.IsDirty = false;
+            keywords.Conditions[0].Keyword = "secret";
+            Assert.True(rules.DirtyIndicator.IsDirty);
+
+            CRuleDesc added = NewRule("Added", "b@example.com");
+            rules.AddRange(new[] { added });
+            rules.DirtyIndicator.IsDirty = false;
+            added.Active = false;
+            Assert.True(rules.DirtyIndicator.IsDirty);
+        }
+
+        [Fact]
+        public void LoadedObjectsTakeEditsBeforeTheyGetAnIndicator()
+        {
+            CRuleDesc rule = CObjectCloner<CRuleDesc>.Proceed(NewRule("Rule", "a@example.com"));
+            rule.Name = "Renamed";
+            Assert.Equal("Renamed", rule.Name);
+
+            CUserFilterWithSmtpEmails recipients = CObjectCloner<CUserFilterWithSmtpEmails>.Proceed(new CUserFilterWithSmtpEmails(new CUserFilterAllUsers(), new List<string>()));
+            recipients.SmtpEmailsCollection = new List<string> { "admin@example.com" };
+            Assert.Equal("admin@example.com", recipients.SmtpEmailsCollection.Single());
         }
 
         [Fact]
@@ -115,6 +187,10 @@ namespace Backend.Tests
 
             Assert.True(copy.DirtyIndicator.IsDirty);
             Assert.False(rule.DirtyIndicator.IsDirty);
+
+            CUserFilterAdProperty property = new CUserFilterAdProperty();
+            ((CUserFilterAdProperty)property.Clone()).Criteria.AndCondition = true;
+            Assert.False(property.Criteria.AndCondition);
         }
 
         [Theory]
