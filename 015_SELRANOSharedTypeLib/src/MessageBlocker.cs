@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ER.Shared.ExchangeServerProvider.Interfaces;
 using Microsoft.Exchange.Data.Transport;
 using Microsoft.Exchange.Data.Transport.Routing;
@@ -21,7 +22,7 @@ namespace ER.Shared.TypeLib
     /// </summary>
     public void Block()
     {
-      foreach (EnvelopeRecipient recipient in m_mailItem.Recipients)
+      foreach (EnvelopeRecipient recipient in new List<EnvelopeRecipient>(m_mailItem.Recipients))
         m_mailItem.Recipients.Remove(recipient);
     }
   }

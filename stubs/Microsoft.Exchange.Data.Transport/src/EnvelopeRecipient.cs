@@ -16,8 +16,8 @@ namespace Microsoft.Exchange.Data.Transport
     }
 
     /// <summary>
-    /// The mail item's envelope recipients. Enumeration walks a snapshot, so a recipient may be
-    /// removed while the collection is enumerated.
+    /// The mail item's envelope recipients. As in Exchange, an enumeration fails once a recipient
+    /// is added or removed while it runs.
     /// </summary>
     public class EnvelopeRecipientCollection : IEnumerable<EnvelopeRecipient>
     {
@@ -37,7 +37,7 @@ namespace Microsoft.Exchange.Data.Transport
 
         public IEnumerator<EnvelopeRecipient> GetEnumerator()
         {
-            return new List<EnvelopeRecipient>( m_recipients ).GetEnumerator();
+            return m_recipients.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
