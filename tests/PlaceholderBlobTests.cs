@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using C2Common;
+using ER.Shared.Common;
 using ER.Shared.Placeholders;
 using ER.Shared.Placeholders.Utils;
 using Xunit;
@@ -47,6 +49,17 @@ namespace Backend.Tests
 
             Assert.Equal("Title", loaded.DisplayName);
             Assert.Equal(EnumTextualPlaceholderFormatting.LowerCase, loaded.Formatting);
+        }
+
+        [Fact]
+        public void ClonesKeepWhatWasSet()
+        {
+            Function<EnumMailFormat, bool> htmlOnly = format => format == EnumMailFormat.HTML;
+            CPlaceholderDateTimeGeneric date = (CPlaceholderDateTimeGeneric)new CPlaceholderDateTimeGeneric("Due date", 7, htmlOnly) { Format = "yyyy" }.Clone();
+            Assert.Equal(new object[] { "Due date", 7, "yyyy", false }, new object[] { date.DisplayName, date.CustomData, date.Format, date.ExistInFormat(EnumMailFormat.RTF) });
+
+            CPlaceholderMessageAttachmentsFilenames names = new CPlaceholderMessageAttachmentsFilenames { Mode = CPlaceholderMessageAttachmentsFilenames.EnumMode.OnlyName };
+            Assert.Equal(CPlaceholderMessageAttachmentsFilenames.EnumMode.OnlyName, ((CPlaceholderMessageAttachmentsFilenames)names.Clone()).Mode);
         }
     }
 }

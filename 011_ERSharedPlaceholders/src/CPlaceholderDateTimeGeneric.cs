@@ -48,7 +48,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderDateTime dt = new CPlaceholderDateTime();
+			CPlaceholderDateTimeGeneric dt = new CPlaceholderDateTimeGeneric(m_strDisplayName, m_customData, m_callbackSupportsMailFormat);
 			dt.Format = this.Format;
 			return dt;
 		}

@@ -36,7 +36,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			return new CPlaceholderMessageAttachmentsFilenames();
+			return new CPlaceholderMessageAttachmentsFilenames() { Mode = Mode, Formatting = Formatting };
 		}
 		
 		public EnumTextualPlaceholderFormatting Formatting
