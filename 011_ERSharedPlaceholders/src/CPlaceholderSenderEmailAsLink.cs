@@ -14,7 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			return new CPlaceholderSenderEmailAsLink();
+			return new CPlaceholderSenderEmailAsLink() { Formatting = Formatting };
 		}
 
 		public bool ExistInFormat(EnumMailFormat format)

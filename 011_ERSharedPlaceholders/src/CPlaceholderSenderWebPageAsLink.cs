@@ -14,7 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			return new CPlaceholderSenderWebPageAsLink();
+			return new CPlaceholderSenderWebPageAsLink() { Formatting = Formatting };
 		}
 
 		public bool ExistInFormat(EnumMailFormat format)
