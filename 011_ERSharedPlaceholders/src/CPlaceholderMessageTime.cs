@@ -12,7 +12,7 @@ namespace ER.Shared.Placeholders
 
 		public CPlaceholderMessageTime()
 		{
-			m_format = "MM/dd/yyyy hh:mm";
+			m_format = "MM/dd/yyyy HH:mm";
 		}
 
 		public string Format
