@@ -33,7 +33,7 @@ namespace ER.Shared.Settings.Filters
         /// </summary>
         public override string ToString()
         {
-            return string.Format("!{0}", m_filter.ToString());
+            return string.Format("!{0}", m_filter);
         }
 
         /// <summary>
