@@ -81,7 +81,14 @@ namespace SettingsConverter.Loader
 				ICheckStep step = m_ctrlStep.Step;
 				step.Result = EnumStepResult.InProgress;
 				backgroundWorker.ReportProgress(0, m_ctrlStep);
-				step.Perform();
+				try
+				{
+					step.Perform();
+				}
+				catch (Exception)
+				{
+					step.Result = EnumStepResult.Failure;
+				}
 				backgroundWorker.ReportProgress(0, m_ctrlStep);
 			}
 		}
