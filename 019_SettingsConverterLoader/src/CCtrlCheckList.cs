@@ -36,6 +36,7 @@ namespace SettingsConverter.Loader
 		{
 			ChecksPerformed = false;
 			m_wndLayoutSteps.Controls.Clear();
+			m_ctrlSteps.ForEach(ctrlStep => ctrlStep.Dispose());
 			m_ctrlSteps.Clear();
 			foreach (ICheckStep step in steps)
 			{
