@@ -52,9 +52,10 @@ namespace SettingsConverter.Loader
 			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, (IC2LogFile)null);
 			foreach (string s in cEnginesTopology.EnumServers((string)null))
 			{
+				SentItemsUpdaterClient sentItemsUpdaterClient = null;
 				try
 				{
-					SentItemsUpdaterClient sentItemsUpdaterClient = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", s);
+					sentItemsUpdaterClient = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", s);
 					if (sentItemsUpdaterClient != null)
 					{
 						string strData = sentItemsUpdaterClient.Echo(version);
@@ -70,10 +71,12 @@ namespace SettingsConverter.Loader
 				catch (FaultException ex2)
 				{
 					ex = ex2;
+					sentItemsUpdaterClient?.Abort();
 					continue;
 				}
 				catch (Exception)
 				{
+					sentItemsUpdaterClient?.Abort();
 					continue;
 				}
 			}
