@@ -207,10 +207,10 @@ namespace SettingsConverter.Loader
 		/// </summary>
 		private ExportedSettings ConvertForNewestExported(CConversionResult result)
 		{
+			string text = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			try
 			{
 				m_log.LogInfoMessage("Prepating ExportedSettings object.");
-				string text = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 				Directory.CreateDirectory(text);
 				if (result.EngineSettings != null && result.EngineSettings.Rules != null)
 				{
@@ -253,6 +253,13 @@ namespace SettingsConverter.Loader
 				// before uploading.
 				m_trace.Add(new CConversionTraceItem("Converting to the newest version", "Error while converting settings to the newest version.\n\n" + ex.Message, EnumConversionResultState.Error));
 				m_log.LogException(ex);
+				try
+				{
+					Directory.Delete(text, recursive: true);
+				}
+				catch (Exception)
+				{
+				}
 				return null;
 			}
 		}
