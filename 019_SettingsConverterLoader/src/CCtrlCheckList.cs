@@ -36,6 +36,7 @@ namespace SettingsConverter.Loader
 		{
 			ChecksPerformed = false;
 			m_wndLayoutSteps.Controls.Clear();
+			m_ctrlSteps.ForEach(ctrlStep => ctrlStep.Dispose());
 			m_ctrlSteps.Clear();
 			foreach (ICheckStep step in steps)
 			{
@@ -81,7 +82,14 @@ namespace SettingsConverter.Loader
 				ICheckStep step = m_ctrlStep.Step;
 				step.Result = EnumStepResult.InProgress;
 				backgroundWorker.ReportProgress(0, m_ctrlStep);
-				step.Perform();
+				try
+				{
+					step.Perform();
+				}
+				catch (Exception)
+				{
+					step.Result = EnumStepResult.Failure;
+				}
 				backgroundWorker.ReportProgress(0, m_ctrlStep);
 			}
 		}
