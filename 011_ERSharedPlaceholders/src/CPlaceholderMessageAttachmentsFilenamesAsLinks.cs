@@ -14,7 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			return new CPlaceholderMessageAttachmentsFilenamesAsLinks();
+			return new CPlaceholderMessageAttachmentsFilenamesAsLinks() { Formatting = Formatting };
 		}
 
 		public bool ExistInFormat(EnumMailFormat format)

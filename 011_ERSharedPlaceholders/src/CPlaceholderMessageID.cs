@@ -14,7 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderMessageID placeholder= new CPlaceholderMessageID();
+			CPlaceholderMessageID placeholder= new CPlaceholderMessageID() { Formatting = Formatting };
 			return placeholder;
 		}
 

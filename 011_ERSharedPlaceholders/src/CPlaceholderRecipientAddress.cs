@@ -14,7 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderRecipientAddress recipient = new CPlaceholderRecipientAddress();
+			CPlaceholderRecipientAddress recipient = new CPlaceholderRecipientAddress() { Formatting = Formatting };
 			return recipient;
 		}
 

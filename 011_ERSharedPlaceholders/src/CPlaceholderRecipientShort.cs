@@ -14,7 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderRecipientShort recipient = new CPlaceholderRecipientShort();
+			CPlaceholderRecipientShort recipient = new CPlaceholderRecipientShort() { Formatting = Formatting };
 			return recipient;
 		}
 

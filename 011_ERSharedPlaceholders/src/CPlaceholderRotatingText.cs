@@ -65,6 +65,7 @@ namespace ER.Shared.Placeholders
 			rotatingText.FileMask = m_strFileMask;
 			rotatingText.WorkingMode = m_workingMode;
 			rotatingText.SearchInSubfolders = m_bSearchInSubfolders;
+			rotatingText.Formatting = Formatting;
 			return rotatingText;
 		}
 

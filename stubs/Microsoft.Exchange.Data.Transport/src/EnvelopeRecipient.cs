@@ -16,8 +16,8 @@ namespace Microsoft.Exchange.Data.Transport
     }
 
     /// <summary>
-    /// The mail item's envelope recipients. As in Exchange, an enumeration fails once a recipient
-    /// is added or removed while it runs.
+    /// The mail item's envelope recipients. An enumeration fails once a recipient is added or
+    /// removed while it runs.
     /// </summary>
     public class EnvelopeRecipientCollection : IEnumerable<EnvelopeRecipient>
     {
