@@ -44,6 +44,7 @@ namespace ER.Shared.RulesProcessor.Parser
             MemoryStream memoryStream = new MemoryStream();
 
             image.Save(memoryStream, imageFormat);
+            memoryStream.Position = 0;
 
             return Image.FromStream(memoryStream);
         }
