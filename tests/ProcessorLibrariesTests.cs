@@ -93,6 +93,10 @@ namespace Backend.Tests
             Assert.False(Fits(desc, new DateTime(2026, 12, 7)));
             Assert.False(Fits(desc, new DateTime(2026, 12, 15)));
             Assert.True(Fits(desc, new DateTime(2026, 12, 14)));
+
+            desc.LastDateCheck = new DateTime(2026, 12, 28);
+            Assert.False(Fits(desc, new DateTime(2027, 1, 4)));
+            Assert.True(Fits(desc, new DateTime(2027, 1, 11)));
         }
 
         [Fact]

@@ -38,10 +38,10 @@ namespace ER.Shared.RulesProcessor.Scheduler
                 return;
             }
 
-            //Now check weeks interval
-            System.Globalization.GregorianCalendar objCalender = new System.Globalization.GregorianCalendar(System.Globalization.GregorianCalendarTypes.Localized);
-            int iIntervalsBetweenDates = objCalender.GetWeekOfYear(date, System.Globalization.CalendarWeekRule.FirstFourDayWeek, System.DayOfWeek.Monday);
-            int iIntervalsBetweenStored = objCalender.GetWeekOfYear(desc.LastDateCheck, System.Globalization.CalendarWeekRule.FirstFourDayWeek, System.DayOfWeek.Monday);
+            //Now check weeks interval; weeks start on Monday and are counted from DateTime.MinValue
+            //(a Monday), so the count runs on across years
+            int iIntervalsBetweenDates = (int)((date.Date - DateTime.MinValue).TotalDays / 7);
+            int iIntervalsBetweenStored = (int)((desc.LastDateCheck.Date - DateTime.MinValue).TotalDays / 7);
             if ((iIntervalsBetweenDates - iIntervalsBetweenStored) % desc.Interval != 0)
             {
                 //no, not this the interval - nothing to do
