@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using C2Common;
 using ER.Shared.Common;
@@ -111,6 +112,17 @@ namespace Backend.Tests
             Assert.True(Fits(desc, new DateTime(2024, 2, 29)));
             Assert.False(Fits(desc, new DateTime(2024, 2, 28)));
             Assert.False(Fits(desc, new DateTime(2026, 3, 10)));
+        }
+
+        [Fact]
+        public void QrImagesMadeBeforeAStartAreKept()
+        {
+            CServicesContainer services = new CServicesContainer();
+            services.AddService(new CServiceCommonConfig());
+            CQRItemContainer item = services.GetService<CServiceQRImages>().AddQRItem("D-QR-KEPT", new Bitmap(2, 2));
+            CServiceQRImages restarted = new CServiceQRImages();
+            restarted.Create(services);
+            Assert.Equal(item.ImagePath, restarted.GetQRItem("D-QR-KEPT").ImagePath);
         }
     }
 }

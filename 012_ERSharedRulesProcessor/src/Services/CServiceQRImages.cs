@@ -59,9 +59,9 @@ namespace ER.Shared.RulesProcessor.Services
                     continue;
                 }
                 FileInfo file = new FileInfo(conteiner.ImagePath);
-                // Age is measured from the previous purge time, not from now. The absolute value
-                // also treats files with creation times in the future as old.
-                TimeSpan span = m_lastDeleteTime - file.CreationTime;
+                // Age is measured from now. The absolute value also treats files with creation
+                // times in the future as old.
+                TimeSpan span = DateTime.Now - file.CreationTime;
                 if (Math.Abs(span.TotalHours) > timeInterval)
                 {
                     file.Delete();
