@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Linq;
 using C2Common;
 using ER.Shared.Common;
+using ER.Shared.Placeholders;
+using ER.Shared.Placeholders.Utils;
+using ER.Shared.RulesProcessor.Parser;
 using ER.Shared.RulesProcessor.Services;
 using ER.Shared.Settings;
 using ER.Shared.Settings.Conditions;
@@ -123,6 +126,35 @@ namespace Backend.Tests
             CServiceQRImages restarted = new CServiceQRImages();
             restarted.Create(services);
             Assert.Equal(item.ImagePath, restarted.GetQRItem("D-QR-KEPT").ImagePath);
+        }
+
+        private class CFixedCalculator : IPlaceholderValueCalculator
+        {
+            public void Proceed(IPlaceholderDesc placeholder) { }
+            public IPlaceholderValue Result { get { return new CPlaceholderValueString("D-CUSTOM"); } }
+        }
+
+        [Fact]
+        public void ParsersFillOrDropRtBlocksAndKeepWebImages()
+        {
+            string strBlob = CPlaceholderHelper.PlaceholderToBlob(new CPlaceholderSenderProperty("title"));
+            string strOpen = CPlaceholderHelper.PlaceholderToBlob(new CPlaceholderRtOpenTag());
+            string strClose = CPlaceholderHelper.PlaceholderToBlob(new CPlaceholderRtCloseTag());
+            CParserParams parameters = new CParserParams(null, null, null, null);
+
+            CParserPureText text = new CParserPureText { CustomPlaceholderValueCalculator = new CFixedCalculator() };
+            text.Proceed("{C2RTOpen/" + strOpen + "}Title {C2Field/" + strBlob + "}{C2RTClose/" + strClose + "}", parameters);
+            Assert.Equal("Title D-CUSTOM", text.Result);
+
+            CParserHtml html = new CParserHtml("/tmp/templates/bottom.htm", null) { CustomPlaceholdersCalculator = new CFixedCalculator() };
+            html.Proceed("<span id=C2RTOpen alt=\"" + strOpen + "\">{x}</span>Title <span id=C2Field alt=\"" + strBlob + "\">{x}</span>"
+                + "<span id=C2RTClose alt=\"" + strClose + "\">{x}</span><img src=\"http://Example.com/Logo.png\">", parameters);
+            Assert.Equal("Title D-CUSTOM<img src=\"http://Example.com/Logo.png\">", html.Result);
+
+            CParserHtml unfilled = new CParserHtml(null, null);
+            unfilled.Proceed("<p><span id=C2RTOpen alt=\"" + strOpen + "\">{x}</span>Title <span id=C2Field alt=\"" + strBlob + "\"><b>{x}</b></span>"
+                + "<span id=C2RTClose alt=\"" + strClose + "\">{x}</span></p>", new CParserParams(null, null, null, new CServicesContainer()));
+            Assert.Equal("<p></p>", unfilled.Result);
         }
     }
 }

@@ -156,8 +156,14 @@ namespace ER.Shared.RulesProcessor.Parser
                 }
 
                 // The fragment wraps the value with its surrounding markup, and the wrapped result
-                // is what gets appended.
+                // is what gets appended; an empty value leaves only the markup, which does not count
+                // as a replacement.
                 fragment.SetPlaceholderValue(replacedValue);
+                if (String.IsNullOrEmpty(replacedValue))
+                {
+                    this.m_result.AppendText(fragment.Value);
+                    return;
+                }
                 replacedValue = fragment.Value;
             }
             else if (placeholderValue is CPlaceholderValueImage)
@@ -188,10 +194,11 @@ namespace ER.Shared.RulesProcessor.Parser
 
         private void Proceed(CTextFragmentImage fragment)
         {
-            // The path is stripped of quotes before it is resolved; the replacement below
-            // searches for the raw FilePath, not this normalised form.
+            // The path is stripped of quotes before it is resolved (an absolute URL, such as a web
+            // address, is kept as it is); the replacement below searches for the raw FilePath, not
+            // this normalised form.
             string strImagePath = fragment.FilePath.Trim(new char[] { ' ', '\"', '\'' });
-            if (!string.IsNullOrEmpty(this.m_strHtmlWorkingDir))
+            if (!string.IsNullOrEmpty(this.m_strHtmlWorkingDir) && !Uri.TryCreate(strImagePath, UriKind.Absolute, out _))
                 strImagePath = Path.Combine(this.m_strHtmlWorkingDir, strImagePath);
 
             if (this.m_contentImages != null)
@@ -303,6 +310,7 @@ namespace ER.Shared.RulesProcessor.Parser
                 fragmentsList.Add(fragment2);
             }
             CTreeExecutorHtml parser = new CTreeExecutorHtml(this.m_strHtmlBaseUrl, this.m_sParams, fragmentsList, this.m_contentImages);
+            parser.CustomPlaceholdersCalculator = this.m_customPlaceholdersCalculator;
             parser.Proceed();
             CTreeExecutorResult result = parser.Result;
             if ((result.FoundPlaceholdersCount > 0) && (result.ReplacedPlaceholdersCount <= 0))

@@ -163,6 +163,7 @@ namespace ER.Shared.RulesProcessor.Parser
             }
 
             CTreeExecutorPureText parser = new CTreeExecutorPureText(this.m_sParams, fragmentsList);
+            parser.CustomPlaceholderValueCalculator = this.CustomPlaceholderValueCalculator;
             parser.Proceed();
 
             CTreeExecutorResult result = parser.Result;
