@@ -7,6 +7,7 @@ using ER.Shared.Common;
 using ER.Shared.Placeholders;
 using ER.Shared.Placeholders.Utils;
 using ER.Shared.RulesProcessor.Parser;
+using ER.Shared.RulesProcessor.RTF;
 using ER.Shared.RulesProcessor.Services;
 using ER.Shared.Settings;
 using ER.Shared.Settings.Conditions;
@@ -155,6 +156,14 @@ namespace Backend.Tests
             unfilled.Proceed("<p><span id=C2RTOpen alt=\"" + strOpen + "\">{x}</span>Title <span id=C2Field alt=\"" + strBlob + "\"><b>{x}</b></span>"
                 + "<span id=C2RTClose alt=\"" + strClose + "\">{x}</span></p>", new CParserParams(null, null, null, new CServicesContainer()));
             Assert.Equal("<p></p>", unfilled.Result);
+        }
+
+        [Fact]
+        public void RtfWithoutTextIsEmpty()
+        {
+            CRtfProcessor processor = new CRtfProcessor();
+            Assert.True(processor.IsRtfTextEmpty("{\\rtf1\\ansi{\\fonttbl{\\f0 Arial;}}\\pard\\f0\\par}"));
+            Assert.False(processor.IsRtfTextEmpty("{\\rtf1\\ansi{\\fonttbl{\\f0 Arial;}}\\pard\\f0 Hello\\par}"));
         }
     }
 }

@@ -158,11 +158,12 @@ namespace ER.Shared.RulesProcessor.RTF
 
                         CPlaceholderValueImage phValue = (CPlaceholderValueImage)val;
 
-                        Image img = Image.FromFile(phValue.FilePath);
-                        byte[] imageData = File.ReadAllBytes(phValue.FilePath);
-                        string imageString = BitConverter.ToString(imageData).Replace("-", String.Empty);
-                        
-                        nativePlaceholder.SetPlaceholderValueImage(img.Width, img.Height, imageString);
+                        using(Image img = Image.FromFile(phValue.FilePath)) {
+                            byte[] imageData = File.ReadAllBytes(phValue.FilePath);
+                            string imageString = BitConverter.ToString(imageData).Replace("-", String.Empty);
+
+                            nativePlaceholder.SetPlaceholderValueImage(img.Width, img.Height, imageString);
+                        }
 
                     }
                 }
@@ -215,7 +216,7 @@ namespace ER.Shared.RulesProcessor.RTF
                 if(codePage != 0) enc = Encoding.GetEncoding(codePage);
 
                 CRtfProcessorEx contents = new CRtfProcessorEx(enc.GetBytes(strRtf), enc.CodePage);
-                return string.IsNullOrEmpty(contents.GetRTF());
+                return string.IsNullOrWhiteSpace(contents.GetText());
             }
             return true;
         }
