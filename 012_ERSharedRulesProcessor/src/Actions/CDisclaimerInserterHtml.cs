@@ -270,11 +270,11 @@ namespace ER.Shared.RulesProcessor.Actions
 
 					m_context.AgentLogFile.LogErrorMessage("Failed to find html document start tag. Inserting disclaimer at very begining.");
 
-					StringBuilder sb = new StringBuilder(m_strHtmlCurrent);
+					StringBuilder sb = new StringBuilder(document.ToString());
 					sb.Insert(0, strHtmlTop + "<BR>");
 					m_strHtmlCurrent = sb.ToString();
-					// Any DOM edit made earlier is discarded here, because the document is rebuilt
-					// from m_strHtmlCurrent.
+					// The text is taken from the DOM, so a DOM edit made earlier is kept when the
+					// document is dropped and later rebuilt from m_strHtmlCurrent.
 					m_document = null;
 				}
 			}
