@@ -53,8 +53,8 @@ namespace ER.Shared.RulesProcessor.Actions
             {
                 m_tagMessageEnd = m_tagMessageStart.ClosingPeerTag;
             }
-            // When there is no closing peer, the scan runs from the end down to index 0 without
-            // breaking, so the body closing tag closest to the start wins.
+            // When there is no closing peer, the scan runs from the end and stops at the first
+            // body closing tag it meets, so the last one in the document wins.
             if (m_tagMessageEnd == null)
             {
                 for (int i = this.Count - 1; i >= 0; i-- )
@@ -65,6 +65,7 @@ namespace ER.Shared.RulesProcessor.Actions
                         if (tag.TagType == EnumTagType.ClosingTag)
                         {
                             m_tagMessageEnd = tag;
+                            break;
                         }
                     }
                 }
