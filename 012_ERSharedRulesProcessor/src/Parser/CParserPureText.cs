@@ -86,7 +86,7 @@ namespace ER.Shared.RulesProcessor.Parser
                     else if (groupField != null && groupField.Success)
                     {
                         // "{C2Field/Title}" gives the header name "Title".
-                        string strHeaderName = groupField.Value.Replace("{C2Field/", string.Empty);
+                        string strHeaderName = groupField.Value.Substring("{C2Field/".Length);
                         strHeaderName = strHeaderName.Replace("}", string.Empty);
                         fragment = new CTextFragmentPlaceholderPureText(match.Value, strHeaderName);
                     }
