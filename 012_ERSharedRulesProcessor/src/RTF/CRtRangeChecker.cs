@@ -97,9 +97,9 @@ namespace ER.Shared.RulesProcessor.RTF
                 }
             }
 
-            if (listRtRange.Count > 0)
+            if (listRtRange.Count > 0 && !IsRangeEmpty(listRtRange))
             {
-                IsRangeEmpty(listRtRange);
+                m_fieldsResultset.AddRange(listRtRange);
             }
         }
 
