@@ -156,8 +156,11 @@ namespace ER.Shared.RulesProcessor.Services
         {
             lock (m_syncRoot)
             {
-                // A new GUID per call means the same text added again gets a new file. The old
-                // file is left on disk until the purge.
+                // An entry whose image file is still there is returned as it is, so its file does
+                // not drop out of the index; otherwise a new GUID names a new file.
+                if (m_qrImages.ContainsKey(text) && File.Exists(m_qrImages[text].ImagePath))
+                    return m_qrImages[text];
+
                 string strFile = "qrCode- " + Guid.NewGuid();
                 string strPath = String.Empty;
                 string ext = ".png";
