@@ -109,32 +109,32 @@ namespace ER.Shared.RulesProcessor.Parser
             StringBuilder output = new StringBuilder();
             input.TrimEnd();
             input = input.ToLower();
-            string[] words = input.Split(new string[] { ". " }, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = input.Split(new string[] { ". " }, StringSplitOptions.None);
             for (int i = 0; i < words.Length; i++)
             {
                 string word = words[i];
                 char[] letters = word.ToCharArray();
-                letters[0] = Char.ToUpper(letters[0]);
+                if (letters.Length > 0) letters[0] = Char.ToUpper(letters[0]);
                 output.Append(letters);
                 if (i < words.Length - 1) output.Append(". ");
             }
-            words = output.ToString().Split(new string[] { "? " }, StringSplitOptions.RemoveEmptyEntries);
+            words = output.ToString().Split(new string[] { "? " }, StringSplitOptions.None);
             output.Remove(0, output.Length);
             for (int i = 0; i < words.Length; i++)
             {
                 string word = words[i];
                 char[] letters = word.ToCharArray();
-                letters[0] = Char.ToUpper(letters[0]);
+                if (letters.Length > 0) letters[0] = Char.ToUpper(letters[0]);
                 output.Append(letters);
                 if (i < words.Length - 1) output.Append("? ");
             }
-            words = output.ToString().Split(new string[] { "! " }, StringSplitOptions.RemoveEmptyEntries);
+            words = output.ToString().Split(new string[] { "! " }, StringSplitOptions.None);
             output.Remove(0, output.Length);
             for (int i = 0; i < words.Length; i++)
             {
                 string word = words[i];
                 char[] letters = word.ToCharArray();
-                letters[0] = Char.ToUpper(letters[0]);
+                if (letters.Length > 0) letters[0] = Char.ToUpper(letters[0]);
                 output.Append(letters);
                 if (i < words.Length - 1) output.Append("! ");
             }
