@@ -194,6 +194,13 @@ namespace ER.Shared.RulesProcessor.Parser
 
         private void Proceed(CTextFragmentImage fragment)
         {
+            // An image with no source is copied through as it stands.
+            if (string.IsNullOrEmpty(fragment.FilePath))
+            {
+                this.m_result.AppendText(fragment.Value);
+                return;
+            }
+
             // The path is stripped of quotes before it is resolved (an absolute URL, such as a web
             // address, is kept as it is); the replacement below searches for the raw FilePath, not
             // this normalised form.
@@ -292,21 +299,26 @@ namespace ER.Shared.RulesProcessor.Parser
                     [In] uint reserved);
 
         /// <summary>
-        /// Collects fragments up to the matching close, or to the end of the list, and runs them
-        /// through a child executor. The whole block is dropped if it held placeholders but none of
-        /// them were filled.
+        /// Collects fragments up to the matching close (a nested block is collected whole), or to the
+        /// end of the list, and runs them through a child executor. The whole block is dropped if it
+        /// held placeholders but none of them were filled.
         /// </summary>
         private void Proceed(CTextFragmentRtOpen fragment)
         {
             CTextFragmentsList fragmentsList = new CTextFragmentsList();
+            int nNestedBlocks = 0;
             while (this.m_iFragmentToProcess < this.m_fragmentsList.Count)
             {
                 ITextFragment fragment2 = this.m_fragmentsList[this.m_iFragmentToProcess++];
                 CTextFragmentRtClose close = fragment2 as CTextFragmentRtClose;
                 if (close != null)
                 {
-                    break;
+                    if (nNestedBlocks == 0)
+                        break;
+                    nNestedBlocks--;
                 }
+                if (fragment2 is CTextFragmentRtOpen)
+                    nNestedBlocks++;
                 fragmentsList.Add(fragment2);
             }
             CTreeExecutorHtml parser = new CTreeExecutorHtml(this.m_strHtmlBaseUrl, this.m_sParams, fragmentsList, this.m_contentImages);

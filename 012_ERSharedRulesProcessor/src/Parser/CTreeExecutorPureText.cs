@@ -145,20 +145,25 @@ namespace ER.Shared.RulesProcessor.Parser
         }
         
         /// <summary>
-        /// Collects fragments up to the close; the block is dropped when it found placeholders but
-        /// replaced none.
+        /// Collects fragments up to the matching close (a nested block is collected whole); the block
+        /// is dropped when it found placeholders but replaced none.
         /// </summary>
         private void Proceed(CTextFragmentRtOpen fragment)
         {
             CTextFragmentsList fragmentsList = new CTextFragmentsList();
+            int nNestedBlocks = 0;
             while (this.m_iFragmentToProcess < this.m_fragmentsList.Count)
             {
                 ITextFragment fragment2 = this.m_fragmentsList[this.m_iFragmentToProcess++];
                 CTextFragmentRtClose close = fragment2 as CTextFragmentRtClose;
                 if (close != null)
                 {
-                    break;
+                    if (nNestedBlocks == 0)
+                        break;
+                    nNestedBlocks--;
                 }
+                if (fragment2 is CTextFragmentRtOpen)
+                    nNestedBlocks++;
                 fragmentsList.Add(fragment2);
             }
 
