@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using C2Common;
 using ER.Shared.Common;
+using ER.Shared.Placeholders;
+using ER.Shared.Placeholders.Utils;
+using ER.Shared.RulesProcessor.Parser;
+using ER.Shared.RulesProcessor.RTF;
 using ER.Shared.RulesProcessor.Services;
 using ER.Shared.Settings;
 using ER.Shared.Settings.Conditions;
@@ -93,6 +98,10 @@ namespace Backend.Tests
             Assert.False(Fits(desc, new DateTime(2026, 12, 7)));
             Assert.False(Fits(desc, new DateTime(2026, 12, 15)));
             Assert.True(Fits(desc, new DateTime(2026, 12, 14)));
+
+            desc.LastDateCheck = new DateTime(2026, 12, 28);
+            Assert.False(Fits(desc, new DateTime(2027, 1, 4)));
+            Assert.True(Fits(desc, new DateTime(2027, 1, 11)));
         }
 
         [Fact]
@@ -107,6 +116,54 @@ namespace Backend.Tests
             Assert.True(Fits(desc, new DateTime(2024, 2, 29)));
             Assert.False(Fits(desc, new DateTime(2024, 2, 28)));
             Assert.False(Fits(desc, new DateTime(2026, 3, 10)));
+        }
+
+        [Fact]
+        public void QrImagesMadeBeforeAStartAreKept()
+        {
+            CServicesContainer services = new CServicesContainer();
+            services.AddService(new CServiceCommonConfig());
+            CQRItemContainer item = services.GetService<CServiceQRImages>().AddQRItem("D-QR-KEPT", new Bitmap(2, 2));
+            CServiceQRImages restarted = new CServiceQRImages();
+            restarted.Create(services);
+            Assert.Equal(item.ImagePath, restarted.GetQRItem("D-QR-KEPT").ImagePath);
+        }
+
+        private class CFixedCalculator : IPlaceholderValueCalculator
+        {
+            public void Proceed(IPlaceholderDesc placeholder) { }
+            public IPlaceholderValue Result { get { return new CPlaceholderValueString("D-CUSTOM"); } }
+        }
+
+        [Fact]
+        public void ParsersFillOrDropRtBlocksAndKeepWebImages()
+        {
+            string strBlob = CPlaceholderHelper.PlaceholderToBlob(new CPlaceholderSenderProperty("title"));
+            string strOpen = CPlaceholderHelper.PlaceholderToBlob(new CPlaceholderRtOpenTag());
+            string strClose = CPlaceholderHelper.PlaceholderToBlob(new CPlaceholderRtCloseTag());
+            CParserParams parameters = new CParserParams(null, null, null, null);
+
+            CParserPureText text = new CParserPureText { CustomPlaceholderValueCalculator = new CFixedCalculator() };
+            text.Proceed("{C2RTOpen/" + strOpen + "}Title {C2Field/" + strBlob + "}{C2RTClose/" + strClose + "}", parameters);
+            Assert.Equal("Title D-CUSTOM", text.Result);
+
+            CParserHtml html = new CParserHtml("/tmp/templates/bottom.htm", null) { CustomPlaceholdersCalculator = new CFixedCalculator() };
+            html.Proceed("<span id=C2RTOpen alt=\"" + strOpen + "\">{x}</span>Title <span id=C2Field alt=\"" + strBlob + "\">{x}</span>"
+                + "<span id=C2RTClose alt=\"" + strClose + "\">{x}</span><img src=\"http://Example.com/Logo.png\">", parameters);
+            Assert.Equal("Title D-CUSTOM<img src=\"http://Example.com/Logo.png\">", html.Result);
+
+            CParserHtml unfilled = new CParserHtml(null, null);
+            unfilled.Proceed("<p><span id=C2RTOpen alt=\"" + strOpen + "\">{x}</span>Title <span id=C2Field alt=\"" + strBlob + "\"><b>{x}</b></span>"
+                + "<span id=C2RTClose alt=\"" + strClose + "\">{x}</span></p>", new CParserParams(null, null, null, new CServicesContainer()));
+            Assert.Equal("<p></p>", unfilled.Result);
+        }
+
+        [Fact]
+        public void RtfWithoutTextIsEmpty()
+        {
+            CRtfProcessor processor = new CRtfProcessor();
+            Assert.True(processor.IsRtfTextEmpty("{\\rtf1\\ansi{\\fonttbl{\\f0 Arial;}}\\pard\\f0\\par}"));
+            Assert.False(processor.IsRtfTextEmpty("{\\rtf1\\ansi{\\fonttbl{\\f0 Arial;}}\\pard\\f0 Hello\\par}"));
         }
     }
 }
