@@ -106,7 +106,7 @@ namespace EVVEREL.LogicSentenceControl
             }
 
             Field field = obj as Field;
-            if (field == (Field)null)
+            if (field == null)
             {
                 return false;
             }
