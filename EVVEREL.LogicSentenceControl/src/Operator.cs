@@ -136,7 +136,7 @@ namespace EVVEREL.LogicSentenceControl
             }
 
             Operator conditionsOperator = obj as Operator;
-            if (conditionsOperator == (Operator)null)
+            if (conditionsOperator == null)
             {
                 return false;
             }
