@@ -85,7 +85,7 @@ namespace SolraBex.Connections.Office365.ViewModels
         /// </summary>
         protected DlgConfigurationStepDetailsViewModel GetErrorDetails(Exception exception)
         {
-            if (exception is OperationCanceledException operationCanceledException)
+            if (exception is OperationCanceledException)
                 return null;
 
             return new DlgConfigurationStepDetailsViewModel(ConfigurationState.Failure,
