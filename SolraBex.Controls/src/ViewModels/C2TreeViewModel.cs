@@ -42,10 +42,10 @@ namespace SolraBex.Controls.ViewModels
                     return itemsToLoad;
                 });
 
-                var defaultTask = new ObservableCollection<C2TreeViewNode>();
-                defaultTask.Add(new C2TreeViewNodeLoading());
+                var defaultNodes = new ObservableCollection<C2TreeViewNode>();
+                defaultNodes.Add(new C2TreeViewNodeLoading());
 
-                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultTask);
+                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultNodes);
 
                 return m_nodesLoaderTask;
             }
