@@ -62,10 +62,10 @@ namespace SolraBex.Controls.ViewModels
 
                 // The placeholder child gives the tree something to show while loading, so a node
                 // can display its expander before its children are known.
-                ObservableCollection<C2TreeViewNode> defaultTask = new ObservableCollection<C2TreeViewNode>();
-                defaultTask.Add(new C2TreeViewNodeLoading());
+                ObservableCollection<C2TreeViewNode> defaultNodes = new ObservableCollection<C2TreeViewNode>();
+                defaultNodes.Add(new C2TreeViewNodeLoading());
 
-                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultTask);
+                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultNodes);
 
                 return m_nodesLoaderTask;
             }
