@@ -38,8 +38,7 @@ namespace SolraBex.Controls.ViewModels
                 // synchronous work it does before its first await.
                 Task<ObservableCollection<C2TreeViewNode>> taskOfLoadingItems = Task.Run( async() =>
                 {
-                    var itemsToLoad = await LoadRootNodes();
-                    return itemsToLoad;
+                    return await LoadRootNodes();
                 });
 
                 var defaultNodes = new ObservableCollection<C2TreeViewNode>();
