@@ -56,8 +56,7 @@ namespace SolraBex.Controls.ViewModels
             {
                 Task<ObservableCollection<C2TreeViewNode>> taskOfLoadingItems = Task.Run( async() =>
                 {
-                    var itemsToLoad = await LoadChildrenNodes();
-                    return itemsToLoad;
+                    return await LoadChildrenNodes();
                 });
 
                 // The placeholder child gives the tree something to show while loading, so a node
