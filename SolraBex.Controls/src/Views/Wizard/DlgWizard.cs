@@ -238,8 +238,7 @@ namespace SolraBex.Controls.Views.Wizard
                 // pressing a key on an empty list, leaves the selection unchanged.
                 if (index < 0 || index >= list.Items.Count)
                     return null;
-                var castedItem = list.Items[index] as PageBaseViewModel;
-                return castedItem;
+                return list.Items[index] as PageBaseViewModel;
             }
 
             // The sender cast must come before the try, because the local list is used by all
