@@ -248,7 +248,7 @@ namespace SolraBex.Controls.Views.Wizard
             try
             {
                 // Page Down or Arrow Down
-                if ( (e.Key == Key.Next) || (e.Key == Key.Next) || (e.Key == Key.Down))
+                if ( (e.Key == Key.Next) || (e.Key == Key.Down))
                 {
                     // Check if the next item will be ok. If not - just swallow event without issuing command.
                     PageBaseViewModel newPage = getPageOnIndex(list, list.SelectedIndex + 1);
