@@ -151,8 +151,7 @@ namespace SolraBex.Controls.ViewModels
         {
             // A null filter loads the whole list. Refresh is the only command that forces a reload
             // from the data source.
-            string strFilter = null;
-            await this.RefreshDataAsync(strFilter, true);
+            await this.RefreshDataAsync(null, true);
         }
 
         private async void OnCommandCancel()
