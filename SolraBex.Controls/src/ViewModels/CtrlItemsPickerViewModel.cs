@@ -233,8 +233,7 @@ namespace SolraBex.Controls.ViewModels
                 // Stored before the await so that Cancel can reach this load while it runs.
                 m_getItemsTask = new CancellableTask( getItemTask, tokenSource );
 
-                var items = await getItemTask;
-                this.Items = (items);
+                this.Items = await getItemTask;
             }
             catch (OperationCanceledException) { }
             catch (Exception ex)
