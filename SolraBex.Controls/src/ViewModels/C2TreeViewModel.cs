@@ -38,14 +38,13 @@ namespace SolraBex.Controls.ViewModels
                 // synchronous work it does before its first await.
                 Task<ObservableCollection<C2TreeViewNode>> taskOfLoadingItems = Task.Run( async() =>
                 {
-                    var itemsToLoad = await LoadRootNodes();
-                    return itemsToLoad;
+                    return await LoadRootNodes();
                 });
 
-                var defaultTask = new ObservableCollection<C2TreeViewNode>();
-                defaultTask.Add(new C2TreeViewNodeLoading());
+                var defaultNodes = new ObservableCollection<C2TreeViewNode>();
+                defaultNodes.Add(new C2TreeViewNodeLoading());
 
-                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultTask);
+                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultNodes);
 
                 return m_nodesLoaderTask;
             }

@@ -56,16 +56,15 @@ namespace SolraBex.Controls.ViewModels
             {
                 Task<ObservableCollection<C2TreeViewNode>> taskOfLoadingItems = Task.Run( async() =>
                 {
-                    var itemsToLoad = await LoadChildrenNodes();
-                    return itemsToLoad;
+                    return await LoadChildrenNodes();
                 });
 
                 // The placeholder child gives the tree something to show while loading, so a node
                 // can display its expander before its children are known.
-                ObservableCollection<C2TreeViewNode> defaultTask = new ObservableCollection<C2TreeViewNode>();
-                defaultTask.Add(new C2TreeViewNodeLoading());
+                ObservableCollection<C2TreeViewNode> defaultNodes = new ObservableCollection<C2TreeViewNode>();
+                defaultNodes.Add(new C2TreeViewNodeLoading());
 
-                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultTask);
+                m_nodesLoaderTask = new NotifyTaskCompletion<ObservableCollection<C2TreeViewNode>>(taskOfLoadingItems, defaultNodes);
 
                 return m_nodesLoaderTask;
             }

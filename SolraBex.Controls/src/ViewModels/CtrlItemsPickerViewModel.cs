@@ -151,8 +151,7 @@ namespace SolraBex.Controls.ViewModels
         {
             // A null filter loads the whole list. Refresh is the only command that forces a reload
             // from the data source.
-            string strFilter = null;
-            await this.RefreshDataAsync(strFilter, true);
+            await this.RefreshDataAsync(null, true);
         }
 
         private async void OnCommandCancel()
@@ -234,8 +233,7 @@ namespace SolraBex.Controls.ViewModels
                 // Stored before the await so that Cancel can reach this load while it runs.
                 m_getItemsTask = new CancellableTask( getItemTask, tokenSource );
 
-                var items = await getItemTask;
-                this.Items = (items);
+                this.Items = await getItemTask;
             }
             catch (OperationCanceledException) { }
             catch (Exception ex)
