@@ -86,8 +86,7 @@ namespace ER.Shared.ExchangeServerProvider
             }
             string typeName = GetTypeName(type);
             Assembly assembly = Assembly.LoadFrom(m_assemblyPath);
-            object typeInstance = Activator.CreateInstance(assembly.GetType(typeName), constructorParams) as T;
-            return typeInstance as T;
+            return Activator.CreateInstance(assembly.GetType(typeName), constructorParams) as T;
         }
 
         #endregion
