@@ -31,13 +31,13 @@ namespace ER.Native.Lib.Interop
             errorInfo.m_nErrorInfoMessageLength = 1024;
             errorInfo.m_strErrorInfoMessage = new String( '\0', 1024 );
 
-            String hash = RSAEncodeString_x64( strData, ref errorInfo );
+            String strEncodedData = RSAEncodeString_x64( strData, ref errorInfo );
             if( errorInfo.m_nErrorInfoMessageLength > 0 )
             {
                 throw new Exception( errorInfo.m_strErrorInfoMessage );
             }
 
-            return hash;
+            return strEncodedData;
         }
 
         /// <summary>
