@@ -21,8 +21,7 @@ namespace ExchangeRulesLib
 
         public CSettingsContainer Load()
         {
-            CSettingsContainer settings = LoadSettings();
-            return settings;
+            return LoadSettings();
         }
 
         public void Store(CSettingsContainer settings)
@@ -93,8 +92,7 @@ namespace ExchangeRulesLib
                 }
             }
 
-            string filePath = Path.Combine(path, "ExchangeRules.dat");
-            return filePath;
+            return Path.Combine(path, "ExchangeRules.dat");
         }
     }
 }
