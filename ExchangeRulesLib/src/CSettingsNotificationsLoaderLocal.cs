@@ -92,8 +92,7 @@ namespace ExchangeRulesLib
                 }
             }
 
-            string filePath = Path.Combine(path, "ExchangeRulesNotificationsRecipients.dat");
-            return filePath;
+            return Path.Combine(path, "ExchangeRulesNotificationsRecipients.dat");
         }
 
         private string GetNotificationSentSettingsFilePath(string workingFolderPath)
@@ -111,8 +110,7 @@ namespace ExchangeRulesLib
                 }
             }
 
-            string filePath = Path.Combine(path, "ExchangeRulesNotificationsSentSettings.dat");
-            return filePath;
+            return Path.Combine(path, "ExchangeRulesNotificationsSentSettings.dat");
         }
     }
 }
