@@ -186,8 +186,7 @@ namespace ExchangeRulesLib
         {
             get
             {
-                List<CRuleConditionFindKeywords>    phrases =       GetPhrases(this.Conditions);
-                return phrases;
+                return GetPhrases(this.Conditions);
             }//end get
 
             set
@@ -200,9 +199,7 @@ namespace ExchangeRulesLib
         {
             get
             {
-                List<CRuleConditionFindKeywords>    phrases =       GetPhrases(this.Exceptions);
-
-                return phrases;
+                return GetPhrases(this.Exceptions);
             }//end get
 
             set
