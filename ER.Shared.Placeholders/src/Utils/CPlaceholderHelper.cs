@@ -96,8 +96,7 @@ namespace ER.Shared.Placeholders.Utils
 
 		public static string PlaceholderParserReadyFromMarkup(string markup)
 		{
-			string strResult= markup;
-			if (string.IsNullOrEmpty(strResult))
+			if (string.IsNullOrEmpty(markup))
 				return string.Empty;
 
 			return (string)Common.CTXTextControlCaller.ExecuteSingleAction(PlaceholderParserReadyFromMarkup_TXControlPart, markup);
@@ -136,8 +135,7 @@ namespace ER.Shared.Placeholders.Utils
 				string strRes = "";
 				oTemp.Save(out strRes, TXTextControl.StringStreamType.RichTextFormat);
 
-				string result = strRes;
-				return result;
+				return strRes;
 			}
 		}
 	}
