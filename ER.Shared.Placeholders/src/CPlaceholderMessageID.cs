@@ -14,8 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderMessageID placeholder= new CPlaceholderMessageID() { Formatting = Formatting };
-			return placeholder;
+			return new CPlaceholderMessageID() { Formatting = Formatting };
 		}
 
 		public string DisplayName
