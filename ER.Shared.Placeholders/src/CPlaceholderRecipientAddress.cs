@@ -14,8 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderRecipientAddress recipient = new CPlaceholderRecipientAddress() { Formatting = Formatting };
-			return recipient;
+			return new CPlaceholderRecipientAddress() { Formatting = Formatting };
 		}
 
 		public string DisplayName
