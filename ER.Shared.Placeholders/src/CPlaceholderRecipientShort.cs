@@ -14,8 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderRecipientShort recipient = new CPlaceholderRecipientShort() { Formatting = Formatting };
-			return recipient;
+			return new CPlaceholderRecipientShort() { Formatting = Formatting };
 		}
 
 		public string DisplayName
