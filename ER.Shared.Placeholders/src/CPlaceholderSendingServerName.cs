@@ -14,8 +14,7 @@ namespace ER.Shared.Placeholders
 
 		public IPlaceholderDesc Clone()
 		{
-			CPlaceholderSendingServerName placeholder = new CPlaceholderSendingServerName();
-			return placeholder;
+			return new CPlaceholderSendingServerName();
 		}
 
 		public string DisplayName
