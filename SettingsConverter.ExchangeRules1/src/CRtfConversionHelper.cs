@@ -32,11 +32,11 @@ namespace SettingsConverter.ExchangeRules1
 			if (string.IsNullOrEmpty(strText))
 				return strText;
 
-			string[] strArrayTemp = strText.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] strLines = strText.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
 			StringBuilder updatedText = new StringBuilder();
 			bool bIsUpdated = false;
-			foreach (var strLine in strArrayTemp)
+			foreach (var strLine in strLines)
 			{
 				updatedText.AppendLine(strLine);
 
