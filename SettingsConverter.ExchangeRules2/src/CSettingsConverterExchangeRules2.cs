@@ -174,11 +174,11 @@ namespace SettingsConverter.ExchangeRules2
                 return strDatFilePath;
             }
 
-            var directoryInfo = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            if (Directory.Exists(directoryInfo)) Directory.Delete(directoryInfo, true);
-            Directory.CreateDirectory(directoryInfo);
-            CZipper.UncompressDirectory(strDatFilePath, directoryInfo);
-            return Path.Combine(directoryInfo, "Rules\\ExchangeRules.dat");
+            var strTempDirPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            if (Directory.Exists(strTempDirPath)) Directory.Delete(strTempDirPath, true);
+            Directory.CreateDirectory(strTempDirPath);
+            CZipper.UncompressDirectory(strDatFilePath, strTempDirPath);
+            return Path.Combine(strTempDirPath, "Rules\\ExchangeRules.dat");
         }
 
         #endregion
