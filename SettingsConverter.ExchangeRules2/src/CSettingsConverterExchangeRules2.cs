@@ -149,8 +149,8 @@ namespace SettingsConverter.ExchangeRules2
                         Binder = new ER.Shared.Common.CSerializationLegacyVersionBinder(),
                     };
 
-                    var isupportedVersion = bf.Deserialize(fs) as ER.Shared.Common.CSettingsVersion;
-                    if (isupportedVersion.Version != 1)
+                    var version = bf.Deserialize(fs) as ER.Shared.Common.CSettingsVersion;
+                    if (version.Version != 1)
                         return false;
                 }
 
