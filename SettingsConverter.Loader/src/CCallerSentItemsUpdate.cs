@@ -42,7 +42,7 @@ namespace SettingsConverter.Loader
 		{
 			if (ER.Configuration.CNetworkConfigLoader.Load().StandAloneMode)
 			{
-				m_service = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", Properties.Settings.Default.AddressSentItemsUpdate);
+				m_service = new SentItemsUpdaterClient(EndpointName, Properties.Settings.Default.AddressSentItemsUpdate);
 				return;
 			}
 			// Holds the last fault seen. Connection errors and version mismatches are skipped
@@ -55,7 +55,7 @@ namespace SettingsConverter.Loader
 				SentItemsUpdaterClient sentItemsUpdaterClient = null;
 				try
 				{
-					sentItemsUpdaterClient = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", s);
+					sentItemsUpdaterClient = new SentItemsUpdaterClient(EndpointName, s);
 					if (sentItemsUpdaterClient != null)
 					{
 						string strData = sentItemsUpdaterClient.Echo(version);
