@@ -49,8 +49,8 @@ namespace SettingsConverter.Loader
 			// silently, so a server-side fault is the more useful error to rethrow.
 			FaultException ex = null;
 			string version = VersionChecker.GetVersion();
-			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, (IC2LogFile)null);
-			foreach (string s in cEnginesTopology.EnumServers((string)null))
+			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, null);
+			foreach (string s in cEnginesTopology.EnumServers(null))
 			{
 				SentItemsUpdaterClient sentItemsUpdaterClient = null;
 				try
