@@ -50,12 +50,12 @@ namespace SettingsConverter.Loader
 			FaultException ex = null;
 			string version = VersionChecker.GetVersion();
 			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, null);
-			foreach (string s in cEnginesTopology.EnumServers(null))
+			foreach (string strServer in cEnginesTopology.EnumServers(null))
 			{
 				SentItemsUpdaterClient sentItemsUpdaterClient = null;
 				try
 				{
-					sentItemsUpdaterClient = new SentItemsUpdaterClient(EndpointName, s);
+					sentItemsUpdaterClient = new SentItemsUpdaterClient(EndpointName, strServer);
 					if (sentItemsUpdaterClient != null)
 					{
 						string strData = sentItemsUpdaterClient.Echo(version);
