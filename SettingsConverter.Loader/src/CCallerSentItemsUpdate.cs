@@ -47,7 +47,7 @@ namespace SettingsConverter.Loader
 			}
 			// Holds the last fault seen. Connection errors and version mismatches are skipped
 			// silently, so a server-side fault is the more useful error to rethrow.
-			FaultException ex = null;
+			FaultException lastFault = null;
 			string version = VersionChecker.GetVersion();
 			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, null);
 			foreach (string strServer in cEnginesTopology.EnumServers(null))
@@ -68,9 +68,9 @@ namespace SettingsConverter.Loader
 					}
 					continue;
 				}
-				catch (FaultException ex2)
+				catch (FaultException ex)
 				{
-					ex = ex2;
+					lastFault = ex;
 					sentItemsUpdaterClient?.Abort();
 					continue;
 				}
@@ -80,9 +80,9 @@ namespace SettingsConverter.Loader
 					continue;
 				}
 			}
-			if (ex != null)
+			if (lastFault != null)
 			{
-				throw ex;
+				throw lastFault;
 			}
 			// Reached when no server answered correctly and none faulted, including when the
 			// topology lists no servers.
