@@ -33,7 +33,7 @@ namespace SettingsConverter.Loader
 				}
 				try
 				{
-					string url = new Uri(new Uri(text), "ER.Engine/SettingsStorage/NoAuth").ToString();
+					string url = new Uri(new Uri(text), EndpointSubPathNoAuth).ToString();
 					Create(url);
 					string strData = Service.Echo(version);
 					if (version != strData)
