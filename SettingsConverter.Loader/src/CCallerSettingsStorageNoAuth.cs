@@ -24,8 +24,8 @@ namespace SettingsConverter.Loader
 			}
 			FaultException ex = null;
 			string version = VersionChecker.GetVersion();
-			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, (IC2LogFile)null);
-			foreach (string text in cEnginesTopology.EnumServers((string)null))
+			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, null);
+			foreach (string text in cEnginesTopology.EnumServers(null))
 			{
 				if (string.IsNullOrEmpty(text))
 				{
