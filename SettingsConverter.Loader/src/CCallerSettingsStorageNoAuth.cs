@@ -25,15 +25,15 @@ namespace SettingsConverter.Loader
 			FaultException ex = null;
 			string version = VersionChecker.GetVersion();
 			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, null);
-			foreach (string text in cEnginesTopology.EnumServers(null))
+			foreach (string strServer in cEnginesTopology.EnumServers(null))
 			{
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(strServer))
 				{
 					continue;
 				}
 				try
 				{
-					string url = new Uri(new Uri(text), EndpointSubPathNoAuth).ToString();
+					string url = new Uri(new Uri(strServer), EndpointSubPathNoAuth).ToString();
 					Create(url);
 					string strData = Service.Echo(version);
 					if (version != strData)
