@@ -22,7 +22,7 @@ namespace SettingsConverter.Loader
 				Create(Properties.Settings.Default.AddressSettingsStorage);
 				return;
 			}
-			FaultException ex = null;
+			FaultException lastFault = null;
 			string version = VersionChecker.GetVersion();
 			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, null);
 			foreach (string strServer in cEnginesTopology.EnumServers(null))
@@ -42,9 +42,9 @@ namespace SettingsConverter.Loader
 					}
 					return;
 				}
-				catch (FaultException ex2)
+				catch (FaultException ex)
 				{
-					ex = ex2;
+					lastFault = ex;
 					Reset();
 					continue;
 				}
@@ -54,9 +54,9 @@ namespace SettingsConverter.Loader
 					continue;
 				}
 			}
-			if (ex != null)
+			if (lastFault != null)
 			{
-				throw ex;
+				throw lastFault;
 			}
 			throw new Exception(Resources.IDS_CHECK_STEP_ERROR_NO_SETTINGS_STORAGE_FOUND);
 		}
