@@ -135,10 +135,10 @@ namespace SettingsConverter.Loader
 							cCallerSettingsStorageNoAuth.Service.UploadAdvancedSettings(Result.AdvancedSettings);
 							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, null, EnumConversionResultState.Success));
 						}
-						catch (Exception ex2)
+						catch (Exception ex)
 						{
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, ex2.Message, EnumConversionResultState.Error));
-							m_log.LogException(ex2);
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, ex.Message, EnumConversionResultState.Error));
+							m_log.LogException(ex);
 						}
 					}
 					if (Result.SecuritySettings != null)
@@ -151,10 +151,10 @@ namespace SettingsConverter.Loader
 							cCallerSettingsStorageNoAuth.Service.UploadRulesSecuritySettings(DefaultTenantName, roleSnapshot, Result.SecuritySettings.SecurityEnabled);
 							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, null, EnumConversionResultState.Success));
 						}
-						catch (Exception ex3)
+						catch (Exception ex)
 						{
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, ex3.Message, EnumConversionResultState.Error));
-							m_log.LogException(ex3);
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, ex.Message, EnumConversionResultState.Error));
+							m_log.LogException(ex);
 						}
 					}
 					if (Result.PhrasesSettings != null)
@@ -164,10 +164,10 @@ namespace SettingsConverter.Loader
 							cCallerSettingsStorageNoAuth.Service.UploadPhrases(DefaultTenantName, new PhrasesSettings(Result.PhrasesSettings.Phrases));
 							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, null, EnumConversionResultState.Success));
 						}
-						catch (Exception ex4)
+						catch (Exception ex)
 						{
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, ex4.Message, EnumConversionResultState.Error));
-							m_log.LogException(ex4);
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, ex.Message, EnumConversionResultState.Error));
+							m_log.LogException(ex);
 						}
 					}
 				}
@@ -186,17 +186,17 @@ namespace SettingsConverter.Loader
 						cCallerSentItemsUpdate.Service.UploadSettings(Result.SentItemsUpdateSettings.ConvertToProxy());
 						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", null, EnumConversionResultState.Success));
 					}
-					catch (Exception ex5)
+					catch (Exception ex)
 					{
-						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", ex5.Message, EnumConversionResultState.Error));
-						m_log.LogException(ex5);
+						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", ex.Message, EnumConversionResultState.Error));
+						m_log.LogException(ex);
 					}
 				}
 			}
-			catch (Exception ex6)
+			catch (Exception ex)
 			{
-				m_trace.Add(new CConversionTraceItem("Error while importing settings ", ex6.Message, EnumConversionResultState.Error));
-				m_log.LogException(ex6);
+				m_trace.Add(new CConversionTraceItem("Error while importing settings ", ex.Message, EnumConversionResultState.Error));
+				m_log.LogException(ex);
 			}
 		}
 
