@@ -207,39 +207,39 @@ namespace SettingsConverter.Loader
 		/// </summary>
 		private ExportedSettings ConvertForNewestExported(CConversionResult result)
 		{
-			string text = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			string strTempDirPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			try
 			{
 				m_log.LogInfoMessage("Prepating ExportedSettings object.");
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(strTempDirPath);
 				if (result.EngineSettings != null && result.EngineSettings.Rules != null)
 				{
 					RulesSettings rulesSettings = new RulesSettings();
 					rulesSettings.Rules = result.EngineSettings.Rules.ToArray();
-					new CSettingsLoaderT<RulesSettings>(Path.Combine(text, "ExchangeRules.3.xml")).Store(rulesSettings);
+					new CSettingsLoaderT<RulesSettings>(Path.Combine(strTempDirPath, "ExchangeRules.3.xml")).Store(rulesSettings);
 				}
 				if (result.SecuritySettings != null)
 				{
-					new CSettingsLoaderT<Legacy.Version26.Security.RulesSecuritySettings>(Path.Combine(text, "RulesSecurity.xml")).Store(result.SecuritySettings);
+					new CSettingsLoaderT<Legacy.Version26.Security.RulesSecuritySettings>(Path.Combine(strTempDirPath, "RulesSecurity.xml")).Store(result.SecuritySettings);
 				}
 				if (result.Phrases != null)
 				{
-					new CSettingsLoaderT<PhrasesSettings>(Path.Combine(text, "PhrasesDatabase.xml")).Store(new PhrasesSettings(result.Phrases));
+					new CSettingsLoaderT<PhrasesSettings>(Path.Combine(strTempDirPath, "PhrasesDatabase.xml")).Store(new PhrasesSettings(result.Phrases));
 				}
 				if (result.AdvancedSettings != null)
 				{
-					new CSettingsLoaderT<AdvancedSettings>(Path.Combine(text, "AdvancedSettings.xml")).Store(result.AdvancedSettings);
+					new CSettingsLoaderT<AdvancedSettings>(Path.Combine(strTempDirPath, "AdvancedSettings.xml")).Store(result.AdvancedSettings);
 				}
 				if (result.SentItemsUpdaterSettings != null)
 				{
-					new CSettingsLoaderT<SentItemsUpdaterSettings>(Path.Combine(text, "ExchangeRulesSentItemsUpdate.xml")).Store(result.SentItemsUpdaterSettings);
+					new CSettingsLoaderT<SentItemsUpdaterSettings>(Path.Combine(strTempDirPath, "ExchangeRulesSentItemsUpdate.xml")).Store(result.SentItemsUpdaterSettings);
 				}
-				ExportedSettings result2 = new Converter().CollectExportedSettingsFromFolder(text, new ConversionLogWrapper(m_log));
+				ExportedSettings result2 = new Converter().CollectExportedSettingsFromFolder(strTempDirPath, new ConversionLogWrapper(m_log));
 				// If the temp folder cannot be deleted, that is ignored, and the collected
 				// settings are still returned.
 				try
 				{
-					Directory.Delete(text, recursive: true);
+					Directory.Delete(strTempDirPath, recursive: true);
 					return result2;
 				}
 				catch (Exception)
@@ -255,7 +255,7 @@ namespace SettingsConverter.Loader
 				m_log.LogException(ex);
 				try
 				{
-					Directory.Delete(text, recursive: true);
+					Directory.Delete(strTempDirPath, recursive: true);
 				}
 				catch (Exception)
 				{
