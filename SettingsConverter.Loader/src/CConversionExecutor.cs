@@ -234,17 +234,17 @@ namespace SettingsConverter.Loader
 				{
 					new CSettingsLoaderT<SentItemsUpdaterSettings>(Path.Combine(strTempDirPath, "ExchangeRulesSentItemsUpdate.xml")).Store(result.SentItemsUpdaterSettings);
 				}
-				ExportedSettings result2 = new Converter().CollectExportedSettingsFromFolder(strTempDirPath, new ConversionLogWrapper(m_log));
+				ExportedSettings exportedSettings = new Converter().CollectExportedSettingsFromFolder(strTempDirPath, new ConversionLogWrapper(m_log));
 				// If the temp folder cannot be deleted, that is ignored, and the collected
 				// settings are still returned.
 				try
 				{
 					Directory.Delete(strTempDirPath, recursive: true);
-					return result2;
+					return exportedSettings;
 				}
 				catch (Exception)
 				{
-					return result2;
+					return exportedSettings;
 				}
 			}
 			catch (Exception ex)
