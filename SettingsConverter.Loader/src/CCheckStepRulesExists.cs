@@ -34,9 +34,9 @@ namespace SettingsConverter.Loader
 		{
 			try
 			{
-				RuleDesc[] array = m_settings.CallerSettingStorage.Service.DownloadRules(null);
+				RuleDesc[] rules = m_settings.CallerSettingStorage.Service.DownloadRules(null);
 				// A null result and an empty array both count as "no rules".
-				if (array == null || array.Count() == 0)
+				if (rules == null || rules.Count() == 0)
 				{
 					Result = EnumStepResult.Success;
 				}
