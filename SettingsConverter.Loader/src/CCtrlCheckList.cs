@@ -77,11 +77,11 @@ namespace SettingsConverter.Loader
 		private void OnWorkerDoWork(object sender, DoWorkEventArgs e)
 		{
 			BackgroundWorker backgroundWorker = sender as BackgroundWorker;
-			foreach (CCtrlCheckStep m_ctrlStep in m_ctrlSteps)
+			foreach (CCtrlCheckStep ctrlStep in m_ctrlSteps)
 			{
-				ICheckStep step = m_ctrlStep.Step;
+				ICheckStep step = ctrlStep.Step;
 				step.Result = EnumStepResult.InProgress;
-				backgroundWorker.ReportProgress(0, m_ctrlStep);
+				backgroundWorker.ReportProgress(0, ctrlStep);
 				try
 				{
 					step.Perform();
@@ -90,7 +90,7 @@ namespace SettingsConverter.Loader
 				{
 					step.Result = EnumStepResult.Failure;
 				}
-				backgroundWorker.ReportProgress(0, m_ctrlStep);
+				backgroundWorker.ReportProgress(0, ctrlStep);
 			}
 		}
 
