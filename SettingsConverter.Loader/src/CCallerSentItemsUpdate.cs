@@ -42,20 +42,20 @@ namespace SettingsConverter.Loader
 		{
 			if (ER.Configuration.CNetworkConfigLoader.Load().StandAloneMode)
 			{
-				m_service = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", Properties.Settings.Default.AddressSentItemsUpdate);
+				m_service = new SentItemsUpdaterClient(EndpointName, Properties.Settings.Default.AddressSentItemsUpdate);
 				return;
 			}
 			// Holds the last fault seen. Connection errors and version mismatches are skipped
 			// silently, so a server-side fault is the more useful error to rethrow.
-			FaultException ex = null;
+			FaultException lastFault = null;
 			string version = VersionChecker.GetVersion();
-			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, (IC2LogFile)null);
-			foreach (string s in cEnginesTopology.EnumServers((string)null))
+			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionSentItemsUpdate, null);
+			foreach (string strServer in cEnginesTopology.EnumServers(null))
 			{
 				SentItemsUpdaterClient sentItemsUpdaterClient = null;
 				try
 				{
-					sentItemsUpdaterClient = new SentItemsUpdaterClient("EndpointHttpSentItemsUpdater", s);
+					sentItemsUpdaterClient = new SentItemsUpdaterClient(EndpointName, strServer);
 					if (sentItemsUpdaterClient != null)
 					{
 						string strData = sentItemsUpdaterClient.Echo(version);
@@ -68,9 +68,9 @@ namespace SettingsConverter.Loader
 					}
 					continue;
 				}
-				catch (FaultException ex2)
+				catch (FaultException ex)
 				{
-					ex = ex2;
+					lastFault = ex;
 					sentItemsUpdaterClient?.Abort();
 					continue;
 				}
@@ -80,9 +80,9 @@ namespace SettingsConverter.Loader
 					continue;
 				}
 			}
-			if (ex != null)
+			if (lastFault != null)
 			{
-				throw ex;
+				throw lastFault;
 			}
 			// Reached when no server answered correctly and none faulted, including when the
 			// topology lists no servers.

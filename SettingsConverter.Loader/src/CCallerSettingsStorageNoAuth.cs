@@ -22,18 +22,18 @@ namespace SettingsConverter.Loader
 				Create(Properties.Settings.Default.AddressSettingsStorage);
 				return;
 			}
-			FaultException ex = null;
+			FaultException lastFault = null;
 			string version = VersionChecker.GetVersion();
-			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, (IC2LogFile)null);
-			foreach (string text in cEnginesTopology.EnumServers((string)null))
+			CEnginesTopology cEnginesTopology = new CEnginesTopology(CServiceDescription.DescriptionEngine, null);
+			foreach (string strServer in cEnginesTopology.EnumServers(null))
 			{
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(strServer))
 				{
 					continue;
 				}
 				try
 				{
-					string url = new Uri(new Uri(text), "ER.Engine/SettingsStorage/NoAuth").ToString();
+					string url = new Uri(new Uri(strServer), EndpointSubPathNoAuth).ToString();
 					Create(url);
 					string strData = Service.Echo(version);
 					if (version != strData)
@@ -42,9 +42,9 @@ namespace SettingsConverter.Loader
 					}
 					return;
 				}
-				catch (FaultException ex2)
+				catch (FaultException ex)
 				{
-					ex = ex2;
+					lastFault = ex;
 					Reset();
 					continue;
 				}
@@ -54,9 +54,9 @@ namespace SettingsConverter.Loader
 					continue;
 				}
 			}
-			if (ex != null)
+			if (lastFault != null)
 			{
-				throw ex;
+				throw lastFault;
 			}
 			throw new Exception(Resources.IDS_CHECK_STEP_ERROR_NO_SETTINGS_STORAGE_FOUND);
 		}

@@ -135,10 +135,10 @@ namespace SettingsConverter.Loader
 							cCallerSettingsStorageNoAuth.Service.UploadAdvancedSettings(Result.AdvancedSettings);
 							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, null, EnumConversionResultState.Success));
 						}
-						catch (Exception ex2)
+						catch (Exception ex)
 						{
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, ex2.Message, EnumConversionResultState.Error));
-							m_log.LogException(ex2);
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_ADVANCED_SETTINGS, ex.Message, EnumConversionResultState.Error));
+							m_log.LogException(ex);
 						}
 					}
 					if (Result.SecuritySettings != null)
@@ -151,10 +151,10 @@ namespace SettingsConverter.Loader
 							cCallerSettingsStorageNoAuth.Service.UploadRulesSecuritySettings(DefaultTenantName, roleSnapshot, Result.SecuritySettings.SecurityEnabled);
 							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, null, EnumConversionResultState.Success));
 						}
-						catch (Exception ex3)
+						catch (Exception ex)
 						{
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, ex3.Message, EnumConversionResultState.Error));
-							m_log.LogException(ex3);
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_SECURITY_SETTINGS, ex.Message, EnumConversionResultState.Error));
+							m_log.LogException(ex);
 						}
 					}
 					if (Result.PhrasesSettings != null)
@@ -164,10 +164,10 @@ namespace SettingsConverter.Loader
 							cCallerSettingsStorageNoAuth.Service.UploadPhrases(DefaultTenantName, new PhrasesSettings(Result.PhrasesSettings.Phrases));
 							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, null, EnumConversionResultState.Success));
 						}
-						catch (Exception ex4)
+						catch (Exception ex)
 						{
-							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, ex4.Message, EnumConversionResultState.Error));
-							m_log.LogException(ex4);
+							m_trace.Add(CConversionTraceItem.CreateSubmitItem(Resources.IDS_REPORT_UPLOADING_PHRASES, ex.Message, EnumConversionResultState.Error));
+							m_log.LogException(ex);
 						}
 					}
 				}
@@ -186,17 +186,17 @@ namespace SettingsConverter.Loader
 						cCallerSentItemsUpdate.Service.UploadSettings(Result.SentItemsUpdateSettings.ConvertToProxy());
 						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", null, EnumConversionResultState.Success));
 					}
-					catch (Exception ex5)
+					catch (Exception ex)
 					{
-						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", ex5.Message, EnumConversionResultState.Error));
-						m_log.LogException(ex5);
+						m_trace.Add(CConversionTraceItem.CreateSubmitItem("Submitting Sent Items Updater settings", ex.Message, EnumConversionResultState.Error));
+						m_log.LogException(ex);
 					}
 				}
 			}
-			catch (Exception ex6)
+			catch (Exception ex)
 			{
-				m_trace.Add(new CConversionTraceItem("Error while importing settings ", ex6.Message, EnumConversionResultState.Error));
-				m_log.LogException(ex6);
+				m_trace.Add(new CConversionTraceItem("Error while importing settings ", ex.Message, EnumConversionResultState.Error));
+				m_log.LogException(ex);
 			}
 		}
 
@@ -207,44 +207,44 @@ namespace SettingsConverter.Loader
 		/// </summary>
 		private ExportedSettings ConvertForNewestExported(CConversionResult result)
 		{
-			string text = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			string strTempDirPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			try
 			{
 				m_log.LogInfoMessage("Prepating ExportedSettings object.");
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(strTempDirPath);
 				if (result.EngineSettings != null && result.EngineSettings.Rules != null)
 				{
 					RulesSettings rulesSettings = new RulesSettings();
 					rulesSettings.Rules = result.EngineSettings.Rules.ToArray();
-					new CSettingsLoaderT<RulesSettings>(Path.Combine(text, "ExchangeRules.3.xml")).Store(rulesSettings);
+					new CSettingsLoaderT<RulesSettings>(Path.Combine(strTempDirPath, "ExchangeRules.3.xml")).Store(rulesSettings);
 				}
 				if (result.SecuritySettings != null)
 				{
-					new CSettingsLoaderT<Legacy.Version26.Security.RulesSecuritySettings>(Path.Combine(text, "RulesSecurity.xml")).Store(result.SecuritySettings);
+					new CSettingsLoaderT<Legacy.Version26.Security.RulesSecuritySettings>(Path.Combine(strTempDirPath, "RulesSecurity.xml")).Store(result.SecuritySettings);
 				}
 				if (result.Phrases != null)
 				{
-					new CSettingsLoaderT<PhrasesSettings>(Path.Combine(text, "PhrasesDatabase.xml")).Store(new PhrasesSettings(result.Phrases));
+					new CSettingsLoaderT<PhrasesSettings>(Path.Combine(strTempDirPath, "PhrasesDatabase.xml")).Store(new PhrasesSettings(result.Phrases));
 				}
 				if (result.AdvancedSettings != null)
 				{
-					new CSettingsLoaderT<AdvancedSettings>(Path.Combine(text, "AdvancedSettings.xml")).Store(result.AdvancedSettings);
+					new CSettingsLoaderT<AdvancedSettings>(Path.Combine(strTempDirPath, "AdvancedSettings.xml")).Store(result.AdvancedSettings);
 				}
 				if (result.SentItemsUpdaterSettings != null)
 				{
-					new CSettingsLoaderT<SentItemsUpdaterSettings>(Path.Combine(text, "ExchangeRulesSentItemsUpdate.xml")).Store(result.SentItemsUpdaterSettings);
+					new CSettingsLoaderT<SentItemsUpdaterSettings>(Path.Combine(strTempDirPath, "ExchangeRulesSentItemsUpdate.xml")).Store(result.SentItemsUpdaterSettings);
 				}
-				ExportedSettings result2 = new Converter().CollectExportedSettingsFromFolder(text, new ConversionLogWrapper(m_log));
+				ExportedSettings exportedSettings = new Converter().CollectExportedSettingsFromFolder(strTempDirPath, new ConversionLogWrapper(m_log));
 				// If the temp folder cannot be deleted, that is ignored, and the collected
 				// settings are still returned.
 				try
 				{
-					Directory.Delete(text, recursive: true);
-					return result2;
+					Directory.Delete(strTempDirPath, recursive: true);
+					return exportedSettings;
 				}
 				catch (Exception)
 				{
-					return result2;
+					return exportedSettings;
 				}
 			}
 			catch (Exception ex)
@@ -255,7 +255,7 @@ namespace SettingsConverter.Loader
 				m_log.LogException(ex);
 				try
 				{
-					Directory.Delete(text, recursive: true);
+					Directory.Delete(strTempDirPath, recursive: true);
 				}
 				catch (Exception)
 				{
