@@ -204,7 +204,7 @@ namespace ER.Shared.RulesProcessor.Actions
 
 			string strDesc = r.Description.Replace('\n', ' ');
 			m_context.AgentLogFile.LogInfoMessage(String.Format("PureText disclaimer position found: {0}, '{1}'", r.Position, strDesc),
-				default(C2Common.EnumC2LogFileLevel));
+				C2Common.EnumC2LogFileLevel.ERROR);
 			return r.Position;
 		}
 
