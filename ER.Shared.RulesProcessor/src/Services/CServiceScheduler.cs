@@ -146,7 +146,7 @@ namespace ER.Shared.RulesProcessor.Services
             foreach (C2Common.EnumDays day in desc.Days)
             {
                 // A day value of 0 means the last day of the month.
-                if ((int)day != 0)
+                if (day != C2Common.EnumDays.LastDay)
                 {
                     if (m_dateToCheck.Day == (int)day)
                     {
