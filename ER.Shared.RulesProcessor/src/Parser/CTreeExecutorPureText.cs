@@ -154,17 +154,17 @@ namespace ER.Shared.RulesProcessor.Parser
             int nNestedBlocks = 0;
             while (this.m_iFragmentToProcess < this.m_fragmentsList.Count)
             {
-                ITextFragment fragment2 = this.m_fragmentsList[this.m_iFragmentToProcess++];
-                CTextFragmentRtClose close = fragment2 as CTextFragmentRtClose;
+                ITextFragment fragmentInBlock = this.m_fragmentsList[this.m_iFragmentToProcess++];
+                CTextFragmentRtClose close = fragmentInBlock as CTextFragmentRtClose;
                 if (close != null)
                 {
                     if (nNestedBlocks == 0)
                         break;
                     nNestedBlocks--;
                 }
-                if (fragment2 is CTextFragmentRtOpen)
+                if (fragmentInBlock is CTextFragmentRtOpen)
                     nNestedBlocks++;
-                fragmentsList.Add(fragment2);
+                fragmentsList.Add(fragmentInBlock);
             }
 
             CTreeExecutorPureText parser = new CTreeExecutorPureText(this.m_sParams, fragmentsList);
