@@ -255,8 +255,7 @@ namespace ER.Shared.RulesProcessor.Parser
             // convert the path
             System.Text.StringBuilder pathBuilder = new System.Text.StringBuilder(2048);
             uint pathBufferLen = 2048 - 1;
-            string strPath = path;
-            int result = PathCreateFromUrl(strPath, pathBuilder, ref pathBufferLen, 0);
+            int result = PathCreateFromUrl(path, pathBuilder, ref pathBufferLen, 0);
             if (result == 0) // S_OK
                 path = pathBuilder.ToString();
 
