@@ -146,10 +146,10 @@ namespace ER.Shared.RulesProcessor.Parser
                     // it can be embedded.
                     case EnumMailFormat.RTF:
                         {
-                            using (var obj = new CTXControlRtfConverter())
+                            using (var converter = new CTXControlRtfConverter())
                             {
-                                obj.PutRTF(placeholderString.Value);
-                                replacedValue = C2Common.CHtmlHelpers.ExtractHtmlBody(obj.GetHtml());
+                                converter.PutRTF(placeholderString.Value);
+                                replacedValue = C2Common.CHtmlHelpers.ExtractHtmlBody(converter.GetHtml());
                             }
                         }
                         break;
