@@ -128,10 +128,10 @@ namespace ER.Shared.RulesProcessor.Parser
 
                     case EnumMailFormat.RTF:
                         {
-                            using (CRtfProcessor obj = new CRtfProcessor())
+                            using (CRtfProcessor rtf = new CRtfProcessor())
                             {
-                                obj.PutRTF(placeholderString.Value);
-                                strReplacedVal = obj.GetText();
+                                rtf.PutRTF(placeholderString.Value);
+                                strReplacedVal = rtf.GetText();
                             }
                         }
                         break;
