@@ -257,8 +257,7 @@ namespace ER.Shared.RulesProcessor.RTF
                 BinaryFormatter serializer = new BinaryFormatter();
                 serializer.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
                 serializer.Binder = new CPlaceholderSerializationLegacyBinder();
-                IPlaceholderDesc ph = serializer.Deserialize(pd) as IPlaceholderDesc;
-                return ph;
+                return serializer.Deserialize(pd) as IPlaceholderDesc;
             }
         }
 
