@@ -253,11 +253,11 @@ namespace ER.Shared.RulesProcessor.RTF
             DeserializePlaceholder(CRtfPlaceholderEx serializdePlaceholder) {
             byte[] phBlob = System.Convert.FromBase64String(EncodeHexStringToBase64(serializdePlaceholder.GetSerializedData()));
 
-            using(Stream pd = new MemoryStream(phBlob)) {
+            using(Stream stream = new MemoryStream(phBlob)) {
                 BinaryFormatter serializer = new BinaryFormatter();
                 serializer.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
                 serializer.Binder = new CPlaceholderSerializationLegacyBinder();
-                return serializer.Deserialize(pd) as IPlaceholderDesc;
+                return serializer.Deserialize(stream) as IPlaceholderDesc;
             }
         }
 
