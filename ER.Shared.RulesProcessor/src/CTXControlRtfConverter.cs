@@ -66,8 +66,7 @@ namespace ER.Shared.RulesProcessor
             // Loading into the selection at position 0 places the RTF at the start of the freshly
             // reset document.
             m_control.Selection.Start = 0;
-            string strTemp = (string)strRTF;
-            m_control.Selection.Load(strTemp, StringStreamType.RichTextFormat);
+            m_control.Selection.Load((string)strRTF, StringStreamType.RichTextFormat);
 
             return null;
         }
