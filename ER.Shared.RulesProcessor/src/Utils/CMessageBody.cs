@@ -16,12 +16,12 @@ namespace ER.Shared.RulesProcessor.Utils
         {
             IBody body = message.Body;
             Encoding encode = body.EncodingFormat;
-            string strEncode = string.Empty;
+            string strBody = string.Empty;
             using (Stream Iso_stream = body.GetContentReadStream())
             {
                 using (StreamReader Iso_reader = new StreamReader(Iso_stream, encode))
                 {
-                    strEncode = Iso_reader.ReadToEnd();
+                    strBody = Iso_reader.ReadToEnd();
                 }
             }
             
@@ -29,7 +29,7 @@ namespace ER.Shared.RulesProcessor.Utils
             // decodes the content with it.
             if (body.Format == EnumMailFormat.RTF)
             {
-                int nCodePage = ExtractCodepage(strEncode);
+                int nCodePage = ExtractCodepage(strBody);
                 if (nCodePage != 0)
                 {
                     encode = Encoding.GetEncoding(nCodePage);
@@ -37,12 +37,12 @@ namespace ER.Shared.RulesProcessor.Utils
                     {
                         using (StreamReader Iso_reader = new StreamReader(Iso_stream, encode))
                         {
-                            strEncode = Iso_reader.ReadToEnd();
+                            strBody = Iso_reader.ReadToEnd();
                         }
                     }
                 }
             }
-            return strEncode;
+            return strBody;
         }
 
         public static void MessageBodyWrite(IMessage message, string strNewBody)
