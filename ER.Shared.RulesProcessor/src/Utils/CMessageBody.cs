@@ -17,11 +17,11 @@ namespace ER.Shared.RulesProcessor.Utils
             IBody body = message.Body;
             Encoding encode = body.EncodingFormat;
             string strBody = string.Empty;
-            using (Stream Iso_stream = body.GetContentReadStream())
+            using (Stream stream = body.GetContentReadStream())
             {
-                using (StreamReader Iso_reader = new StreamReader(Iso_stream, encode))
+                using (StreamReader reader = new StreamReader(stream, encode))
                 {
-                    strBody = Iso_reader.ReadToEnd();
+                    strBody = reader.ReadToEnd();
                 }
             }
             
@@ -33,11 +33,11 @@ namespace ER.Shared.RulesProcessor.Utils
                 if (nCodePage != 0)
                 {
                     encode = Encoding.GetEncoding(nCodePage);
-                    using (Stream Iso_stream = body.GetContentReadStream())
+                    using (Stream stream = body.GetContentReadStream())
                     {
-                        using (StreamReader Iso_reader = new StreamReader(Iso_stream, encode))
+                        using (StreamReader reader = new StreamReader(stream, encode))
                         {
-                            strBody = Iso_reader.ReadToEnd();
+                            strBody = reader.ReadToEnd();
                         }
                     }
                 }
