@@ -41,19 +41,19 @@ namespace ER.Shared.RulesProcessor.Parser
         /// <summary>
         /// Any exception is swallowed, so on failure Result keeps its previous value.
         /// </summary>
-        public void Proceed(string strHtml, CParserParams sParams)
+        public void Proceed(string strText, CParserParams sParams)
         {
             try
             {
                 CTextFragmentsList fragmentList = new CTextFragmentsList();
                 Match matchLast = null;
-                for (Match match = m_regex.Match(strHtml); match.Success; match = match.NextMatch())
+                for (Match match = m_regex.Match(strText); match.Success; match = match.NextMatch())
                 {
                     // Text before the first marker becomes a common fragment; nothing is added
                     // when the marker sits at index 0.
                     if (matchLast == null && match.Index > 0)
                     {
-                        string strCommon = strHtml.Substring(0, match.Index);
+                        string strCommon = strText.Substring(0, match.Index);
                         CTextFragmentCommon fragmentTextCommon = new CTextFragmentCommon(strCommon);
                         fragmentList.Add(fragmentTextCommon);
                     }
@@ -63,7 +63,7 @@ namespace ER.Shared.RulesProcessor.Parser
                         // fragment is added.
                         int iFrom = matchLast.Index + matchLast.Length;
                         int iLen = match.Index - iFrom;
-                        string strCommon = strHtml.Substring(iFrom, iLen);
+                        string strCommon = strText.Substring(iFrom, iLen);
                         CTextFragmentCommon fragmentTextCommon = new CTextFragmentCommon(strCommon);
                         fragmentList.Add(fragmentTextCommon);
                     }
@@ -107,7 +107,7 @@ namespace ER.Shared.RulesProcessor.Parser
                 {
                     // Trailing text after the last marker is always added, empty when the marker
                     // ends the string.
-                    string strCommon = strHtml.Substring(matchLast.Index + matchLast.Length);
+                    string strCommon = strText.Substring(matchLast.Index + matchLast.Length);
                     CTextFragmentCommon fragmentTextCommon = new CTextFragmentCommon(strCommon);
                     fragmentList.Add(fragmentTextCommon);
                 }
@@ -116,7 +116,7 @@ namespace ER.Shared.RulesProcessor.Parser
                 // common fragment.
                 if (fragmentList.Count < 1)
                 {
-                    fragmentList.Add(new CTextFragmentCommon(strHtml));
+                    fragmentList.Add(new CTextFragmentCommon(strText));
                 }
 
                 CTreeExecutorPureText treeExecutor = new CTreeExecutorPureText(sParams, fragmentList);
