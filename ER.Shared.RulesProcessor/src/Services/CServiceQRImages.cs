@@ -35,7 +35,7 @@ namespace ER.Shared.RulesProcessor.Services
         #endregion
 
         #region Operations
-        private void IsTimeToDelete()
+        private void RemoveImagesIfDue()
         {
             // Purges at most once per DELETE_TIME_INTERVAL hours. It is called on lookups and at
             // Create, not on AddQRItem.
@@ -194,7 +194,7 @@ namespace ER.Shared.RulesProcessor.Services
         {
             lock (m_syncRoot)
             {
-                IsTimeToDelete();
+                RemoveImagesIfDue();
 
                 if (!m_qrImages.ContainsKey(strText))
                     return null;
@@ -246,7 +246,7 @@ namespace ER.Shared.RulesProcessor.Services
             // The index is loaded before purging, so stale entries from earlier runs can be
             // cleaned up at startup.
             LoadData();
-            IsTimeToDelete();
+            RemoveImagesIfDue();
         }
 
         public void Reset()
