@@ -48,9 +48,9 @@ namespace ER.Shared.RulesProcessor.Services
         private void RemoveImages(int timeInterval)
         {
             // Keys are copied first because the dictionary is modified during the loop.
-            string[] key = new string[m_qrImages.Count];
-            m_qrImages.Keys.CopyTo(key, 0);
-            foreach (string conteinerKey in key)
+            string[] keys = new string[m_qrImages.Count];
+            m_qrImages.Keys.CopyTo(keys, 0);
+            foreach (string conteinerKey in keys)
             {
                 CQRItemContainer conteiner = m_qrImages[conteinerKey];
                 if (!File.Exists(conteiner.ImagePath))
