@@ -68,10 +68,10 @@ namespace ER.Shared.RulesProcessor.Conditions
             // are trimmed first.
             foreach (String valueToCompareString in valuetoCompare)
             {
-                String valueToCompareStringString = valueToCompareString.Trim();
+                String valueToCompareTrimmed = valueToCompareString.Trim();
                 if (criterion.ComparsionType == EnumComparsionType.ceqEquals)
                 {
-                    if (StringComparer.InvariantCultureIgnoreCase.Compare(valueToCompareStringString, valueFromCriterionTrimmed) == 0)
+                    if (StringComparer.InvariantCultureIgnoreCase.Compare(valueToCompareTrimmed, valueFromCriterionTrimmed) == 0)
                     { return true; }
                 }
                 else if (criterion.ComparsionType == EnumComparsionType.ceqContains)
@@ -79,7 +79,7 @@ namespace ER.Shared.RulesProcessor.Conditions
                     // Contains lowercases both sides with the invariant culture, so "Sales Dept"
                     // contains "dept". An empty trimmed criterion matches every value, because
                     // IndexOf of an empty string returns 0.
-                    String val1 = valueToCompareStringString.ToLowerInvariant();
+                    String val1 = valueToCompareTrimmed.ToLowerInvariant();
                     String val2 = valueFromCriterionTrimmed.ToLowerInvariant();
                     if (val1.IndexOf(val2) >= 0)
                     {
