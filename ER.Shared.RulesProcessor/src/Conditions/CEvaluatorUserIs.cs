@@ -284,11 +284,11 @@ namespace ER.Shared.RulesProcessor.Conditions
 
                     return false;
                 }
-                bool b = ADValuesComparator.Compare(actValue, propertyToCheckValue);
-                if ((b == true) && (and == false))
+                bool bMatch = ADValuesComparator.Compare(actValue, propertyToCheckValue);
+                if ((bMatch == true) && (and == false))
                     return true;
 
-                if ((b == false) && (and == true))
+                if ((bMatch == false) && (and == true))
                     return false;
             }
             return and;
