@@ -146,10 +146,10 @@ namespace ER.Shared.RulesProcessor.Parser
                     // it can be embedded.
                     case EnumMailFormat.RTF:
                         {
-                            using (var obj = new CTXControlRtfConverter())
+                            using (var converter = new CTXControlRtfConverter())
                             {
-                                obj.PutRTF(placeholderString.Value);
-                                replacedValue = C2Common.CHtmlHelpers.ExtractHtmlBody(obj.GetHtml());
+                                converter.PutRTF(placeholderString.Value);
+                                replacedValue = C2Common.CHtmlHelpers.ExtractHtmlBody(converter.GetHtml());
                             }
                         }
                         break;
@@ -255,8 +255,7 @@ namespace ER.Shared.RulesProcessor.Parser
             // convert the path
             System.Text.StringBuilder pathBuilder = new System.Text.StringBuilder(2048);
             uint pathBufferLen = 2048 - 1;
-            string strPath = path;
-            int result = PathCreateFromUrl(strPath, pathBuilder, ref pathBufferLen, 0);
+            int result = PathCreateFromUrl(path, pathBuilder, ref pathBufferLen, 0);
             if (result == 0) // S_OK
                 path = pathBuilder.ToString();
 
@@ -309,17 +308,17 @@ namespace ER.Shared.RulesProcessor.Parser
             int nNestedBlocks = 0;
             while (this.m_iFragmentToProcess < this.m_fragmentsList.Count)
             {
-                ITextFragment fragment2 = this.m_fragmentsList[this.m_iFragmentToProcess++];
-                CTextFragmentRtClose close = fragment2 as CTextFragmentRtClose;
+                ITextFragment fragmentInBlock = this.m_fragmentsList[this.m_iFragmentToProcess++];
+                CTextFragmentRtClose close = fragmentInBlock as CTextFragmentRtClose;
                 if (close != null)
                 {
                     if (nNestedBlocks == 0)
                         break;
                     nNestedBlocks--;
                 }
-                if (fragment2 is CTextFragmentRtOpen)
+                if (fragmentInBlock is CTextFragmentRtOpen)
                     nNestedBlocks++;
-                fragmentsList.Add(fragment2);
+                fragmentsList.Add(fragmentInBlock);
             }
             CTreeExecutorHtml parser = new CTreeExecutorHtml(this.m_strHtmlBaseUrl, this.m_sParams, fragmentsList, this.m_contentImages);
             parser.CustomPlaceholdersCalculator = this.m_customPlaceholdersCalculator;

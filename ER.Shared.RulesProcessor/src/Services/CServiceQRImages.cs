@@ -35,7 +35,7 @@ namespace ER.Shared.RulesProcessor.Services
         #endregion
 
         #region Operations
-        private void IsTimeToDelete()
+        private void RemoveImagesIfDue()
         {
             // Purges at most once per DELETE_TIME_INTERVAL hours. It is called on lookups and at
             // Create, not on AddQRItem.
@@ -48,9 +48,9 @@ namespace ER.Shared.RulesProcessor.Services
         private void RemoveImages(int timeInterval)
         {
             // Keys are copied first because the dictionary is modified during the loop.
-            string[] key = new string[m_qrImages.Count];
-            m_qrImages.Keys.CopyTo(key, 0);
-            foreach (string conteinerKey in key)
+            string[] keys = new string[m_qrImages.Count];
+            m_qrImages.Keys.CopyTo(keys, 0);
+            foreach (string conteinerKey in keys)
             {
                 CQRItemContainer conteiner = m_qrImages[conteinerKey];
                 if (!File.Exists(conteiner.ImagePath))
@@ -194,7 +194,7 @@ namespace ER.Shared.RulesProcessor.Services
         {
             lock (m_syncRoot)
             {
-                IsTimeToDelete();
+                RemoveImagesIfDue();
 
                 if (!m_qrImages.ContainsKey(strText))
                     return null;
@@ -246,7 +246,7 @@ namespace ER.Shared.RulesProcessor.Services
             // The index is loaded before purging, so stale entries from earlier runs can be
             // cleaned up at startup.
             LoadData();
-            IsTimeToDelete();
+            RemoveImagesIfDue();
         }
 
         public void Reset()

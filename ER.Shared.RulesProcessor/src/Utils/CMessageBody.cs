@@ -16,12 +16,12 @@ namespace ER.Shared.RulesProcessor.Utils
         {
             IBody body = message.Body;
             Encoding encode = body.EncodingFormat;
-            string strEncode = string.Empty;
-            using (Stream Iso_stream = body.GetContentReadStream())
+            string strBody = string.Empty;
+            using (Stream stream = body.GetContentReadStream())
             {
-                using (StreamReader Iso_reader = new StreamReader(Iso_stream, encode))
+                using (StreamReader reader = new StreamReader(stream, encode))
                 {
-                    strEncode = Iso_reader.ReadToEnd();
+                    strBody = reader.ReadToEnd();
                 }
             }
             
@@ -29,20 +29,20 @@ namespace ER.Shared.RulesProcessor.Utils
             // decodes the content with it.
             if (body.Format == EnumMailFormat.RTF)
             {
-                int nCodePage = ExtractCodepage(strEncode);
+                int nCodePage = ExtractCodepage(strBody);
                 if (nCodePage != 0)
                 {
                     encode = Encoding.GetEncoding(nCodePage);
-                    using (Stream Iso_stream = body.GetContentReadStream())
+                    using (Stream stream = body.GetContentReadStream())
                     {
-                        using (StreamReader Iso_reader = new StreamReader(Iso_stream, encode))
+                        using (StreamReader reader = new StreamReader(stream, encode))
                         {
-                            strEncode = Iso_reader.ReadToEnd();
+                            strBody = reader.ReadToEnd();
                         }
                     }
                 }
             }
-            return strEncode;
+            return strBody;
         }
 
         public static void MessageBodyWrite(IMessage message, string strNewBody)
