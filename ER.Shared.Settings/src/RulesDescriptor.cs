@@ -62,8 +62,7 @@ namespace ER.Shared.Settings
         }
         public CRuleDesc Find(string Id)
         {
-            CRuleDesc ruleDesc = Find((r) => r.ID == Id);
-            return ruleDesc;
+            return Find((r) => r.ID == Id);
         }
         public CRuleDesc[] GetAllItems()
         {
