@@ -110,8 +110,7 @@ namespace ER.Shared.Settings
             {
                 if (typeof(T) == condition.GetType())
                 {
-                    T l_value = condition as T;
-                    l_results.Add( l_value);
+                    l_results.Add(condition as T);
                 }
             }
 
