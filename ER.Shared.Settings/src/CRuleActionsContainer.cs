@@ -107,8 +107,7 @@ namespace ER.Shared.Settings
             {
                 if (typeof(T) == action.GetType())
                 {
-                    T l_value = action as T;
-                    l_results.Add( l_value);
+                    l_results.Add(action as T);
                 }
             }
 
@@ -141,8 +140,7 @@ namespace ER.Shared.Settings
         {
             m_data.RemoveAll(delegate(IRuleActionDesc action)
                                  {
-                                     bool l_result = (typeof(T) == action.GetType());
-                                     return l_result;
+                                     return (typeof(T) == action.GetType());
                                  }
                 );
         }
