@@ -84,8 +84,7 @@ namespace ER.Shared.Settings.Conditions.UserFilters
         /// </summary>
         public IUserFilter Clone()
         {
-            CUserFilterAdGroup filter = new CUserFilterAdGroup(m_dn.Value());
-            return filter;
+            return new CUserFilterAdGroup(m_dn.Value());
 
         }
 
