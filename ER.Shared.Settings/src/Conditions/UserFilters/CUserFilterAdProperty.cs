@@ -64,8 +64,7 @@ namespace ER.Shared.Settings.Conditions.UserFilters
         /// </summary>
         public IUserFilter Clone()
         {
-            var filter = new CUserFilterAdProperty(Common.CObjectCloner<AD.ADPropertyCompareCriteria>.Proceed(this.Criteria));
-            return filter;
+            return new CUserFilterAdProperty(Common.CObjectCloner<AD.ADPropertyCompareCriteria>.Proceed(this.Criteria));
         }
 
         public bool OnlyOneInstanceAllowed {
