@@ -160,8 +160,7 @@ namespace ER.Shared.Settings.Conditions.UserFilters
             {
                 vec.Add(string.Copy(address));
             }
-            CUserFilterSmtpAddress retVal = new CUserFilterSmtpAddress(vec, m_bUseMainAddressOnly);
-            return retVal;
+            return new CUserFilterSmtpAddress(vec, m_bUseMainAddressOnly);
         }
 
         #region IDirtyIndicatorHost Members
