@@ -68,8 +68,7 @@ namespace ER.Shared.Settings.Conditions.UserFilters
             {
                 vec.Add(string.Copy(address));
             }
-            CUserFilterSmtpAddressRecipients retVal = new CUserFilterSmtpAddressRecipients(vec, m_bUseMainAddressOnly);
-            return retVal;
+            return new CUserFilterSmtpAddressRecipients(vec, m_bUseMainAddressOnly);
         }
 
     }
