@@ -75,8 +75,7 @@ namespace ER.Shared.Settings.Conditions.UserFilters
                 addresses.Add(address);
             }
 
-            CUserFilterWithSmtpEmails retVal = new CUserFilterWithSmtpEmails(userFilter, addresses);
-            return retVal;
+            return new CUserFilterWithSmtpEmails(userFilter, addresses);
         }
     }
 }
