@@ -364,9 +364,7 @@ namespace ER.Shared.Settings
 		/// </summary>
 		public CDisclaimerTemplatesHtml Clone()
 		{
-			CDisclaimerTemplatesHtml result = CObjectCloner<CDisclaimerTemplatesHtml>.Proceed(this);
-
-			return result;
+			return CObjectCloner<CDisclaimerTemplatesHtml>.Proceed(this);
 		}
 
 		/// <summary>
