@@ -106,9 +106,7 @@ namespace ER.Shared.Settings
                 }
             }
 
-            string filePath = Path.Combine(dirPath, "ExchangeRules.changekey");
-
-            return filePath;
+            return Path.Combine(dirPath, "ExchangeRules.changekey");
         }
 
     }
