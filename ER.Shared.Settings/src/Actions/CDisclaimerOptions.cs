@@ -96,7 +96,7 @@ namespace ER.Shared.Settings.Actions
 		/// <summary>
 		/// Zero is insertAfterResponse.
 		/// </summary>
-		private EnumInsertOption m_insertOptions = 0;
+		private EnumInsertOption m_insertOptions = EnumInsertOption.insertAfterResponse;
 
 		#endregion
 	}
